@@ -2,7 +2,6 @@ using AddinExpress.MSO;
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using TAPIEX.Locks;
 
 namespace TALibProExcel
 {
