@@ -3,6 +3,9 @@ using System.Linq;
 using AddinExpress.MSO;
 using TALibProExcel;
 
+// The worksheet functions read static settings (calculation order, unstable period) that some tests change.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace TALibProExcel.Tests
 {
     /// <summary>
