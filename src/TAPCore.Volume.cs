@@ -57,5 +57,23 @@ namespace TAPInternal
             double[] slow = EmaSeries(ad, 0, slowPeriod);
             return Write(lookback, outRow, output, ref outBegIdx, ref outNbElement, Each(t => fast[t] - slow[t], ad.Length));
         }
+
+        public static int ObvLookback()
+        {
+            return 0;
+        }
+
+        /// <summary>
+        /// Granville's on-balance volume: from the first row's volume, each row's volume is added
+        /// when the price closes up and subtracted when it closes down.
+        /// </summary>
+        public static bool Obv(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
+        {
+            double[][] x = Read(startIdx, endIdx, inputs);
+            double[] price = x[0], volume = x[1], obv = new double[price.Length];
+            for (int t = 0; t < price.Length; t++)
+                obv[t] = t == 0 ? volume[0] : obv[t - 1] + Math.Sign(price[t] - price[t - 1]) * volume[t];
+            return Write(0, outRow, output, ref outBegIdx, ref outNbElement, obv);
+        }
     }
 }
