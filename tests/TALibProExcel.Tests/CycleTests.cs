@@ -34,30 +34,32 @@ namespace TALibProExcel.Tests
             double[] period = Sheet.Column(XLLModule.XLLContainer.TA_HT_DCPERIOD(Sheet.Range(x)));
             double[] phase = Sheet.Column(XLLModule.XLLContainer.TA_HT_DCPHASE(Sheet.Range(x)));
             object[,] sine = XLLModule.XLLContainer.TA_HT_SINE(Sheet.Range(x));
+            double[] sineColumn = Sheet.Column(sine, 0), leadColumn = Sheet.Column(sine, 1);
             double[] trendline = Sheet.Column(XLLModule.XLLContainer.TA_HT_TRENDLINE(Sheet.Range(x)));
             Func<int, double> smooth = t => (4 * x[t] + 3 * x[t - 1] + 2 * x[t - 2] + x[t - 3]) / 10;
-            Func<int, double> average = t => x.Skip(t + 1 - (int)Math.Round(period[t])).Take((int)Math.Round(period[t])).Average();
+            Func<int, double> average = t => x.Skip(t + 1 - (int)(period[t] + 0.5)).Take((int)(period[t] + 0.5)).Average();
             for (int t = 63; t < x.Length; t++)
             {
-                int n = (int)Math.Round(period[t]);
+                int n = (int)(period[t] + 0.5);
                 double real = Enumerable.Range(0, n).Sum(k => Math.Sin(2 * Math.PI * k / n) * smooth(t - k));
                 double imag = Enumerable.Range(0, n).Sum(k => Math.Cos(2 * Math.PI * k / n) * smooth(t - k));
                 double expected = Math.Atan2(real, imag) * 180 / Math.PI + 90 + 360 / period[t];
                 Sheet.Near(expected - 360 * Math.Floor((expected + 45) / 360), phase[t]);
-                Sheet.Near(Math.Sin(phase[t] * Math.PI / 180), Sheet.Column(sine, 0)[t]);
-                Sheet.Near(Math.Sin((phase[t] + 45) * Math.PI / 180), Sheet.Column(sine, 1)[t]);
+                Sheet.Near(Math.Sin(phase[t] * Math.PI / 180), sineColumn[t]);
+                Sheet.Near(Math.Sin((phase[t] + 45) * Math.PI / 180), leadColumn[t]);
                 Sheet.Near((4 * average(t) + 3 * average(t - 1) + 2 * average(t - 2) + average(t - 3)) / 10, trendline[t]);
             }
 
             // A pure cycle of 20 rows: period 20, a unit phasor, the sine in step with the wave, cycle mode.
             period = Sheet.Column(XLLModule.XLLContainer.TA_HT_DCPERIOD(Sheet.Range(wave)));
             object[,] phasor = XLLModule.XLLContainer.TA_HT_PHASOR(Sheet.Range(wave));
+            double[] inPhase = Sheet.Column(phasor, 0), quadrature = Sheet.Column(phasor, 1);
             double[] sineWave = Sheet.Column(XLLModule.XLLContainer.TA_HT_SINE(Sheet.Range(wave)));
             double[] mode = Sheet.Column(XLLModule.XLLContainer.TA_HT_TRENDMODE(Sheet.Range(wave)));
             for (int t = 63; t < wave.Length; t++)
             {
                 Sheet.Near(20, period[t], 0.25 / 20);
-                Sheet.Near(1, Math.Sqrt(Math.Pow(Sheet.Column(phasor, 0)[t], 2) + Math.Pow(Sheet.Column(phasor, 1)[t], 2)), 0.1);
+                Sheet.Near(1, Math.Sqrt(inPhase[t] * inPhase[t] + quadrature[t] * quadrature[t]), 0.1);
                 Sheet.Near(Math.Sin(2 * Math.PI * t / 20), sineWave[t], 0.02);
                 Assert.Equal(0, mode[t]);
             }
