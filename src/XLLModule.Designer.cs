@@ -11,6 +11,7 @@ namespace TALibProExcel
 
     private void XLLModule_OnInitialize(object sender, System.EventArgs e)
     {
+    LoadConfig();
     this.AddTAPInterface();
 mTA_Func_VERSION = new AddinExpress.MSO.ADXExcelFunctionDescriptor(components);
 mTA_Func_VERSION.FunctionName = "TA_VERSION";

@@ -1,7 +1,9 @@
 // Stand-in for the spreadsheet program (Excel), which these machines lack. It loads the add-in as
 // the spreadsheet does (creates its module, sets itself as the host application and raises
-// OnInitialize), then evaluates one worksheet function over the columns of a CSV file.
+// OnInitialize), then lists the catalogue of worksheet functions that the add-in registers, or
+// evaluates one of them over the columns of a CSV file.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -12,11 +14,18 @@ namespace ExcelHost
 {
     internal class Program : Excel.Application
     {
-        private const string Usage = "usage: ExcelHost calc FILE.csv TA_NAME ARG...\n" +
+        private const string Usage = "usage: ExcelHost functions | ExcelHost calc FILE.csv TA_NAME ARG...\n" +
             "  An ARG that is a column letter (A, B, ...) passes that CSV column as a range; any other passes a number or a text.";
 
         private static int Main(string[] args)
         {
+            if (args.Length == 1 && args[0] == "functions")
+            {
+                Program host = new Program(args.Skip(1).ToArray());
+                host.Load();
+                host.List();
+                return 0;
+            }
             if (args.Length >= 3 && args[0] == "calc")
             {
                 Program host = new Program(args.Skip(1).ToArray());
@@ -34,7 +43,8 @@ namespace ExcelHost
         private Program(string[] formula)
         {
             mFormula = formula;
-            mRows = File.ReadAllLines(formula[0]).Where(line => line.Length > 0)
+            if (formula.Length > 0)
+                mRows = File.ReadAllLines(formula[0]).Where(line => line.Length > 0)
                 .Select(line => line.Split(',').Select(Cell).ToArray()).ToArray();
         }
 
@@ -61,6 +71,29 @@ namespace ExcelHost
         }
 
         /// <summary>
+        /// The categories of worksheet functions that the add-in put in its module's container.
+        /// </summary>
+        private IEnumerable<ADXExcelFunctionCategory> Catalogue()
+        {
+            return mModule.GetContainer().Components.OfType<ADXExcelFunctionCategory>();
+        }
+
+        private void List()
+        {
+            foreach (ADXExcelFunctionCategory category in Catalogue())
+            {
+                Console.WriteLine(category.CategoryName);
+                foreach (ADXExcelFunctionDescriptor function in category.FunctionDescriptors)
+                {
+                    Console.WriteLine("  {0}: {1}", function.FunctionName, function.Description);
+                    foreach (ADXExcelParameterDescriptor parameter in function.ParameterDescriptors)
+                        Console.WriteLine("    {0}: {1}", parameter.ParameterName, parameter.Description);
+                }
+            }
+            Console.WriteLine("{0} categories, {1} functions", Catalogue().Count(), Catalogue().Sum(c => c.FunctionDescriptors.Count));
+        }
+
+        /// <summary>
         /// The spreadsheet recalculates every formula: here, the one formula of this run.
         /// </summary>
         public void CalculateFull()
@@ -73,10 +106,7 @@ namespace ExcelHost
         {
             MethodInfo function = FindFunction(mFormula[1]);
             if (function == null)
-            {
-                Console.Error.WriteLine("{0} is not a worksheet function of this add-in", mFormula[1]);
                 return false;
-            }
             ParameterInfo[] parameters = function.GetParameters();
             string[] given = mFormula.Skip(2).ToArray();
             if (given.Length > parameters.Length)
@@ -96,10 +126,24 @@ namespace ExcelHost
             return true;
         }
 
+        /// <summary>
+        /// The spreadsheet knows a function only through the catalogue (its name ignoring case), then
+        /// calls the container's method of the catalogued name.
+        /// </summary>
         private MethodInfo FindFunction(string name)
         {
+            ADXExcelFunctionDescriptor descriptor = Catalogue().SelectMany(c => c.FunctionDescriptors)
+                .FirstOrDefault(f => string.Equals(f.FunctionName, name, StringComparison.OrdinalIgnoreCase));
+            if (descriptor == null)
+            {
+                Console.Error.WriteLine("{0} is not in the add-in's catalogue of worksheet functions", name);
+                return null;
+            }
             Type container = mModule.GetType().GetNestedType("XLLContainer", BindingFlags.NonPublic);
-            return container.GetMethod(name, BindingFlags.Public | BindingFlags.Static);
+            MethodInfo function = container.GetMethod(descriptor.FunctionName, BindingFlags.Public | BindingFlags.Static);
+            if (function == null)
+                Console.Error.WriteLine("{0} is catalogued but the add-in has no such worksheet function", descriptor.FunctionName);
+            return function;
         }
 
         /// <summary>
