@@ -21,7 +21,7 @@ namespace ExcelHost
         {
             if (args.Length == 1 && args[0] == "functions")
             {
-                Program host = new Program(args.Skip(1).ToArray());
+                Program host = new Program(new string[0]);
                 host.Load();
                 host.List();
                 return 0;
@@ -45,7 +45,7 @@ namespace ExcelHost
             mFormula = formula;
             if (formula.Length > 0)
                 mRows = File.ReadAllLines(formula[0]).Where(line => line.Length > 0)
-                .Select(line => line.Split(',').Select(Cell).ToArray()).ToArray();
+                    .Select(line => line.Split(',').Select(Cell).ToArray()).ToArray();
         }
 
         private static object Cell(string text)
