@@ -17,81 +17,195 @@ namespace TAPInternal
             return Write(0, outRow, output, ref outBegIdx, ref outNbElement, Each(t => f(x, t), x[0].Length));
         }
 
-        public static int AcosLookback() => 0;
+        public static int AcosLookback()
+        {
+            return 0;
+        }
+
         public static bool Acos(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Acos(x[0][t]));
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Acos(x[0][t]));
+        }
 
-        public static int AsinLookback() => 0;
+        public static int AsinLookback()
+        {
+            return 0;
+        }
+
         public static bool Asin(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Asin(x[0][t]));
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Asin(x[0][t]));
+        }
 
-        public static int AtanLookback() => 0;
+        public static int AtanLookback()
+        {
+            return 0;
+        }
+
         public static bool Atan(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Atan(x[0][t]));
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Atan(x[0][t]));
+        }
 
-        public static int CeilLookback() => 0;
+        public static int CeilLookback()
+        {
+            return 0;
+        }
+
         public static bool Ceil(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Ceiling(x[0][t]));
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Ceiling(x[0][t]));
+        }
 
-        public static int CosLookback() => 0;
+        public static int CosLookback()
+        {
+            return 0;
+        }
+
         public static bool Cos(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Cos(x[0][t]));
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Cos(x[0][t]));
+        }
 
-        public static int CoshLookback() => 0;
+        public static int CoshLookback()
+        {
+            return 0;
+        }
+
         public static bool Cosh(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Cosh(x[0][t]));
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Cosh(x[0][t]));
+        }
 
-        public static int ExpLookback() => 0;
+        public static int ExpLookback()
+        {
+            return 0;
+        }
+
         public static bool Exp(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Exp(x[0][t]));
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Exp(x[0][t]));
+        }
 
-        public static int FloorLookback() => 0;
+        public static int FloorLookback()
+        {
+            return 0;
+        }
+
         public static bool Floor(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Floor(x[0][t]));
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Floor(x[0][t]));
+        }
 
-        public static int LnLookback() => 0;
+        public static int LnLookback()
+        {
+            return 0;
+        }
+
         public static bool Ln(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Log(x[0][t]));
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Log(x[0][t]));
+        }
 
-        public static int Log10Lookback() => 0;
+        public static int Log10Lookback()
+        {
+            return 0;
+        }
+
         public static bool Log10(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Log10(x[0][t]));
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Log10(x[0][t]));
+        }
 
-        public static int SinLookback() => 0;
+        public static int SinLookback()
+        {
+            return 0;
+        }
+
         public static bool Sin(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Sin(x[0][t]));
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Sin(x[0][t]));
+        }
 
-        public static int SinhLookback() => 0;
+        public static int SinhLookback()
+        {
+            return 0;
+        }
+
         public static bool Sinh(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Sinh(x[0][t]));
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Sinh(x[0][t]));
+        }
 
-        public static int SqrtLookback() => 0;
+        public static int SqrtLookback()
+        {
+            return 0;
+        }
+
         public static bool Sqrt(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Sqrt(x[0][t]));
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Sqrt(x[0][t]));
+        }
 
-        public static int TanLookback() => 0;
+        public static int TanLookback()
+        {
+            return 0;
+        }
+
         public static bool Tan(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Tan(x[0][t]));
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Tan(x[0][t]));
+        }
 
-        public static int TanhLookback() => 0;
+        public static int TanhLookback()
+        {
+            return 0;
+        }
+
         public static bool Tanh(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Tanh(x[0][t]));
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => Math.Tanh(x[0][t]));
+        }
 
-        public static int AddLookback() => 0;
+        public static int AddLookback()
+        {
+            return 0;
+        }
+
         public static bool Add(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => x[0][t] + x[1][t]);
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => x[0][t] + x[1][t]);
+        }
 
-        public static int SubLookback() => 0;
+        public static int SubLookback()
+        {
+            return 0;
+        }
+
         public static bool Sub(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => x[0][t] - x[1][t]);
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => x[0][t] - x[1][t]);
+        }
 
-        public static int MultLookback() => 0;
+        public static int MultLookback()
+        {
+            return 0;
+        }
+
         public static bool Mult(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => x[0][t] * x[1][t]);
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => x[0][t] * x[1][t]);
+        }
 
-        public static int DivLookback() => 0;
+        public static int DivLookback()
+        {
+            return 0;
+        }
+
         public static bool Div(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => x[0][t] / x[1][t]);
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => x[0][t] / x[1][t]);
+        }
 
         /// <summary>
         /// Lookback of the functions over a window of period rows (period at least 2).
@@ -101,7 +215,10 @@ namespace TAPInternal
             return ValidPeriod(period, 2) ? period - 1 : -1;
         }
 
-        public static int SumLookback(int period) => WindowLookback(period);
+        public static int SumLookback(int period)
+        {
+            return WindowLookback(period);
+        }
 
         public static bool Sum(int startIdx, int endIdx, int outRow, int period, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
         {
@@ -127,28 +244,64 @@ namespace TAPInternal
             return Write(lookback, outRow, output, ref outBegIdx, ref outNbElement, columns);
         }
 
-        public static int MaxLookback(int period) => WindowLookback(period);
+        public static int MaxLookback(int period)
+        {
+            return WindowLookback(period);
+        }
+
         public static bool Max(int startIdx, int endIdx, int outRow, int period, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => Extremes(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, false, true);
+        {
+            return Extremes(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, false, true);
+        }
 
-        public static int MinLookback(int period) => WindowLookback(period);
+        public static int MinLookback(int period)
+        {
+            return WindowLookback(period);
+        }
+
         public static bool Min(int startIdx, int endIdx, int outRow, int period, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => Extremes(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, false, false);
+        {
+            return Extremes(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, false, false);
+        }
 
-        public static int MaxIndexLookback(int period) => WindowLookback(period);
+        public static int MaxIndexLookback(int period)
+        {
+            return WindowLookback(period);
+        }
+
         public static bool MaxIndex(int startIdx, int endIdx, int outRow, int period, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => Extremes(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, true, true);
+        {
+            return Extremes(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, true, true);
+        }
 
-        public static int MinIndexLookback(int period) => WindowLookback(period);
+        public static int MinIndexLookback(int period)
+        {
+            return WindowLookback(period);
+        }
+
         public static bool MinIndex(int startIdx, int endIdx, int outRow, int period, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => Extremes(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, true, false);
+        {
+            return Extremes(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, true, false);
+        }
 
-        public static int MinMaxLookback(int period) => WindowLookback(period);
+        public static int MinMaxLookback(int period)
+        {
+            return WindowLookback(period);
+        }
+
         public static bool MinMax(int startIdx, int endIdx, int outRow, int period, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => Extremes(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, false, false, true);
+        {
+            return Extremes(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, false, false, true);
+        }
 
-        public static int MinMaxIndexLookback(int period) => WindowLookback(period);
+        public static int MinMaxIndexLookback(int period)
+        {
+            return WindowLookback(period);
+        }
+
         public static bool MinMaxIndex(int startIdx, int endIdx, int outRow, int period, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => Extremes(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, true, false, true);
+        {
+            return Extremes(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, true, false, true);
+        }
     }
 }

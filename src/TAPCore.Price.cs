@@ -5,20 +5,44 @@ namespace TAPInternal
     /// </summary>
     internal static partial class TAPCore
     {
-        public static int AvgPriceLookback() => 0;
+        public static int AvgPriceLookback()
+        {
+            return 0;
+        }
+
         public static bool AvgPrice(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => (x[0][t] + x[1][t] + x[2][t] + x[3][t]) / 4);
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => (x[0][t] + x[1][t] + x[2][t] + x[3][t]) / 4);
+        }
 
-        public static int MedPriceLookback() => 0;
+        public static int MedPriceLookback()
+        {
+            return 0;
+        }
+
         public static bool MedPrice(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => (x[0][t] + x[1][t]) / 2);
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => (x[0][t] + x[1][t]) / 2);
+        }
 
-        public static int TypPriceLookback() => 0;
+        public static int TypPriceLookback()
+        {
+            return 0;
+        }
+
         public static bool TypPrice(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => (x[0][t] + x[1][t] + x[2][t]) / 3);
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => (x[0][t] + x[1][t] + x[2][t]) / 3);
+        }
 
-        public static int WclPriceLookback() => 0;
+        public static int WclPriceLookback()
+        {
+            return 0;
+        }
+
         public static bool WclPrice(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => (x[0][t] + x[1][t] + 2 * x[2][t]) / 4);
+        {
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => (x[0][t] + x[1][t] + 2 * x[2][t]) / 4);
+        }
     }
 }

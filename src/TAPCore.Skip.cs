@@ -7,7 +7,10 @@ namespace TAPInternal
     /// </summary>
     internal static partial class TAPCore
     {
-        public static int SkipLookback(double valueToSkip) => 0;
+        public static int SkipLookback(double valueToSkip)
+        {
+            return 0;
+        }
 
         /// <summary>
         /// The rows whose value is not valueToSkip, in order.
@@ -17,7 +20,10 @@ namespace TAPInternal
             return Write(0, outRow, output, ref outBegIdx, ref outNbElement, Read(startIdx, endIdx, inputs)[0].Where(v => v != valueToSkip).ToArray());
         }
 
-        public static int SkipIfLookback() => 0;
+        public static int SkipIfLookback()
+        {
+            return 0;
+        }
 
         /// <summary>
         /// The rows of the first series where the second is 0, in order.

@@ -33,7 +33,10 @@ namespace TAPInternal
             return Write(lookback, outRow, output, ref outBegIdx, ref outNbElement, VarianceSeries(Read(startIdx, endIdx, inputs)[0], 0, period));
         }
 
-        public static int StdDevLookback(int period, double nbDev) => WindowLookback(period);
+        public static int StdDevLookback(int period, double nbDev)
+        {
+            return WindowLookback(period);
+        }
 
         /// <summary>
         /// The square root of the population variance, times nbDev (a variance that rounding
@@ -77,7 +80,10 @@ namespace TAPInternal
             return slope;
         }
 
-        public static int BetaLookback(int period) => ValidPeriod(period, 2) ? period : -1;
+        public static int BetaLookback(int period)
+        {
+            return ValidPeriod(period, 2) ? period : -1;
+        }
 
         /// <summary>
         /// Beta: the least-squares slope of the returns (x[t] / x[t - 1] - 1) of the first series
@@ -93,7 +99,10 @@ namespace TAPInternal
             return Write(lookback, outRow, output, ref outBegIdx, ref outNbElement, LeastSquares(returns(x[1]), returns(x[0]), 1, period, out _));
         }
 
-        public static int CorrelLookback(int period) => WindowLookback(period);
+        public static int CorrelLookback(int period)
+        {
+            return WindowLookback(period);
+        }
 
         /// <summary>
         /// Pearson's correlation, whose square is the product of the two regression slopes (each
@@ -109,7 +118,10 @@ namespace TAPInternal
             return Write(lookback, outRow, output, ref outBegIdx, ref outNbElement, Each(t => (second[t] < 0 ? -1 : 1) * Math.Sqrt(second[t] * first[t]), x[0].Length));
         }
 
-        public static int LinearRegLookback(int period) => WindowLookback(period);
+        public static int LinearRegLookback(int period)
+        {
+            return WindowLookback(period);
+        }
 
         /// <summary>
         /// Fits the least-squares line to the period rows ending at each row (x = row number) and
@@ -126,30 +138,54 @@ namespace TAPInternal
         }
 
         public static bool LinearReg(int startIdx, int endIdx, int outRow, int period, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => LinearRegression(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, (slope, end) => end);
+        {
+            return LinearRegression(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, (slope, end) => end);
+        }
 
-        public static int LinearRegSlopeLookback(int period) => LinearRegLookback(period);
+        public static int LinearRegSlopeLookback(int period)
+        {
+            return LinearRegLookback(period);
+        }
+
         public static bool LinearRegSlope(int startIdx, int endIdx, int outRow, int period, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => LinearRegression(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, (slope, end) => slope);
+        {
+            return LinearRegression(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, (slope, end) => slope);
+        }
 
-        public static int LinearRegInterceptLookback(int period) => LinearRegLookback(period);
+        public static int LinearRegInterceptLookback(int period)
+        {
+            return LinearRegLookback(period);
+        }
 
         /// <summary>
         /// The line's value at the first row of the period.
         /// </summary>
         public static bool LinearRegIntercept(int startIdx, int endIdx, int outRow, int period, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => LinearRegression(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, (slope, end) => end - slope * (period - 1));
+        {
+            return LinearRegression(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, (slope, end) => end - slope * (period - 1));
+        }
 
-        public static int LinearRegAngleLookback(int period) => LinearRegLookback(period);
+        public static int LinearRegAngleLookback(int period)
+        {
+            return LinearRegLookback(period);
+        }
+
         public static bool LinearRegAngle(int startIdx, int endIdx, int outRow, int period, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => LinearRegression(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, (slope, end) => Math.Atan(slope) * 180 / Math.PI);
+        {
+            return LinearRegression(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, (slope, end) => Math.Atan(slope) * 180 / Math.PI);
+        }
 
-        public static int TsfLookback(int period) => LinearRegLookback(period);
+        public static int TsfLookback(int period)
+        {
+            return LinearRegLookback(period);
+        }
 
         /// <summary>
         /// Time series forecast: the line's value one row after the period.
         /// </summary>
         public static bool Tsf(int startIdx, int endIdx, int outRow, int period, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
-            => LinearRegression(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, (slope, end) => end + slope);
+        {
+            return LinearRegression(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, (slope, end) => end + slope);
+        }
     }
 }
