@@ -172,7 +172,7 @@ namespace TAPInternal
 
         public static bool LinearRegAngle(int startIdx, int endIdx, int outRow, int period, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
         {
-            return LinearRegression(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, (slope, end) => Math.Atan(slope) * 180 / Math.PI);
+            return LinearRegression(startIdx, endIdx, outRow, period, output, ref outBegIdx, ref outNbElement, inputs, (slope, end) => Degrees(Math.Atan(slope)));
         }
 
         public static int TsfLookback(int period)
