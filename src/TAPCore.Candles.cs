@@ -91,6 +91,20 @@ namespace TAPInternal
             /// </summary>
             public bool GapUp(int t) { return mLow[t] > mHigh[t - 1]; }
             public bool GapDown(int t) { return mHigh[t] < mLow[t - 1]; }
+
+            /// <summary>
+            /// The real body of candle inner lies within that of candle outer (an end may be shared).
+            /// </summary>
+            public bool BodyWithin(int inner, int outer) { return BodyTop(inner) <= BodyTop(outer) && BodyBottom(inner) >= BodyBottom(outer); }
+
+            /// <summary>
+            /// Candle t closes back into the body of the earlier candle first, past its close by
+            /// more than the given fraction of that body.
+            /// </summary>
+            public bool Penetrates(int t, int first, double penetration)
+            {
+                return White(first) ? mClose[t] < mClose[first] - penetration * Body(first) : mClose[t] > mClose[first] + penetration * Body(first);
+            }
         }
 
         /// <summary>
