@@ -36,7 +36,7 @@ namespace TAPInternal
         /// </summary>
         private static bool Star(Candles c, int t)
         {
-            return c.White(t - 1) ? c.BodyGapUp(t) : c.BodyGapDown(t);
+            return BodyGap(c, t, c.Color(t - 1));
         }
 
         /// <summary>
@@ -78,13 +78,14 @@ namespace TAPInternal
         }
 
         /// <summary>
-        /// A long white candle, a star (a doji one if doji) above it, then a black candle closing
-        /// into the first body by the penetration.
+        /// A long candle of the given colour (1 white: evening star, -1 black: morning star), a
+        /// star (a doji one if doji) beyond it, then a candle of the other colour closing into the
+        /// first body by the penetration; the signal is against the first candle's colour.
         /// </summary>
-        private static int EveningStar(Candles c, int t, double penetration, bool doji)
+        private static int StarReversal(Candles c, int t, double penetration, bool doji, int color)
         {
-            return c.White(t - 2) && c.LongBody(t - 2) && Star(c, t - 1) && (doji ? c.Doji(t - 1) : c.ShortBody(t - 1))
-                && c.Black(t) && c.Penetrates(t, t - 2, penetration) ? -100 : 0;
+            return c.Color(t - 2) == color && c.LongBody(t - 2) && Star(c, t - 1) && (doji ? c.Doji(t - 1) : c.ShortBody(t - 1))
+                && c.Color(t) == -color && c.Penetrates(t, t - 2, penetration) ? -100 * color : 0;
         }
 
         private static bool HammerShape(Candles c, int t)
@@ -281,7 +282,7 @@ namespace TAPInternal
         public static bool CdlEveningDojiStar(int startIdx, int endIdx, int outRow, double penetration, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
         {
             return Pattern(startIdx, endIdx, outRow, CdlEveningDojiStarLookback(penetration), output, ref outBegIdx, ref outNbElement, inputs,
-                (c, t) => EveningStar(c, t, penetration, true));
+                (c, t) => StarReversal(c, t, penetration, true, 1));
         }
 
         public static int CdlEveningStarLookback(double penetration) { return CandleLookback(3, penetration); }
@@ -289,7 +290,7 @@ namespace TAPInternal
         public static bool CdlEveningStar(int startIdx, int endIdx, int outRow, double penetration, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
         {
             return Pattern(startIdx, endIdx, outRow, CdlEveningStarLookback(penetration), output, ref outBegIdx, ref outNbElement, inputs,
-                (c, t) => EveningStar(c, t, penetration, false));
+                (c, t) => StarReversal(c, t, penetration, false, 1));
         }
 
         public static int CdlGapSideSideWhiteLookback() { return CandleLookback(3); }

@@ -9,7 +9,7 @@ namespace TAPInternal
         /// </summary>
         private static bool Marubozu(Candles c, int t)
         {
-            return c.LongBody(t) && c.VeryShortShadow(c.UpperShadow(t), t) && c.VeryShortShadow(c.LowerShadow(t), t);
+            return c.LongBody(t) && Shaven(c, t);
         }
 
         /// <summary>
@@ -26,16 +26,6 @@ namespace TAPInternal
         private static bool Kick(Candles c, int t)
         {
             return Marubozu(c, t - 1) && Marubozu(c, t) && c.Color(t) != c.Color(t - 1) && (c.White(t) ? c.GapUp(t) : c.GapDown(t));
-        }
-
-        /// <summary>
-        /// A long black candle, a star whose body gaps below it, and a white candle closing the
-        /// penetration fraction of the first body above its close.
-        /// </summary>
-        private static int MorningStar(Candles c, int t, double penetration, bool star)
-        {
-            return c.Black(t - 2) && c.LongBody(t - 2) && star && c.BodyGapDown(t - 1) && c.White(t)
-                && c.Close(t) > c.Close(t - 2) + penetration * c.Body(t - 2) ? 100 : 0;
         }
 
         /// <summary>
@@ -164,7 +154,7 @@ namespace TAPInternal
         public static bool CdlMorningDojiStar(int startIdx, int endIdx, int outRow, double penetration, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
         {
             return Pattern(startIdx, endIdx, outRow, CdlMorningDojiStarLookback(penetration), output, ref outBegIdx, ref outNbElement, inputs,
-                (c, t) => MorningStar(c, t, penetration, c.Doji(t - 1)));
+                (c, t) => StarReversal(c, t, penetration, true, -1));
         }
 
         public static int CdlMorningStarLookback(double penetration) { return CandleLookback(3, penetration); }
@@ -172,7 +162,7 @@ namespace TAPInternal
         public static bool CdlMorningStar(int startIdx, int endIdx, int outRow, double penetration, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
         {
             return Pattern(startIdx, endIdx, outRow, CdlMorningStarLookback(penetration), output, ref outBegIdx, ref outNbElement, inputs,
-                (c, t) => MorningStar(c, t, penetration, c.ShortBody(t - 1)));
+                (c, t) => StarReversal(c, t, penetration, false, -1));
         }
 
         public static int CdlOnNeckLookback() { return CandleLookback(2); }
@@ -214,8 +204,7 @@ namespace TAPInternal
         public static bool CdlSeperatingLines(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
         {
             return Pattern(startIdx, endIdx, outRow, CdlSeperatingLinesLookback(), output, ref outBegIdx, ref outNbElement, inputs,
-                (c, t) => c.Color(t) != c.Color(t - 1) && c.Equal(c.Open(t) - c.Open(t - 1), t - 1) && c.LongBody(t)
-                    && c.VeryShortShadow(c.White(t) ? c.LowerShadow(t) : c.UpperShadow(t), t) ? 100 * c.Color(t) : 0);
+                (c, t) => c.Color(t) != c.Color(t - 1) && c.Equal(c.Open(t) - c.Open(t - 1), t - 1) ? ShavenEnd(c, t, true) : 0);
         }
 
         public static int CdlShootingStarLookback() { return CandleLookback(2); }
