@@ -1,27 +1,46 @@
 // Stand-in for the spreadsheet program (Excel), which these machines lack. It loads the add-in as
 // the spreadsheet does (creates its module, sets itself as the host application and raises
-// OnInitialize), then evaluates one worksheet function over the columns of a CSV file.
+// OnInitialize), then evaluates one worksheet function over the columns of a CSV file; it also opens
+// the add-in's options dialog, and registers or unregisters the add-in as its installer does.
 using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using AddinExpress.MSO;
+using Microsoft.Win32;
 
 namespace ExcelHost
 {
     internal class Program : Excel.Application
     {
         private const string Usage = "usage: ExcelHost calc FILE.csv TA_NAME ARG...\n" +
-            "  An ARG that is a column letter (A, B, ...) passes that CSV column as a range; any other passes a number or a text.";
+            "       ExcelHost options [FILE.csv TA_NAME ARG...]\n" +
+            "       ExcelHost register | unregister\n" +
+            "  An ARG that is a column letter (A, B, ...) passes that CSV column as a range; any other passes a number or a text.\n" +
+            "  options opens the add-in's options dialog, after printing the formula if one is given.\n" +
+            "  register and unregister call the add-in's registration entry points and print what the spreadsheet finds.";
 
+        [STAThread]
         private static int Main(string[] args)
         {
-            if (args.Length >= 3 && args[0] == "calc")
+            string command = args.Length > 0 ? args[0] : "";
+            if (command == "calc" && args.Length >= 3 || command == "options" && args.Length != 2)
             {
                 Program host = new Program(args.Skip(1).ToArray());
                 host.Load();
-                return host.Evaluate() ? 0 : 1;
+                if (args.Length > 1 && !host.Evaluate())
+                    return 1;
+                if (command == "options")
+                    AddinType("TALibProExcel.TALibForm").GetMethod("ShowDialogExcel", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+                return 0;
+            }
+            if (args.Length == 1 && (command == "register" || command == "unregister"))
+            {
+                Type moduleType = AddinType(null);
+                moduleType.GetMethod(command == "register" ? "RegisterXLL" : "UnregisterXLL").Invoke(null, new object[] { moduleType });
+                PrintRegistered();
+                return 0;
             }
             Console.Error.WriteLine(Usage);
             return 2;
@@ -34,7 +53,7 @@ namespace ExcelHost
         private Program(string[] formula)
         {
             mFormula = formula;
-            mRows = File.ReadAllLines(formula[0]).Where(line => line.Length > 0)
+            mRows = formula.Length == 0 ? new object[0][] : File.ReadAllLines(formula[0]).Where(line => line.Length > 0)
                 .Select(line => line.Split(',').Select(Cell).ToArray()).ToArray();
         }
 
@@ -53,11 +72,30 @@ namespace ExcelHost
         /// </summary>
         private void Load()
         {
-            Assembly addin = Assembly.Load("TALibProExcel");
-            Type moduleType = addin.GetTypes().First(t => t.IsSubclassOf(typeof(ADXXLLModule)));
-            mModule = (ADXXLLModule)Activator.CreateInstance(moduleType);
+            mModule = (ADXXLLModule)Activator.CreateInstance(AddinType(null));
             mModule.HostApplication = this;
             mModule.Initialize();
+        }
+
+        /// <summary>
+        /// The add-in's type of that name, or its module for null.
+        /// </summary>
+        private static Type AddinType(string name)
+        {
+            Assembly addin = Assembly.Load("TALibProExcel");
+            return name != null ? addin.GetType(name, true) : addin.GetTypes().First(t => t.IsSubclassOf(typeof(ADXXLLModule)));
+        }
+
+        /// <summary>
+        /// The add-in files that the spreadsheet opens at start.
+        /// </summary>
+        private static void PrintRegistered()
+        {
+            Console.WriteLine("HKCU\\{0}:", AddinRegistry.OptionsKey);
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(AddinRegistry.OptionsKey))
+                foreach (string name in key == null ? new string[0] : key.GetValueNames())
+                    if (name.StartsWith("OPEN"))
+                        Console.WriteLine("  {0} = {1}", name, key.GetValue(name));
         }
 
         /// <summary>
@@ -66,7 +104,8 @@ namespace ExcelHost
         public void CalculateFull()
         {
             Console.WriteLine("CalculateFull:");
-            Evaluate();
+            if (mFormula.Length > 0)
+                Evaluate();
         }
 
         private bool Evaluate()

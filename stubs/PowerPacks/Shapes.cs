@@ -1,6 +1,6 @@
 // Stand-in for Microsoft.VisualBasic.PowerPacks, which these machines lack: a shape container
 // that paints the rectangles laid on it, filled with their colour or, where a gradient style is
-// set, from the fill colour to the gradient colour.
+// set, from the fill colour to the gradient colour, and scales them with itself.
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -17,6 +17,8 @@ namespace Microsoft.VisualBasic.PowerPacks
         public string Name { get; set; }
 
         internal abstract void Paint(Graphics graphics);
+
+        internal abstract void Scale(SizeF factor);
     }
 
     public class RectangleShape : Shape
@@ -28,6 +30,14 @@ namespace Microsoft.VisualBasic.PowerPacks
         public FillStyle FillStyle { get; set; }
         public Point Location { get; set; }
         public Size Size { get; set; }
+
+        internal override void Scale(SizeF factor)
+        {
+            Rectangle bounds = Rectangle.Round(new RectangleF(Location.X * factor.Width, Location.Y * factor.Height,
+                Size.Width * factor.Width, Size.Height * factor.Height));
+            Location = bounds.Location;
+            Size = bounds.Size;
+        }
 
         internal override void Paint(Graphics graphics)
         {
@@ -53,6 +63,16 @@ namespace Microsoft.VisualBasic.PowerPacks
     public class ShapeContainer : UserControl
     {
         public ShapeCollection Shapes { get; } = new ShapeCollection();
+
+        /// <summary>
+        /// The shapes scale with the container, as when the form scales to its font.
+        /// </summary>
+        protected override void ScaleControl(SizeF factor, BoundsSpecified specified)
+        {
+            base.ScaleControl(factor, specified);
+            foreach (Shape shape in Shapes)
+                shape.Scale(factor);
+        }
 
         protected override void OnPaint(PaintEventArgs e)
         {
