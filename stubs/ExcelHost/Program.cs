@@ -1,8 +1,10 @@
 // Stand-in for the spreadsheet program (Excel), which these machines lack. It loads the add-in as
 // the spreadsheet does (creates its module, sets itself as the host application and raises
-// OnInitialize), then evaluates one worksheet function over the columns of a CSV file; it also opens
-// the add-in's options dialog, and registers or unregisters the add-in as its installer does.
+// OnInitialize), then lists the catalogue of worksheet functions that the add-in registers, or
+// evaluates one of them over the columns of a CSV file, or opens the add-in's options dialog; it
+// also registers or unregisters the add-in as its installer does.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -14,9 +16,8 @@ namespace ExcelHost
 {
     internal class Program : Excel.Application
     {
-        private const string Usage = "usage: ExcelHost calc FILE.csv TA_NAME ARG...\n" +
-            "       ExcelHost options [FILE.csv TA_NAME ARG...]\n" +
-            "       ExcelHost register | unregister\n" +
+        private const string Usage = "usage: ExcelHost functions | ExcelHost calc FILE.csv TA_NAME ARG...\n" +
+            "       ExcelHost options [FILE.csv TA_NAME ARG...] | ExcelHost register | ExcelHost unregister\n" +
             "  An ARG that is a column letter (A, B, ...) passes that CSV column as a range; any other passes a number or a text.\n" +
             "  options opens the add-in's options dialog, after printing the formula if one is given.\n" +
             "  register and unregister call the add-in's registration entry points and print what the spreadsheet finds.";
@@ -25,6 +26,13 @@ namespace ExcelHost
         private static int Main(string[] args)
         {
             string command = args.Length > 0 ? args[0] : "";
+            if (args.Length == 1 && command == "functions")
+            {
+                Program host = new Program(new string[0]);
+                host.Load();
+                host.List();
+                return 0;
+            }
             if (command == "calc" && args.Length >= 3 || command == "options" && args.Length != 2)
             {
                 Program host = new Program(args.Skip(1).ToArray());
@@ -53,8 +61,9 @@ namespace ExcelHost
         private Program(string[] formula)
         {
             mFormula = formula;
-            mRows = formula.Length == 0 ? new object[0][] : File.ReadAllLines(formula[0]).Where(line => line.Length > 0)
-                .Select(line => line.Split(',').Select(Cell).ToArray()).ToArray();
+            if (formula.Length > 0)
+                mRows = File.ReadAllLines(formula[0]).Where(line => line.Length > 0)
+                    .Select(line => line.Split(',').Select(Cell).ToArray()).ToArray();
         }
 
         private static object Cell(string text)
@@ -99,6 +108,29 @@ namespace ExcelHost
         }
 
         /// <summary>
+        /// The categories of worksheet functions that the add-in put in its module's container.
+        /// </summary>
+        private IEnumerable<ADXExcelFunctionCategory> Catalogue()
+        {
+            return mModule.GetContainer().Components.OfType<ADXExcelFunctionCategory>();
+        }
+
+        private void List()
+        {
+            foreach (ADXExcelFunctionCategory category in Catalogue())
+            {
+                Console.WriteLine(category.CategoryName);
+                foreach (ADXExcelFunctionDescriptor function in category.FunctionDescriptors)
+                {
+                    Console.WriteLine("  {0}: {1}", function.FunctionName, function.Description);
+                    foreach (ADXExcelParameterDescriptor parameter in function.ParameterDescriptors)
+                        Console.WriteLine("    {0}: {1}", parameter.ParameterName, parameter.Description);
+                }
+            }
+            Console.WriteLine("{0} categories, {1} functions", Catalogue().Count(), Catalogue().Sum(c => c.FunctionDescriptors.Count));
+        }
+
+        /// <summary>
         /// The spreadsheet recalculates every formula: here, the one formula of this run.
         /// </summary>
         public void CalculateFull()
@@ -112,10 +144,7 @@ namespace ExcelHost
         {
             MethodInfo function = FindFunction(mFormula[1]);
             if (function == null)
-            {
-                Console.Error.WriteLine("{0} is not a worksheet function of this add-in", mFormula[1]);
                 return false;
-            }
             ParameterInfo[] parameters = function.GetParameters();
             string[] given = mFormula.Skip(2).ToArray();
             if (given.Length > parameters.Length)
@@ -135,10 +164,24 @@ namespace ExcelHost
             return true;
         }
 
+        /// <summary>
+        /// The spreadsheet knows a function only through the catalogue (its name ignoring case), then
+        /// calls the container's method of the catalogued name.
+        /// </summary>
         private MethodInfo FindFunction(string name)
         {
+            ADXExcelFunctionDescriptor descriptor = Catalogue().SelectMany(c => c.FunctionDescriptors)
+                .FirstOrDefault(f => string.Equals(f.FunctionName, name, StringComparison.OrdinalIgnoreCase));
+            if (descriptor == null)
+            {
+                Console.Error.WriteLine("{0} is not in the add-in's catalogue of worksheet functions", name);
+                return null;
+            }
             Type container = mModule.GetType().GetNestedType("XLLContainer", BindingFlags.NonPublic);
-            return container.GetMethod(name, BindingFlags.Public | BindingFlags.Static);
+            MethodInfo function = container.GetMethod(descriptor.FunctionName, BindingFlags.Public | BindingFlags.Static);
+            if (function == null)
+                Console.Error.WriteLine("{0} is catalogued but the add-in has no such worksheet function", descriptor.FunctionName);
+            return function;
         }
 
         /// <summary>
