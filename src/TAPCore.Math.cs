@@ -210,11 +210,6 @@ namespace TAPInternal
         /// <summary>
         /// Lookback of the functions over a window of period rows (period at least 2).
         /// </summary>
-        private static int WindowLookback(int period)
-        {
-            return ValidPeriod(period, 2) ? period - 1 : -1;
-        }
-
         public static int SumLookback(int period)
         {
             return WindowLookback(period);

@@ -161,7 +161,7 @@ namespace TAPInternal
 
         public static int WillRLookback(int period)
         {
-            return ValidPeriod(period, 2) ? period - 1 : -1;
+            return WindowLookback(period);
         }
 
         /// <summary>
@@ -272,7 +272,7 @@ namespace TAPInternal
 
         public static int CciLookback(int period)
         {
-            return ValidPeriod(period, 2) ? period - 1 : -1;
+            return WindowLookback(period);
         }
 
         /// <summary>

@@ -192,7 +192,7 @@ namespace TAPInternal
 
         public static int WmaLookback(int period)
         {
-            return ValidPeriod(period, 2) ? period - 1 : -1;
+            return WindowLookback(period);
         }
 
         public static bool Wma(int startIdx, int endIdx, int outRow, int period, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)

@@ -10,7 +10,7 @@ namespace TAPInternal
     {
         public static int AccbandsLookback(int period)
         {
-            return ValidPeriod(period, 2) ? period - 1 : -1;
+            return WindowLookback(period);
         }
 
         /// <summary>
@@ -211,7 +211,7 @@ namespace TAPInternal
 
         public static int MidPointLookback(int period)
         {
-            return ValidPeriod(period, 2) ? period - 1 : -1;
+            return WindowLookback(period);
         }
 
         public static bool MidPoint(int startIdx, int endIdx, int outRow, int period, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)

@@ -31,6 +31,14 @@ namespace TAPInternal
             return period >= minimum && period <= MaxPeriod;
         }
 
+        /// <summary>
+        /// The lookback of a function over a window of period rows (at least 2).
+        /// </summary>
+        private static int WindowLookback(int period)
+        {
+            return ValidPeriod(period, 2) ? period - 1 : -1;
+        }
+
         private static double[][] Read(int startIdx, int endIdx, object[][] inputs)
         {
             double[][] series = new double[inputs.Length][];
