@@ -555,13 +555,7 @@ namespace TAPInternal
         /// </summary>
         public static bool Ppo(int startIdx, int endIdx, int outRow, int fastPeriod, int slowPeriod, int maType, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
         {
-            int lookback = PpoLookback(fastPeriod, slowPeriod, maType);
-            if (lookback < 0)
-                return false;
-            double[] x = Read(startIdx, endIdx, inputs)[0];
-            double[] fast = Ma(x, 0, fastPeriod, maType);
-            double[] slow = Ma(x, 0, slowPeriod, maType);
-            return Write(lookback, outRow, output, ref outBegIdx, ref outNbElement, Each(t => slow[t] == 0 ? 0 : 100 * (fast[t] - slow[t]) / slow[t], x.Length));
+            return PriceOscillator(startIdx, endIdx, outRow, fastPeriod, slowPeriod, maType, output, ref outBegIdx, ref outNbElement, inputs, (fast, slow) => slow == 0 ? 0 : 100 * (fast - slow) / slow);
         }
 
         public static int StochFLookback(int fastKPeriod, int fastDPeriod, int fastDMAType)

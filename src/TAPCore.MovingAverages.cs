@@ -212,13 +212,21 @@ namespace TAPInternal
 
         public static bool Apo(int startIdx, int endIdx, int outRow, int fastPeriod, int slowPeriod, int maType, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
         {
+            return PriceOscillator(startIdx, endIdx, outRow, fastPeriod, slowPeriod, maType, output, ref outBegIdx, ref outNbElement, inputs, (fast, slow) => fast - slow);
+        }
+
+        /// <summary>
+        /// Compares the fast average of maType with the slow one, row by row (APO, PPO).
+        /// </summary>
+        private static bool PriceOscillator(int startIdx, int endIdx, int outRow, int fastPeriod, int slowPeriod, int maType, object[,] output, ref int outBegIdx, ref int outNbElement, object[][] inputs, Func<double, double, double> compare)
+        {
             int lookback = ApoLookback(fastPeriod, slowPeriod, maType);
             if (lookback < 0)
                 return false;
             double[] x = Read(startIdx, endIdx, inputs)[0];
             double[] fast = Ma(x, 0, fastPeriod, maType);
             double[] slow = Ma(x, 0, slowPeriod, maType);
-            return Write(lookback, outRow, output, ref outBegIdx, ref outNbElement, Each(t => fast[t] - slow[t], x.Length));
+            return Write(lookback, outRow, output, ref outBegIdx, ref outNbElement, Each(t => compare(fast[t], slow[t]), x.Length));
         }
     }
 }
