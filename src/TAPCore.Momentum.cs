@@ -285,7 +285,7 @@ namespace TAPInternal
             if (lookback < 0)
                 return false;
             double[][] x = Read(startIdx, endIdx, inputs);
-            double[] typical = Each(t => (x[0][t] + x[1][t] + x[2][t]) / 3, x[0].Length);
+            double[] typical = Each(t => TypicalPrice(x, t), x[0].Length);
             double[] mean = SmaSeries(typical, 0, period);
             return Write(lookback, outRow, output, ref outBegIdx, ref outNbElement, Each(t =>
             {
@@ -458,7 +458,7 @@ namespace TAPInternal
             if (lookback < 0)
                 return false;
             double[][] x = Read(startIdx, endIdx, inputs);
-            double[] typical = Each(t => (x[0][t] + x[1][t] + x[2][t]) / 3, x[0].Length);
+            double[] typical = Each(t => TypicalPrice(x, t), x[0].Length);
             Func<bool, double[]> flow = up => RollingSum(Each(t => t == 0 ? double.NaN
                 : (up ? typical[t] > typical[t - 1] : typical[t] < typical[t - 1]) ? typical[t] * x[3][t] : 0, typical.Length), 1, period);
             double[] positive = flow(true), negative = flow(false);

@@ -25,6 +25,14 @@ namespace TAPInternal
             return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => (x[0][t] + x[1][t]) / 2);
         }
 
+        /// <summary>
+        /// The typical price of each row of high, low and close (x[0], x[1], x[2]).
+        /// </summary>
+        private static double TypicalPrice(double[][] x, int t)
+        {
+            return (x[0][t] + x[1][t] + x[2][t]) / 3;
+        }
+
         public static int TypPriceLookback()
         {
             return 0;
@@ -32,7 +40,7 @@ namespace TAPInternal
 
         public static bool TypPrice(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
         {
-            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, (x, t) => (x[0][t] + x[1][t] + x[2][t]) / 3);
+            return PerRow(startIdx, endIdx, outRow, output, ref outBegIdx, ref outNbElement, inputs, TypicalPrice);
         }
 
         public static int WclPriceLookback()
