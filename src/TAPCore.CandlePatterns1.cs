@@ -88,9 +88,14 @@ namespace TAPInternal
                 && c.Color(t) == -color && c.Penetrates(t, t - 2, penetration) ? -100 * color : 0;
         }
 
-        private static bool HammerShape(Candles c, int t)
+        /// <summary>
+        /// A short body with a very long lower shadow and almost no upper one, or, inverted, the
+        /// other way round.
+        /// </summary>
+        private static bool HammerShape(Candles c, int t, bool inverted)
         {
-            return c.ShortBody(t) && c.VeryLongShadow(c.LowerShadow(t), t) && c.VeryShortShadow(c.UpperShadow(t), t);
+            double longShadow = inverted ? c.UpperShadow(t) : c.LowerShadow(t), shortShadow = inverted ? c.LowerShadow(t) : c.UpperShadow(t);
+            return c.ShortBody(t) && c.VeryLongShadow(longShadow, t) && c.VeryShortShadow(shortShadow, t);
         }
 
         /// <summary>
@@ -319,7 +324,7 @@ namespace TAPInternal
         public static bool CdlHammer(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
         {
             return Pattern(startIdx, endIdx, outRow, CdlHammerLookback(), output, ref outBegIdx, ref outNbElement, inputs,
-                (c, t) => HammerShape(c, t) && (c.BodyBottom(t) <= c.Low(t - 1) || c.Near(c.BodyBottom(t) - c.Low(t - 1), t)) ? 100 : 0);
+                (c, t) => HammerShape(c, t, false) && (c.BodyBottom(t) <= c.Low(t - 1) || c.Near(c.BodyBottom(t) - c.Low(t - 1), t)) ? 100 : 0);
         }
 
         public static int CdlHangingManLookback() { return CandleLookback(2); }
@@ -330,7 +335,7 @@ namespace TAPInternal
         public static bool CdlHangingMan(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
         {
             return Pattern(startIdx, endIdx, outRow, CdlHangingManLookback(), output, ref outBegIdx, ref outNbElement, inputs,
-                (c, t) => HammerShape(c, t) && (c.BodyBottom(t) >= c.High(t - 1) || c.Near(c.BodyBottom(t) - c.High(t - 1), t)) ? -100 : 0);
+                (c, t) => HammerShape(c, t, false) && (c.BodyBottom(t) >= c.High(t - 1) || c.Near(c.BodyBottom(t) - c.High(t - 1), t)) ? -100 : 0);
         }
 
         public static int CdlHaramiLookback() { return CandleLookback(2); }

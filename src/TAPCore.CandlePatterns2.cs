@@ -75,7 +75,7 @@ namespace TAPInternal
         public static bool CdlInvertedHammer(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
         {
             return Pattern(startIdx, endIdx, outRow, CdlInvertedHammerLookback(), output, ref outBegIdx, ref outNbElement, inputs,
-                (c, t) => c.ShortBody(t) && c.VeryLongShadow(c.UpperShadow(t), t) && c.VeryShortShadow(c.LowerShadow(t), t) && c.BodyGapDown(t) ? 100 : 0);
+                (c, t) => HammerShape(c, t, true) && c.BodyGapDown(t) ? 100 : 0);
         }
 
         public static int CdlKickingLookback() { return CandleLookback(2); }
@@ -212,7 +212,7 @@ namespace TAPInternal
         public static bool CdlShootingStar(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
         {
             return Pattern(startIdx, endIdx, outRow, CdlShootingStarLookback(), output, ref outBegIdx, ref outNbElement, inputs,
-                (c, t) => c.ShortBody(t) && c.VeryLongShadow(c.UpperShadow(t), t) && c.VeryShortShadow(c.LowerShadow(t), t) && c.BodyGapUp(t) ? -100 : 0);
+                (c, t) => HammerShape(c, t, true) && c.BodyGapUp(t) ? -100 : 0);
         }
 
         public static int CdlShortLineLookback() { return CandleLookback(1); }
