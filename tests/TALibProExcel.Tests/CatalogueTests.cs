@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using AddinExpress.MSO;
-using Microsoft.Win32;
-using TAPInternal;
 using Xunit;
 
 namespace TALibProExcel.Tests
@@ -43,32 +41,14 @@ namespace TALibProExcel.Tests
         [Fact]
         public void SavedCalculationOrderIsAppliedAtInitialization()
         {
-            FieldInfo loaded = typeof(XLLModule).GetField("mLoadConfigDone", BindingFlags.NonPublic | BindingFlags.Static);
-            RegistryKey key = Registry.CurrentUser.CreateSubKey("TicTacTec\\TAPExcel\\Options");
-            object saved = key.GetValue("CalculationOrder");
-            bool wasLoaded = (bool)loaded.GetValue(null), topToBottom = XLLModule.CalculationOrderTopToBottom;
-            TAPCore.UnstablePeriodSetting unstable = TAPCore.UnstablePeriod;
-            int unstableValue = TAPCore.UnstablePeriodFixedValue;
-            try
+            Sheet.WithOptions(() =>
             {
-                key.SetValue("CalculationOrder", 0);
-                loaded.SetValue(null, false);
+                XLLModule.CalculationOrderTopToBottom = false;
+                XLLModule.SaveConfig();
                 XLLModule.CalculationOrderTopToBottom = true;
                 new XLLModule().Initialize();
                 Assert.False(XLLModule.CalculationOrderTopToBottom);
-            }
-            finally
-            {
-                if (saved == null)
-                    key.DeleteValue("CalculationOrder", false);
-                else
-                    key.SetValue("CalculationOrder", saved);
-                key.Close();
-                loaded.SetValue(null, wasLoaded);
-                XLLModule.CalculationOrderTopToBottom = topToBottom;
-                TAPCore.UnstablePeriod = unstable;
-                TAPCore.UnstablePeriodFixedValue = unstableValue;
-            }
+            });
         }
     }
 }

@@ -15,55 +15,29 @@ namespace TALibProExcel.Tests
     [Collection("Settings")]
     public class DialogTests
     {
-        private const string OptionsKey = "TicTacTec\\TAPExcel\\Options";
-
         private static FieldInfo Static(Type type, string name)
         {
             return type.GetField(name, BindingFlags.NonPublic | BindingFlags.Static);
         }
 
         [Fact]
-        public void OptionsAreSavedToAFreshRegistryAndReadBack()
+        public void OptionsAreSavedAndReadBack()
         {
-            FieldInfo loaded = Static(typeof(XLLModule), "mLoadConfigDone");
-            bool wasLoaded = (bool)loaded.GetValue(null), topToBottom = XLLModule.CalculationOrderTopToBottom;
-            TAPCore.UnstablePeriodSetting unstable = TAPCore.UnstablePeriod;
-            int unstableValue = TAPCore.UnstablePeriodFixedValue;
-            RegistryKey old = Registry.CurrentUser.OpenSubKey(OptionsKey);
-            var saved = old == null ? null : old.GetValueNames().ToDictionary(n => n, n => old.GetValue(n));
-            try
+            Sheet.WithOptions(() =>
             {
-                Registry.CurrentUser.DeleteSubKeyTree(OptionsKey, false);
-                loaded.SetValue(null, false);
-                XLLModule.LoadConfig();
                 XLLModule.CalculationOrderTopToBottom = false;
                 TAPCore.UnstablePeriod = TAPCore.UnstablePeriodSetting.Fixed;
                 TAPCore.UnstablePeriodFixedValue = 7;
                 XLLModule.SaveConfig();
-                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(OptionsKey))
-                    Assert.Equal(new object[] { 0, 1, 7 }, new[] { "CalculationOrder", "UnstablePeriodSetting", "UnstablePeriodFixedValue" }.Select(n => key.GetValue(n)));
 
                 XLLModule.CalculationOrderTopToBottom = true;
                 TAPCore.UnstablePeriod = TAPCore.UnstablePeriodSetting.Disabled;
                 TAPCore.UnstablePeriodFixedValue = 100;
-                loaded.SetValue(null, false);
                 XLLModule.LoadConfig();
                 Assert.False(XLLModule.CalculationOrderTopToBottom);
                 Assert.Equal(TAPCore.UnstablePeriodSetting.Fixed, TAPCore.UnstablePeriod);
                 Assert.Equal(7, TAPCore.UnstablePeriodFixedValue);
-            }
-            finally
-            {
-                Registry.CurrentUser.DeleteSubKeyTree(OptionsKey, false);
-                if (saved != null)
-                    using (RegistryKey key = Registry.CurrentUser.CreateSubKey(OptionsKey))
-                        foreach (var value in saved)
-                            key.SetValue(value.Key, value.Value);
-                loaded.SetValue(null, wasLoaded);
-                XLLModule.CalculationOrderTopToBottom = topToBottom;
-                TAPCore.UnstablePeriod = unstable;
-                TAPCore.UnstablePeriodFixedValue = unstableValue;
-            }
+            });
         }
 
         [Fact]

@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using TAPInternal;
 using AddinExpress.MSO;
 using TALibProExcel;
 
@@ -49,6 +51,33 @@ namespace TALibProExcel.Tests
             for (int i = 0; i < count; i++)
                 close[i] = price += random.NextDouble() * 4 - 2 + Math.Sin(i / 7.0);
             return close;
+        }
+
+        /// <summary>
+        /// Runs a test that changes the options, then puts back and saves the options it found.
+        /// The test starts with the saved options loaded and free to be loaded again.
+        /// </summary>
+        internal static void WithOptions(Action test)
+        {
+            FieldInfo loaded = typeof(XLLModule).GetField("mLoadConfigDone", BindingFlags.NonPublic | BindingFlags.Static);
+            loaded.SetValue(null, false);
+            XLLModule.LoadConfig();
+            bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+            TAPCore.UnstablePeriodSetting unstable = TAPCore.UnstablePeriod;
+            int unstableValue = TAPCore.UnstablePeriodFixedValue;
+            try
+            {
+                loaded.SetValue(null, false);
+                test();
+            }
+            finally
+            {
+                XLLModule.CalculationOrderTopToBottom = topToBottom;
+                TAPCore.UnstablePeriod = unstable;
+                TAPCore.UnstablePeriodFixedValue = unstableValue;
+                XLLModule.SaveConfig();
+                loaded.SetValue(null, true);
+            }
         }
 
         internal static void Near(double expected, double actual, double tolerance = 1e-9)
