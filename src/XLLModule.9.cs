@@ -178,7 +178,7 @@ namespace TALibProExcel
 
 						int nbElement_temp = 0, begIdx_temp = 0;
 
-						// Rows from outNbElement_padding onward are written by the core. The
+						// Rows from outBegIdx_padding onward are written by the core. The
 						// shortfall fill below covers any rows it did not reach.
 						boolRes = TAPInternal.TAPCore.CdlXSideGap3Methods(outBegIdx, outBegIdx_padding, outNbElement_padding, result, ref begIdx_temp, ref nbElement_temp, OpenRange, HighRange, LowRange, CloseRange);
 						/* If the returned count differs from our chosen valrange, fill the remaining cells with #N/A */
