@@ -141,7 +141,7 @@ namespace TAPInternal
         public static bool Cdl3Inside(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
         {
             return Pattern(startIdx, endIdx, outRow, Cdl3InsideLookback(), output, ref outBegIdx, ref outNbElement, inputs,
-                (c, t) => { int h = Harami(c, t - 1, false); return h * (c.Close(t) - c.Open(t - 2)) > 0 ? h : 0; });
+                (c, t) => { int h = Harami(c, t - 1, false); return h * (c.Close(t) - c.Open(t - 2)) > 0 && h * c.Color(t) > 0 ? h : 0; });
         }
 
         public static int Cdl3LineStrikeLookback() { return CandleLookback(4); }
@@ -162,7 +162,7 @@ namespace TAPInternal
         public static bool Cdl3Outside(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
         {
             return Pattern(startIdx, endIdx, outRow, Cdl3OutsideLookback(), output, ref outBegIdx, ref outNbElement, inputs,
-                (c, t) => { int e = Engulfing(c, t - 1); return e * (c.Close(t) - c.Close(t - 1)) > 0 ? e : 0; });
+                (c, t) => { int e = Engulfing(c, t - 1); return e * (c.Close(t) - c.Close(t - 1)) > 0 && e * c.Color(t) > 0 ? e : 0; });
         }
 
         public static int Cdl3StarsInSouthLookback() { return CandleLookback(3); }
@@ -376,15 +376,15 @@ namespace TAPInternal
         public static int CdlHikkakeModLookback() { return CandleLookback(4); }
 
         /// <summary>
-        /// Two inside candles in a row, the second closing near its low (bullish) or high (bearish),
+        /// Two inside candles in a row, the first closing near its low (bullish) or high (bearish),
         /// then one with a lower (or higher) high and low.
         /// </summary>
         public static bool CdlHikkakeMod(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
         {
             return Pattern(startIdx, endIdx, outRow, CdlHikkakeModLookback(), output, ref outBegIdx, ref outNbElement, inputs,
                 (c, t) => Hikkake(c, t, CdlHikkakeModLookback(), (k, u) => !InsideBar(k, u - 2) || !InsideBar(k, u - 1) ? 0
-                    : Moves(k, u, -1) && k.Near(k.Close(u - 1) - k.Low(u - 1), u - 1) ? 100
-                    : Moves(k, u, 1) && k.Near(k.High(u - 1) - k.Close(u - 1), u - 1) ? -100 : 0));
+                    : Moves(k, u, -1) && k.Near(k.Close(u - 2) - k.Low(u - 2), u - 2) ? 100
+                    : Moves(k, u, 1) && k.Near(k.High(u - 2) - k.Close(u - 2), u - 2) ? -100 : 0));
         }
     }
 }

@@ -58,7 +58,7 @@ namespace TAPInternal
         public static bool CdlIdentical3Crows(int startIdx, int endIdx, int outRow, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
         {
             return Pattern(startIdx, endIdx, outRow, CdlIdentical3CrowsLookback(), output, ref outBegIdx, ref outNbElement, inputs,
-                (c, t) => Enumerable.Range(t - 2, 3).All(i => c.Black(i) && c.VeryShortShadow(c.LowerShadow(i), i))
+                (c, t) => Enumerable.Range(t - 2, 3).All(i => c.Black(i) && ShavenEnd(c, i, false) != 0)
                     && Enumerable.Range(t - 1, 2).All(i => c.Close(i) < c.Close(i - 1) && c.Equal(c.Open(i) - c.Close(i - 1), i - 1)) ? -100 : 0);
         }
 

@@ -256,20 +256,17 @@ namespace TAPInternal
             double factor = isLong ? Math.Min(initLong, maxLong) : Math.Min(initShort, maxShort);
             for (int t = 1; t < high.Length; t++)
             {
-                if (t > 1)
+                if (t > 1 && (isLong ? high[t] > extreme : low[t] < extreme))
                 {
-                    if (isLong ? high[t] > extreme : low[t] < extreme)
-                    {
-                        extreme = isLong ? high[t] : low[t];
-                        factor = isLong ? Math.Min(factor + stepLong, maxLong) : Math.Min(factor + stepShort, maxShort);
-                    }
-                    if (isLong ? low[t] <= sar : high[t] >= sar)
-                    {
-                        isLong = !isLong;
-                        sar = extreme * (isLong ? 1 - offset : 1 + offset);
-                        extreme = isLong ? high[t] : low[t];
-                        factor = isLong ? Math.Min(initLong, maxLong) : Math.Min(initShort, maxShort);
-                    }
+                    extreme = isLong ? high[t] : low[t];
+                    factor = isLong ? Math.Min(factor + stepLong, maxLong) : Math.Min(factor + stepShort, maxShort);
+                }
+                if (isLong ? low[t] <= sar : high[t] >= sar)
+                {
+                    isLong = !isLong;
+                    sar = extreme * (isLong ? 1 - offset : 1 + offset);
+                    extreme = isLong ? high[t] : low[t];
+                    factor = isLong ? Math.Min(initLong, maxLong) : Math.Min(initShort, maxShort);
                 }
                 result[t] = signed && !isLong ? -sar : sar;
                 sar += factor * (extreme - sar);

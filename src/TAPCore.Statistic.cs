@@ -12,9 +12,18 @@ namespace TAPInternal
         /// </summary>
         private static double[] VarianceSeries(double[] x, int begin, int period)
         {
-            double[] sum = RollingSum(x, begin, period);
-            double[] sumOfSquares = RollingSum(Each(t => x[t] * x[t], x.Length), begin, period);
-            return Each(t => sumOfSquares[t] / period - (sum[t] / period) * (sum[t] / period), x.Length);
+            double[] result = NewSeries(x.Length);
+            for (int t = begin + period - 1; t < x.Length; t++)
+            {
+                double mean = 0, sumOfSquares = 0;
+                for (int i = t - period + 1; i <= t; i++)
+                    mean += x[i];
+                mean /= period;
+                for (int i = t - period + 1; i <= t; i++)
+                    sumOfSquares += (x[i] - mean) * (x[i] - mean);
+                result[t] = sumOfSquares / period;
+            }
+            return result;
         }
 
         /// <summary>

@@ -146,6 +146,9 @@ namespace TALibProExcel.Tests
 
             Assert.Equal(100, Last(X.TA_CDL3INSIDE, 12, (102, 102.2, 99.8, 100), (100.5, 101.2, 100.3, 101), (101, 102.5, 100.9, 102.3)));
             Assert.Equal(100, Last(X.TA_CDL3OUTSIDE, 12, (101, 101.2, 99.8, 100), (99.8, 101.5, 99.6, 101.3), (101.3, 102.2, 101.2, 102)));
+            // A black third candle does not confirm an upturn.
+            Assert.Equal(0, Last(X.TA_CDL3INSIDE, 12, (87.6, 87.8, 84.4, 84.6), (85.4, 86.2, 85.2, 86), (88.9, 89, 88, 88.2)));
+            Assert.Equal(0, Last(X.TA_CDL3OUTSIDE, 12, (87.6, 87.8, 86.4, 86.6), (86.2, 88.4, 86, 88.2), (89, 89.1, 88.2, 88.4)));
             Assert.Equal(-100, Last(X.TA_CDL2CROWS, 12, (100, 102.2, 99.8, 102), (102.8, 103.2, 102.4, 102.5), (102.7, 102.8, 100.8, 101)));
             Assert.Equal(100, Last(X.TA_CDL3STARSINSOUTH, 12, (103, 103.2, 97.9, 100.5), (101, 101.1, 99, 99.6), (100, 100.05, 99.55, 99.6)));
         }
@@ -162,8 +165,11 @@ namespace TALibProExcel.Tests
             // Setup, a candle that does not confirm, the confirming close above the inside high, then nothing.
             Assert.Equal(new double[] { 100, 0, 200, 0 }, Signals(X.TA_CDLHIKKAKE, 12,
                 (100, 102, 98, 101), (100.5, 101.5, 99, 101), (100.5, 101, 98.5, 99), (99.5, 100.5, 98.4, 100), (100, 102, 99.8, 101.8), Ordinary));
+            // The modified setup needs the candle before the inside one to close near its low.
             Assert.Equal(new double[] { 100, 200 }, Signals(X.TA_CDLHIKKAKEMOD, 13,
-                (100, 103, 97, 101), (100.5, 102, 98, 101), (100.5, 101.5, 98.5, 98.6), (98.6, 101, 98, 99), (99, 102, 98.8, 101.8)));
+                (112.1, 115.1, 111.1, 114.1), (114.1, 114.6, 111.6, 111.7), (112.3, 114.1, 112.1, 113.6), (113.5, 113.8, 111.8, 112), (112.1, 114.5, 112, 114.4)));
+            Assert.Equal(new double[] { 0, 0 }, Signals(X.TA_CDLHIKKAKEMOD, 13,
+                (112.1, 115.1, 111.1, 114.1), (114.1, 114.6, 111.6, 114.5), (112.3, 114.1, 112.1, 112.2), (113.5, 113.8, 111.8, 112), (112.1, 114.5, 112, 114.4)));
         }
     }
 }

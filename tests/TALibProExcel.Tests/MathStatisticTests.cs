@@ -112,6 +112,10 @@ namespace TALibProExcel.Tests
         {
             Expect(F.TA_STDDEV(Range(Data), 5.0, 2.0), 4, t => 2 * Math.Sqrt(Covariance(Window(Data, t, 5), Window(Data, t, 5))));
             Expect(F.TA_STDDEV(Range(0.1, 0.1, 0.1, 0.1), 3.0), 2, t => 0);
+            // A price near 50000 moving by cents, late in a long series: no loss to cancellation.
+            double[] cents = Enumerable.Range(0, 60).Select(i => 50000 + (i * 7 % 5) / 100.0).ToArray();
+            Expect(F.TA_VAR(Range(cents), 5.0), 4, t => Covariance(Window(cents, t, 5), Window(cents, t, 5)));
+            Assert.Equal(0, Column(F.TA_STDDEV(Range(Data.Concat(new[] { 99.7, 99.7 }).ToArray()), 2.0)).Last());
             Expect(F.TA_CORREL(Range(Data), Range(Data), 10.0), 9, t => 1);
             Expect(F.TA_CORREL(Range(Data), Range(Other), 10.0), 9, t =>
             {

@@ -136,8 +136,11 @@ namespace TALibProExcel.Tests
             Near(8.5, Column(F.TA_SAREXT(high, low, 8.5, null, null, null, null, null, null, null))[1]);
             Near(-20, Column(F.TA_SAREXT(high, low, -20, null, null, null, null, null, null, null))[1]);
             Near(-19.79, Column(F.TA_SAREXT(high, low, -20, null, null, null, null, null, null, null))[2]);
-            // The low falling more than the high rose starts short, at the first high.
-            Near(10, Column(F.TA_SAR(high, Range(9, 7.5, 10.5, 11, 9, 8, 7.5), null, null))[1]);
+            // The low falling more than the high rose starts short, at the first high; row 1's
+            // high goes through it and reverses to long at the short's lowest low.
+            object[] shortHigh = Range(50.2028, 50.4805, 50.4612, 50.70, 50.90), shortLow = Range(49.9922, 49.6311, 49.4091, 50.00, 50.30);
+            Near(49.6311, Column(F.TA_SAR(shortHigh, shortLow, null, null))[1]);
+            Near(49.6311, Column(F.TA_SAREXT(shortHigh, shortLow, null, null, null, null, null, null, null, null))[1]);
             Assert.Equal(Value, F.TA_SAR(high, low, -0.02, null)[0, 0]);
             Assert.Equal(Value, F.TA_SAREXT(high, low, null, null, null, null, null, null, null, -0.2)[0, 0]);
         }
