@@ -195,7 +195,7 @@ namespace TAPInternal
             double[] x = Read(startIdx, endIdx, inputs)[0];
             double[] middle = Ma(x, 0, period, maType);
             double[] variance = VarianceSeries(x, 0, period);
-            Func<double, double[]> band = k => Each(t => middle[t] + k * Math.Sqrt(Math.Max(variance[t], 0)), x.Length);
+            Func<double, double[]> band = k => Each(t => middle[t] + k * Math.Sqrt(variance[t]), x.Length);
             return Write(lookback, outRow, output, ref outBegIdx, ref outNbElement, band(nbDevUp), middle, band(-nbDevDn));
         }
 

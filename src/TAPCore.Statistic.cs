@@ -48,8 +48,7 @@ namespace TAPInternal
         }
 
         /// <summary>
-        /// The square root of the population variance, times nbDev (a variance that rounding
-        /// leaves just below 0 counts as 0).
+        /// The square root of the population variance, times nbDev.
         /// </summary>
         public static bool StdDev(int startIdx, int endIdx, int outRow, int period, double nbDev, object[,] output, ref int outBegIdx, ref int outNbElement, params object[][] inputs)
         {
@@ -57,7 +56,7 @@ namespace TAPInternal
             if (lookback < 0)
                 return false;
             double[] variance = VarianceSeries(Read(startIdx, endIdx, inputs)[0], 0, period);
-            return Write(lookback, outRow, output, ref outBegIdx, ref outNbElement, Each(t => Math.Sqrt(Math.Max(variance[t], 0)) * nbDev, variance.Length));
+            return Write(lookback, outRow, output, ref outBegIdx, ref outNbElement, Each(t => Math.Sqrt(variance[t]) * nbDev, variance.Length));
         }
 
         /// <summary>
