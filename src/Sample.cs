@@ -21,7 +21,8 @@ namespace TALibProExcel
                 // When the sheet is ordered bottom to top, the inputs are reversed in place so the
                 // core always sees the oldest value first. This mutates the caller's arrays, and
                 // it happens before the lock is taken.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(HighRange);
                     Array.Reverse(LowRange);
@@ -96,7 +97,7 @@ namespace TALibProExcel
                         if (success)
                         {
                             //Revert first dimension.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (secondIdx = 0; secondIdx < 1; secondIdx++)
                                 {
@@ -158,7 +159,8 @@ namespace TALibProExcel
                     return _paramErr;
                 }
 
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(HighRange);
                     Array.Reverse(LowRange);
@@ -230,7 +232,7 @@ namespace TALibProExcel
                         if (success)
                         {
                             //Revert first dimension.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (secondIdx = 0; secondIdx < 1; secondIdx++)
                                 {
@@ -282,7 +284,8 @@ namespace TALibProExcel
                     return _paramErr;
                 }
 
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(InputRange);
                 }
@@ -348,7 +351,7 @@ namespace TALibProExcel
                         if (success)
                         {
                             //Revert first dimension.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (secondIdx = 0; secondIdx < 1; secondIdx++)
                                 {
@@ -384,7 +387,8 @@ namespace TALibProExcel
             /// </summary>
             public static object[,] TA_WCLPRICE(object[] HighRange, object[] LowRange, object[] CloseRange)
             {
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(HighRange);
                     Array.Reverse(LowRange);
@@ -452,7 +456,7 @@ namespace TALibProExcel
                         if (success)
                         {
                             //Revert first dimension.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (secondIdx = 0; secondIdx < 1; secondIdx++)
                                 {
@@ -496,7 +500,8 @@ namespace TALibProExcel
                     return _paramErr;
                 }
 
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(HighRange);
                     Array.Reverse(LowRange);
@@ -566,7 +571,7 @@ namespace TALibProExcel
                         if (success)
                         {
                             //Revert first dimension.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (secondIdx = 0; secondIdx < 1; secondIdx++)
                                 {
@@ -611,7 +616,8 @@ namespace TALibProExcel
                 }
 
                 // Only one range is reversed here, because this function takes a single input.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(InputRange);
                 }
@@ -677,7 +683,7 @@ namespace TALibProExcel
                         if (success)
                         {
                             //Revert first dimension.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (secondIdx = 0; secondIdx < 1; secondIdx++)
                                 {

@@ -35,7 +35,8 @@ namespace TALibProExcel
                 // Array.Reverse works in place, so InputRange stays reversed for the rest of this
                 // call and the core always sees it in top-to-bottom order. The parameter checks
                 // run before this, so a #VALUE! return from them leaves InputRange untouched.
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                     Array.Reverse(InputRange);
 
                 // From here on, every return releases the lock first, and the catch releases it
@@ -96,7 +97,7 @@ namespace TALibProExcel
 						{
 							// Flipping the rows restores the caller's bottom-to-top order, so each
 							// result sits beside the input row it belongs to.
-							if (!XLLModule.CalculationOrderTopToBottom) // Reverse the output
+							if (!topToBottom) // Reverse the output
 							{
 								for (int j = 0; j < outCols; j++)
 								{
@@ -149,7 +150,8 @@ namespace TALibProExcel
 
                 // As above, this reverses the caller's InputRange array in place, and the output
                 // is flipped back only on success.
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                     Array.Reverse(InputRange);
 
                 Locks.AcquireByUDF();
@@ -190,7 +192,7 @@ namespace TALibProExcel
 
 						if (ret)
 						{
-							if (!XLLModule.CalculationOrderTopToBottom) // Reverse the output
+							if (!topToBottom) // Reverse the output
 							{
 								for (int j = 0; j < outCols; j++)
 								{
@@ -234,7 +236,8 @@ namespace TALibProExcel
                     return ret;
                 }
 
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                     Array.Reverse(InputRange);
 
                 Locks.AcquireByUDF();
@@ -277,7 +280,7 @@ namespace TALibProExcel
 
 						if (ret)
 						{
-							if (!XLLModule.CalculationOrderTopToBottom) // Reverse the output
+							if (!topToBottom) // Reverse the output
 							{
 								for (int j = 0; j < outCols; j++)
 								{
@@ -311,7 +314,8 @@ namespace TALibProExcel
             )
             {
 
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                     Array.Reverse(InputRange);
 
                 Locks.AcquireByUDF();
@@ -354,7 +358,7 @@ namespace TALibProExcel
 
 						if (ret)
 						{
-							if (!XLLModule.CalculationOrderTopToBottom) // Reverse the output
+							if (!topToBottom) // Reverse the output
 							{
 								for (int j = 0; j < outCols; j++)
 								{
@@ -387,7 +391,8 @@ namespace TALibProExcel
             )
             {
 
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                     Array.Reverse(InputRange);
 
                 Locks.AcquireByUDF();
@@ -428,7 +433,7 @@ namespace TALibProExcel
 
 						if (ret)
 						{
-							if (!XLLModule.CalculationOrderTopToBottom) // Reverse the output
+							if (!topToBottom) // Reverse the output
 							{
 								for (int j = 0; j < outCols; j++)
 								{
@@ -485,7 +490,8 @@ namespace TALibProExcel
                     return ret;
                 }
 
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                     Array.Reverse(InputRange);
 
                 Locks.AcquireByUDF();
@@ -526,7 +532,7 @@ namespace TALibProExcel
 
 						if (ret)
 						{
-							if (!XLLModule.CalculationOrderTopToBottom) // Reverse the output
+							if (!topToBottom) // Reverse the output
 							{
 								for (int j = 0; j < outCols; j++)
 								{
@@ -590,7 +596,8 @@ namespace TALibProExcel
                     return ret;
                 }
 
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                     Array.Reverse(InputRange);
 
                 Locks.AcquireByUDF();
@@ -635,7 +642,7 @@ namespace TALibProExcel
 
 						if (ret)
 						{
-							if (!XLLModule.CalculationOrderTopToBottom) // Reverse the output
+							if (!topToBottom) // Reverse the output
 							{
 								for (int j = 0; j < outCols; j++)
 								{
@@ -730,7 +737,8 @@ namespace TALibProExcel
                     return ret;
                 }
 
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                     Array.Reverse(InputRange);
 
                 Locks.AcquireByUDF();
@@ -773,7 +781,7 @@ namespace TALibProExcel
 
 						if (ret)
 						{
-							if (!XLLModule.CalculationOrderTopToBottom) // Reverse the output
+							if (!topToBottom) // Reverse the output
 							{
 								for (int j = 0; j < outCols; j++)
 								{
@@ -817,7 +825,8 @@ namespace TALibProExcel
                     return ret;
                 }
 
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                     Array.Reverse(InputRange);
 
                 Locks.AcquireByUDF();
@@ -860,7 +869,7 @@ namespace TALibProExcel
 
 						if (ret)
 						{
-							if (!XLLModule.CalculationOrderTopToBottom) // Reverse the output
+							if (!topToBottom) // Reverse the output
 							{
 								for (int j = 0; j < outCols; j++)
 								{

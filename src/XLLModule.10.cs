@@ -41,7 +41,8 @@ namespace TALibProExcel
 
 		  // if we use automatic calculation order, reverse each primary input array (array of priceHighs/Lows or each indicator's input arrayInReal
 
-		  if (!CalculationOrderTopToBottom)
+		  bool topToBottom = CalculationOrderTopToBottom;
+		  if (!topToBottom)
 		  {
 			  // The array is reversed in place before the lock is taken. From here on, every use
 			  // of InputRange, including the core call, sees the rows in reverse order.
@@ -136,7 +137,7 @@ namespace TALibProExcel
 					  // Integer halving leaves the middle row of an odd count in place: 5 rows
 					  // swap 0 with 4 and 1 with 3, and row 2 stays. The #N/A rows that led the
 					  // reversed order therefore end up at the bottom of the returned column.
-					  if (!CalculationOrderTopToBottom)
+					  if (!topToBottom)
 					  {
 						  // reverse outputs to normalize them
 						  object scratch;
@@ -207,7 +208,8 @@ namespace TALibProExcel
 
 		  // if we use automatic calculation order, reverse each primary input array (array of priceHighs/Lows or each indicator's input arrayInReal
 
-		  if (!CalculationOrderTopToBottom)
+		  bool topToBottom = CalculationOrderTopToBottom;
+		  if (!topToBottom)
 		  {
 			  // Both ranges are reversed together so that row k of each still refers to the same
 			  // worksheet row. Reversing only one would pair mismatched values.
@@ -280,7 +282,7 @@ namespace TALibProExcel
 
 				  if (result == true)
 				  {
-					  if (!CalculationOrderTopToBottom)
+					  if (!topToBottom)
 					  {
 						  // reverse outputs to normalize them
 						  object scratch;
@@ -329,7 +331,8 @@ namespace TALibProExcel
 
 		  // if we use automatic calculation order, reverse each primary input array (array of priceHighs/Lows or each indicator's input arrayInReal
 
-		  if (!CalculationOrderTopToBottom)
+		  bool topToBottom = CalculationOrderTopToBottom;
+		  if (!topToBottom)
 		  {
 			  System.Array.Reverse(InputRange);
 		  }
@@ -395,7 +398,7 @@ namespace TALibProExcel
 
 				  if (result == true)
 				  {
-					  if (!CalculationOrderTopToBottom)
+					  if (!topToBottom)
 					  {
 						  // reverse outputs to normalize them
 						  object scratch;
@@ -444,7 +447,8 @@ namespace TALibProExcel
 
 		  // if we use automatic calculation order, reverse each primary input array (array of priceHighs/Lows or each indicator's input arrayInReal
 
-		  if (!CalculationOrderTopToBottom)
+		  bool topToBottom = CalculationOrderTopToBottom;
+		  if (!topToBottom)
 		  {
 			  System.Array.Reverse(InputRange);
 		  }
@@ -510,7 +514,7 @@ namespace TALibProExcel
 
 				  if (result == true)
 				  {
-					  if (!CalculationOrderTopToBottom)
+					  if (!topToBottom)
 					  {
 						  // reverse outputs to normalize them
 						  object scratch;
@@ -550,7 +554,8 @@ namespace TALibProExcel
 
 		  // if we use automatic calculation order, reverse each primary input array (array of priceHighs/Lows or each indicator's input arrayInReal
 
-		  if (!CalculationOrderTopToBottom)
+		  bool topToBottom = CalculationOrderTopToBottom;
+		  if (!topToBottom)
 		  {
 			  // High and low are reversed together to keep each row's pair aligned.
 			  System.Array.Reverse(HighRange);
@@ -620,7 +625,7 @@ namespace TALibProExcel
 
 				  if (result == true)
 				  {
-					  if (!CalculationOrderTopToBottom)
+					  if (!topToBottom)
 					  {
 						  // reverse outputs to normalize them
 						  object scratch;
@@ -669,7 +674,8 @@ namespace TALibProExcel
 
 		  // if we use automatic calculation order, reverse each primary input array (array of priceHighs/Lows or each indicator's input arrayInReal
 
-		  if (!CalculationOrderTopToBottom)
+		  bool topToBottom = CalculationOrderTopToBottom;
+		  if (!topToBottom)
 		  {
 			  // All four ranges are reversed together so that high, low, close and volume of one
 			  // row stay aligned. Leaving any of them out would mix rows.
@@ -742,7 +748,7 @@ namespace TALibProExcel
 
 				  if (result == true)
 				  {
-					  if (!CalculationOrderTopToBottom)
+					  if (!topToBottom)
 					  {
 						  // reverse outputs to normalize them
 						  object scratch;
@@ -790,7 +796,8 @@ namespace TALibProExcel
 
 		  // if we use automatic calculation order, reverse each primary input array (array of priceHighs/Lows or each indicator's input arrayInReal
 
-		  if (!CalculationOrderTopToBottom)
+		  bool topToBottom = CalculationOrderTopToBottom;
+		  if (!topToBottom)
 		  {
 			  System.Array.Reverse(InputRange);
 		  }
@@ -856,7 +863,7 @@ namespace TALibProExcel
 
 				  if (result == true)
 				  {
-					  if (!CalculationOrderTopToBottom)
+					  if (!topToBottom)
 					  {
 						  // reverse outputs to normalize them
 						  object scratch;
@@ -905,7 +912,8 @@ namespace TALibProExcel
 
 		  // if we use automatic calculation order, reverse each primary input array (array of priceHighs/Lows or each indicator's input arrayInReal
 
-		  if (!CalculationOrderTopToBottom)
+		  bool topToBottom = CalculationOrderTopToBottom;
+		  if (!topToBottom)
 		  {
 			  // High and low are reversed together so each row keeps its pair.
 			  System.Array.Reverse(HighRange);
@@ -974,7 +982,7 @@ namespace TALibProExcel
 
 				  if (result == true)
 				  {
-					  if (!CalculationOrderTopToBottom)
+					  if (!topToBottom)
 					  {
 						  // reverse outputs to normalize them
 						  object scratch;
@@ -1022,7 +1030,8 @@ namespace TALibProExcel
 
 		  // if we use automatic calculation order, reverse each primary input array (array of priceHighs/Lows or each indicator's input arrayInReal
 
-		  if (!CalculationOrderTopToBottom)
+		  bool topToBottom = CalculationOrderTopToBottom;
+		  if (!topToBottom)
 		  {
 			  System.Array.Reverse(InputRange);
 		  }
@@ -1088,7 +1097,7 @@ namespace TALibProExcel
 
 				  if (result == true)
 				  {
-					  if (!CalculationOrderTopToBottom)
+					  if (!topToBottom)
 					  {
 						  // reverse outputs to normalize them
 						  object scratch;
@@ -1137,7 +1146,8 @@ namespace TALibProExcel
 
 		  // if we use automatic calculation order, reverse each primary input array (array of priceHighs/Lows or each indicator's input arrayInReal
 
-		  if (!CalculationOrderTopToBottom)
+		  bool topToBottom = CalculationOrderTopToBottom;
+		  if (!topToBottom)
 		  {
 			  System.Array.Reverse(InputRange);
 		  }
@@ -1207,7 +1217,7 @@ namespace TALibProExcel
 				  {
 					  // The reversal moves rows only, not the values in them, so position values
 					  // written by the core keep whatever order they were computed in.
-					  if (!CalculationOrderTopToBottom)
+					  if (!topToBottom)
 					  {
 						  // reverse outputs to normalize them
 						  object scratch;

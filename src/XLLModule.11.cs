@@ -25,7 +25,8 @@ namespace TALibProExcel
                 // Array.Reverse works in place on the array Excel passed in. When the sheet is
                 // calculated bottom to top, the core therefore always sees the oldest row first,
                 // and the result is flipped back below.
-                if(!XLLModule.CalculationOrderTopToBottom) Array.Reverse(InputRange);
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if(!topToBottom) Array.Reverse(InputRange);
                 // Every return after this point calls ReleaseByUDF first, and the catch block
                 // releases the lock before rethrowing. Any new exit added here must do the same or
                 // the lock stays held.
@@ -77,7 +78,7 @@ namespace TALibProExcel
                         // through to #VALUE!.
                         if(success)
                         {
-                            if(!XLLModule.CalculationOrderTopToBottom)
+                            if(!topToBottom)
                             {
                                 for(int j = 0;j < outputs;j++)
                                 {
@@ -116,7 +117,8 @@ namespace TALibProExcel
                 if(!Utilities.ConvertParamToInt(TimePeriod, 30, out local_TimePeriod)) return new object[1,1]{ {ADXExcelError.xlErrValue} };           
                 // This reverses the caller's array in place, as in TA_MINMAX. The results are
                 // flipped back after a successful core call.
-                if(!XLLModule.CalculationOrderTopToBottom) Array.Reverse(InputRange);
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if(!topToBottom) Array.Reverse(InputRange);
                 Locks.AcquireByUDF(); 
                 try
                 {                                
@@ -148,7 +150,7 @@ namespace TALibProExcel
                         if(outNbElement2 != effOutputs) for(int i = outNbElement + outNbElement2;i < outNbElement + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(success)
                         {
-                            if(!XLLModule.CalculationOrderTopToBottom)
+                            if(!topToBottom)
                             {
                                 for(int j = 0;j < outputs;j++)
                                 {
@@ -185,7 +187,8 @@ namespace TALibProExcel
                 if(!Utilities.ConvertParamToInt(TimePeriod, 14, out local_TimePeriod)) return new object[1,1]{ {ADXExcelError.xlErrValue} };           
                 // All three ranges are reversed together, so row k of each input still refers to
                 // the same bar. Reversing only some of them would pair values from different rows.
-                if(!XLLModule.CalculationOrderTopToBottom) { Array.Reverse(HighRange); Array.Reverse(LowRange); Array.Reverse(CloseRange); }
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if(!topToBottom) { Array.Reverse(HighRange); Array.Reverse(LowRange); Array.Reverse(CloseRange); }
                 Locks.AcquireByUDF(); 
                 try
                 {                                
@@ -219,7 +222,7 @@ namespace TALibProExcel
                         if(outNbElement2 != effOutputs) for(int i = outNbElement + outNbElement2;i < outNbElement + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(success)
                         {
-                            if(!XLLModule.CalculationOrderTopToBottom)
+                            if(!topToBottom)
                             {
                                 for(int j = 0;j < outputs;j++)
                                 {
@@ -253,7 +256,8 @@ namespace TALibProExcel
                 int local_TimePeriod;
                 if(!Utilities.ConvertParamToInt(TimePeriod, 14, out local_TimePeriod)) return new object[1,1]{ {ADXExcelError.xlErrValue} };           
                 // Both ranges are reversed together so their rows stay aligned.
-                if(!XLLModule.CalculationOrderTopToBottom) { Array.Reverse(HighRange); Array.Reverse(LowRange); }
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if(!topToBottom) { Array.Reverse(HighRange); Array.Reverse(LowRange); }
                 Locks.AcquireByUDF(); 
                 try
                 {                                
@@ -282,7 +286,7 @@ namespace TALibProExcel
                         if(outNbElement2 != effOutputs) for(int i = outNbElement + outNbElement2;i < outNbElement + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(success)
                         {
-                            if(!XLLModule.CalculationOrderTopToBottom)
+                            if(!topToBottom)
                             {
                                 for(int j = 0;j < outputs;j++)
                                 {
@@ -315,7 +319,8 @@ namespace TALibProExcel
             {
                 int local_TimePeriod;
                 if(!Utilities.ConvertParamToInt(TimePeriod, 10, out local_TimePeriod)) return new object[1,1]{ {ADXExcelError.xlErrValue} };           
-                if(!XLLModule.CalculationOrderTopToBottom) Array.Reverse(InputRange);
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if(!topToBottom) Array.Reverse(InputRange);
                 Locks.AcquireByUDF(); 
                 try
                 {                                
@@ -346,7 +351,7 @@ namespace TALibProExcel
                         if(outNbElement2 != effOutputs) for(int i = outNbElement + outNbElement2;i < outNbElement + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(success)
                         {
-                            if(!XLLModule.CalculationOrderTopToBottom)
+                            if(!topToBottom)
                             {
                                 for(int j = 0;j < outputs;j++)
                                 {
@@ -379,7 +384,8 @@ namespace TALibProExcel
             {
                 // Both ranges are reversed in place together so that paired rows stay aligned for
                 // the product.
-                if(!XLLModule.CalculationOrderTopToBottom) { Array.Reverse(InputRange1); Array.Reverse(InputRange2); }
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if(!topToBottom) { Array.Reverse(InputRange1); Array.Reverse(InputRange2); }
                 Locks.AcquireByUDF(); 
                 try
                 {                                
@@ -409,7 +415,7 @@ namespace TALibProExcel
                         if(outNbElement2 != effOutputs) for(int i = outNbElement + outNbElement2;i < outNbElement + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(success)
                         {
-                            if(!XLLModule.CalculationOrderTopToBottom)
+                            if(!topToBottom)
                             {
                                 for(int j = 0;j < outputs;j++)
                                 {
@@ -444,7 +450,8 @@ namespace TALibProExcel
                 if(!Utilities.ConvertParamToInt(TimePeriod, 14, out local_TimePeriod)) return new object[1,1]{ {ADXExcelError.xlErrValue} };           
                 // High, low and close are reversed together to keep each bar's three values on the
                 // same row.
-                if(!XLLModule.CalculationOrderTopToBottom) { Array.Reverse(HighRange); Array.Reverse(LowRange); Array.Reverse(CloseRange); }
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if(!topToBottom) { Array.Reverse(HighRange); Array.Reverse(LowRange); Array.Reverse(CloseRange); }
                 Locks.AcquireByUDF(); 
                 try
                 {                                
@@ -474,7 +481,7 @@ namespace TALibProExcel
                         if(outNbElement2 != effOutputs) for(int i = outNbElement + outNbElement2;i < outNbElement + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(success)
                         {
-                            if(!XLLModule.CalculationOrderTopToBottom)
+                            if(!topToBottom)
                             {
                                 for(int j = 0;j < outputs;j++)
                                 {
@@ -507,7 +514,8 @@ namespace TALibProExcel
             {
                 // The price and volume ranges are reversed together. A running value over rows
                 // depends on order, so both must be read oldest first.
-                if(!XLLModule.CalculationOrderTopToBottom) { Array.Reverse(InputRange1); Array.Reverse(VolumeRange); }
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if(!topToBottom) { Array.Reverse(InputRange1); Array.Reverse(VolumeRange); }
                 Locks.AcquireByUDF(); 
                 try
                 {                                
@@ -537,7 +545,7 @@ namespace TALibProExcel
                         if(outNbElement2 != effOutputs) for(int i = outNbElement + outNbElement2;i < outNbElement + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(success)
                         {
-                            if(!XLLModule.CalculationOrderTopToBottom)
+                            if(!topToBottom)
                             {
                                 for(int j = 0;j < outputs;j++)
                                 {
@@ -571,7 +579,8 @@ namespace TALibProExcel
                 int local_TimePeriod;
                 if(!Utilities.ConvertParamToInt(TimePeriod, 14, out local_TimePeriod)) return new object[1,1]{ {ADXExcelError.xlErrValue} };           
                 // All three ranges are reversed in place together so the rows stay aligned.
-                if(!XLLModule.CalculationOrderTopToBottom) { Array.Reverse(HighRange); Array.Reverse(LowRange); Array.Reverse(CloseRange); }
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if(!topToBottom) { Array.Reverse(HighRange); Array.Reverse(LowRange); Array.Reverse(CloseRange); }
                 Locks.AcquireByUDF(); 
                 try
                 {                                
@@ -600,7 +609,7 @@ namespace TALibProExcel
                         if(outNbElement2 != effOutputs) for(int i = outNbElement + outNbElement2;i < outNbElement + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(success)
                         {
-                            if(!XLLModule.CalculationOrderTopToBottom)
+                            if(!topToBottom)
                             {
                                 for(int j = 0;j < outputs;j++)
                                 {
@@ -635,7 +644,8 @@ namespace TALibProExcel
                 if(!Utilities.ConvertParamToInt(TimePeriod, 14, out local_TimePeriod)) return new object[1,1]{ {ADXExcelError.xlErrValue} };           
                 // Both ranges are reversed together before the lock is taken, the same order as in
                 // the other functions.
-                if(!XLLModule.CalculationOrderTopToBottom) { Array.Reverse(HighRange); Array.Reverse(LowRange); }
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if(!topToBottom) { Array.Reverse(HighRange); Array.Reverse(LowRange); }
                 Locks.AcquireByUDF(); 
                 try
                 {                                
@@ -664,7 +674,7 @@ namespace TALibProExcel
                         if(outNbElement2 != effOutputs) for(int i = outNbElement + outNbElement2;i < outNbElement + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(success)
                         {
-                            if(!XLLModule.CalculationOrderTopToBottom)
+                            if(!topToBottom)
                             {
                                 for(int j = 0;j < outputs;j++)
                                 {

@@ -25,7 +25,8 @@ namespace TALibProExcel {
 				// The input is reversed in place before the lock is taken, so the core always sees
 				// oldest-first data. The output is flipped back further down, and the two steps
 				// must stay paired.
-				if (!CalculationOrderTopToBottom) Array.Reverse(InputRange);
+				bool topToBottom = CalculationOrderTopToBottom;
+				if (!topToBottom) Array.Reverse(InputRange);
 
 				// Every return path after this point must call ReleaseByUDF exactly once,
 				// including the early return for an empty output, the #VALUE! fallback and the
@@ -73,7 +74,7 @@ namespace TALibProExcel {
 							// example, with outTotalRows = 5 the loop runs j = 0 and 1, swapping
 							// rows 0↔4 and 1↔3. Row 2 stays where it is, so an odd row count needs
 							// no special case.
-							if (!CalculationOrderTopToBottom) // Flip the output data, so the top-most data points reflect the most recent market movements
+							if (!topToBottom) // Flip the output data, so the top-most data points reflect the most recent market movements
 								for (int i = 0; i < outCols; i++)
 									for (int j = 0; j < outTotalRows / 2; j++) {
 										object temp = outMain[outTotalRows - j - 1, i];
@@ -101,7 +102,8 @@ namespace TALibProExcel {
 
 				// In-place reversal so the core sees oldest-first data, paired with the flip after
 				// the core call.
-				if (!CalculationOrderTopToBottom) Array.Reverse(InputRange);
+				bool topToBottom = CalculationOrderTopToBottom;
+				if (!topToBottom) Array.Reverse(InputRange);
 
 				Locks.AcquireByUDF();
 				try {
@@ -127,7 +129,7 @@ namespace TALibProExcel {
 						if (outLen != outputSize) for (int i = outStartValidIndex + outLen; i < outStartValidIndex + outputSize; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
 
 						if (Success) {
-							if (!CalculationOrderTopToBottom) // Flip the output data, so the top-most data points reflect the most recent market movements
+							if (!topToBottom) // Flip the output data, so the top-most data points reflect the most recent market movements
 								for (int i = 0; i < outCols; i++)
 									for (int j = 0; j < outTotalRows / 2; j++) {
 										object temp = outMain[outTotalRows - j - 1, i];
@@ -151,7 +153,8 @@ namespace TALibProExcel {
 				// An omitted period defaults to 10, the same as TA_ROC.
 				if (!Utilities.ConvertParamToInt(TimePeriod, 10, out  IntTimePeriod)) return new object[,] { { ADXExcelError.xlErrValue } };
 
-				if (!CalculationOrderTopToBottom) Array.Reverse(InputRange);
+				bool topToBottom = CalculationOrderTopToBottom;
+				if (!topToBottom) Array.Reverse(InputRange);
 
 				Locks.AcquireByUDF();
 				try {
@@ -176,7 +179,7 @@ namespace TALibProExcel {
 						if (outLen != outputSize) for (int i = outStartValidIndex + outLen; i < outStartValidIndex + outputSize; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
 
 						if (Success) {
-							if (!CalculationOrderTopToBottom) // Flip the output data, so the top-most data points reflect the most recent market movements
+							if (!topToBottom) // Flip the output data, so the top-most data points reflect the most recent market movements
 								for (int i = 0; i < outCols; i++)
 									for (int j = 0; j < outTotalRows / 2; j++) {
 										object temp = outMain[outTotalRows - j - 1, i];
@@ -200,7 +203,8 @@ namespace TALibProExcel {
 				// An omitted period defaults to 10.
 				if (!Utilities.ConvertParamToInt(TimePeriod, 10, out  IntTimePeriod)) return new object[,] { { ADXExcelError.xlErrValue } };
 
-				if (!CalculationOrderTopToBottom) Array.Reverse(InputRange);
+				bool topToBottom = CalculationOrderTopToBottom;
+				if (!topToBottom) Array.Reverse(InputRange);
 
 				Locks.AcquireByUDF();
 				try {
@@ -224,7 +228,7 @@ namespace TALibProExcel {
 						if (outLen != outputSize) for (int i = outStartValidIndex + outLen; i < outStartValidIndex + outputSize; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
 
 						if (Success) {
-							if (!CalculationOrderTopToBottom) // Flip the output data, so the top-most data points reflect the most recent market movements
+							if (!topToBottom) // Flip the output data, so the top-most data points reflect the most recent market movements
 								for (int i = 0; i < outCols; i++)
 									for (int j = 0; j < outTotalRows / 2; j++) {
 										object temp = outMain[outTotalRows - j - 1, i];
@@ -248,7 +252,8 @@ namespace TALibProExcel {
 				// An omitted period defaults to 10.
 				if (!Utilities.ConvertParamToInt(TimePeriod, 10, out  IntTimePeriod)) return new object[,] { { ADXExcelError.xlErrValue } };
 
-				if (!CalculationOrderTopToBottom) Array.Reverse(InputRange);
+				bool topToBottom = CalculationOrderTopToBottom;
+				if (!topToBottom) Array.Reverse(InputRange);
 
 				Locks.AcquireByUDF();
 				try {
@@ -272,7 +277,7 @@ namespace TALibProExcel {
 						if (outLen != outputSize) for (int i = outStartValidIndex + outLen; i < outStartValidIndex + outputSize; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
 
 						if (Success) {
-							if (!CalculationOrderTopToBottom) // Flip the output data, so the top-most data points reflect the most recent market movements
+							if (!topToBottom) // Flip the output data, so the top-most data points reflect the most recent market movements
 								for (int i = 0; i < outCols; i++)
 									for (int j = 0; j < outTotalRows / 2; j++) {
 										object temp = outMain[outTotalRows - j - 1, i];
@@ -296,7 +301,8 @@ namespace TALibProExcel {
 				// An omitted period defaults to 14.
 				if (!Utilities.ConvertParamToInt(TimePeriod, 14, out  IntTimePeriod)) return new object[,] { { ADXExcelError.xlErrValue } };
 
-				if (!CalculationOrderTopToBottom) Array.Reverse(InputRange);
+				bool topToBottom = CalculationOrderTopToBottom;
+				if (!topToBottom) Array.Reverse(InputRange);
 
 				Locks.AcquireByUDF();
 				try {
@@ -321,7 +327,7 @@ namespace TALibProExcel {
 						if (outLen != outputSize) for (int i = outStartValidIndex + outLen; i < outStartValidIndex + outputSize; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
 
 						if (Success) {
-							if (!CalculationOrderTopToBottom) // Flip the output data, so the top-most data points reflect the most recent market movements
+							if (!topToBottom) // Flip the output data, so the top-most data points reflect the most recent market movements
 								for (int i = 0; i < outCols; i++)
 									for (int j = 0; j < outTotalRows / 2; j++) {
 										object temp = outMain[outTotalRows - j - 1, i];
@@ -351,7 +357,8 @@ namespace TALibProExcel {
 
 				// Both ranges must be reversed together so high and low stay aligned bar for bar.
 				// Reversing only one would pair each high with the wrong low.
-				if (!CalculationOrderTopToBottom) {
+				bool topToBottom = CalculationOrderTopToBottom;
+				if (!topToBottom) {
 					Array.Reverse(HighRange);
 					Array.Reverse(LowRange);
 				}
@@ -381,7 +388,7 @@ namespace TALibProExcel {
 						if (outLen != outputSize) for (int i = outStartValidIndex + outLen; i < outStartValidIndex + outputSize; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
 
 						if (Success) {
-							if (!CalculationOrderTopToBottom) // Flip the output data, so the top-most data points reflect the most recent market movements
+							if (!topToBottom) // Flip the output data, so the top-most data points reflect the most recent market movements
 								for (int i = 0; i < outCols; i++)
 									for (int j = 0; j < outTotalRows / 2; j++) {
 										object temp = outMain[outTotalRows - j - 1, i];
@@ -430,7 +437,8 @@ namespace TALibProExcel {
 
 				// High and low are reversed as a pair to keep bars aligned. The single output
 				// column is flipped back after the core call.
-				if (!CalculationOrderTopToBottom) {
+				bool topToBottom = CalculationOrderTopToBottom;
+				if (!topToBottom) {
 					Array.Reverse(HighRange);
 					Array.Reverse(LowRange);
 				}
@@ -459,7 +467,7 @@ namespace TALibProExcel {
 						if (outLen != outputSize) for (int i = outStartValidIndex + outLen; i < outStartValidIndex + outputSize; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
 
 						if (Success) {
-							if (!CalculationOrderTopToBottom) // Flip the output data, so the top-most data points reflect the most recent market movements
+							if (!topToBottom) // Flip the output data, so the top-most data points reflect the most recent market movements
 								for (int i = 0; i < outCols; i++)
 									for (int j = 0; j < outTotalRows / 2; j++) {
 										object temp = outMain[outTotalRows - j - 1, i];
@@ -484,7 +492,8 @@ namespace TALibProExcel {
 				// prefix.
 				if (!Utilities.ConvertParamToDouble(ValueToSkip, 0.0, out  IntValueToSkip)) return new object[,] { { ADXExcelError.xlErrValue } };
 
-				if (!CalculationOrderTopToBottom) Array.Reverse(InputRange);
+				bool topToBottom = CalculationOrderTopToBottom;
+				if (!topToBottom) Array.Reverse(InputRange);
 
 				Locks.AcquireByUDF();
 				try {
@@ -511,7 +520,7 @@ namespace TALibProExcel {
 						if (outLen != outputSize) for (int i = outStartValidIndex + outLen; i < outStartValidIndex + outputSize; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
 
 						if (Success) {
-							if (!CalculationOrderTopToBottom) // Flip the output data, so the top-most data points reflect the most recent market movements
+							if (!topToBottom) // Flip the output data, so the top-most data points reflect the most recent market movements
 								for (int i = 0; i < outCols; i++)
 									for (int j = 0; j < outTotalRows / 2; j++) {
 										object temp = outMain[outTotalRows - j - 1, i];

@@ -14,7 +14,8 @@ namespace TALibProExcel {
                 // Array.Reverse works in place, so the arrays Excel passed in are reordered here.
                 // The core routines always see the oldest row first, whichever order the sheet
                 // uses.
-                if (!XLLModule.CalculationOrderTopToBottom) {
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom) {
                     Array.Reverse(InputRange1);
                     // Both ranges must be reversed together. If only one were reversed, the rows
                     // of the two ranges would no longer line up by index.
@@ -82,7 +83,7 @@ namespace TALibProExcel {
                             // The output is mirrored back to bottom-to-top order, matching the
                             // earlier reversal of the inputs. Without it, results would line up
                             // with the wrong rows on the sheet.
-                            if (!XLLModule.CalculationOrderTopToBottom) {
+                            if (!topToBottom) {
                                 for (int i = 0; i < numDataColumns; i++) {
                                     // Only the first half of the rows is visited, and each is
                                     // swapped with its mirror. Example: with 5 rows, pairs (0,4)
@@ -115,7 +116,8 @@ namespace TALibProExcel {
             /// Single-range version of the same pattern, with one output column.
             /// </summary>
             public static System.Object[,] TA_SIN(System.Object[] InputRange) {
-                if (!XLLModule.CalculationOrderTopToBottom) {
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom) {
                     // This reorders the caller's array in place before the lock is taken.
                     Array.Reverse(InputRange);
                 }
@@ -163,7 +165,7 @@ namespace TALibProExcel {
                         if (retCode) {
                             // Undoes the input reversal so row i of the result lines up with row i
                             // of the sheet range.
-                            if (!XLLModule.CalculationOrderTopToBottom) {
+                            if (!topToBottom) {
                                 for (int i = 0; i < numDataColumns; i++) {
                                     for (int j = 0; j < outnbElement / 2; j++) {
                                         object swapHelper = outputData[outnbElement - j - 1, i];
@@ -190,7 +192,8 @@ namespace TALibProExcel {
             /// Same flow as TA_SIN, calling the Sinh core routine.
             /// </summary>
             public static System.Object[,] TA_SINH(System.Object[] InputRange) {
-                if (!XLLModule.CalculationOrderTopToBottom) {
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom) {
                     Array.Reverse(InputRange);
                 }
                 Locks.AcquireByUDF();
@@ -234,7 +237,7 @@ namespace TALibProExcel {
                             }
                         }
                         if (retCode) {
-                            if (!XLLModule.CalculationOrderTopToBottom) {
+                            if (!topToBottom) {
                                 for (int i = 0; i < numDataColumns; i++) {
                                     for (int j = 0; j < outnbElement / 2; j++) {
                                         object swapHelper = outputData[outnbElement - j - 1, i];
@@ -271,7 +274,8 @@ namespace TALibProExcel {
                     error[0, 0] = ADXExcelError.ExcelErrorValue;
                     return error;
                 }
-                if (!XLLModule.CalculationOrderTopToBottom) {
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom) {
                     Array.Reverse(InputRange);
                 }
                 Locks.AcquireByUDF();
@@ -319,7 +323,7 @@ namespace TALibProExcel {
                             // Reverses the result back to the sheet's order only after all #N/A
                             // padding is in place. The padded rows move together with the computed
                             // rows.
-                            if (!XLLModule.CalculationOrderTopToBottom) {
+                            if (!topToBottom) {
                                 for (int i = 0; i < numDataColumns; i++) {
                                     for (int j = 0; j < outnbElement / 2; j++) {
                                         object swapHelper = outputData[outnbElement - j - 1, i];
@@ -346,7 +350,8 @@ namespace TALibProExcel {
             /// Same flow as TA_SIN, calling the Sqrt core routine.
             /// </summary>
             public static System.Object[,] TA_SQRT(System.Object[] InputRange) {
-                if (!XLLModule.CalculationOrderTopToBottom) {
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom) {
                     Array.Reverse(InputRange);
                 }
                 Locks.AcquireByUDF();
@@ -389,7 +394,7 @@ namespace TALibProExcel {
                             }
                         }
                         if (retCode) {
-                            if (!XLLModule.CalculationOrderTopToBottom) {
+                            if (!topToBottom) {
                                 for (int i = 0; i < numDataColumns; i++) {
                                     for (int j = 0; j < outnbElement / 2; j++) {
                                         object swapHelper = outputData[outnbElement - j - 1, i];
@@ -430,7 +435,8 @@ namespace TALibProExcel {
                     error[0, 0] = ADXExcelError.ExcelErrorValue;
                     return error;
                 }
-                if (!XLLModule.CalculationOrderTopToBottom) {
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom) {
                     Array.Reverse(InputRange);
                 }
                 Locks.AcquireByUDF();
@@ -475,7 +481,7 @@ namespace TALibProExcel {
                         }
                         if (retCode) {
                             // Restores the caller's row order after padding.
-                            if (!XLLModule.CalculationOrderTopToBottom) {
+                            if (!topToBottom) {
                                 for (int i = 0; i < numDataColumns; i++) {
                                     for (int j = 0; j < outnbElement / 2; j++) {
                                         object swapHelper = outputData[outnbElement - j - 1, i];
@@ -537,7 +543,8 @@ namespace TALibProExcel {
                 }
                 // All three ranges are reversed together so that rows at the same index still
                 // belong to the same bar.
-                if (!XLLModule.CalculationOrderTopToBottom) {
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom) {
                     Array.Reverse(HighRange);
                     Array.Reverse(LowRange);
                     Array.Reverse(CloseRange);
@@ -589,7 +596,7 @@ namespace TALibProExcel {
                             }
                         }
                         if (retCode) {
-                            if (!XLLModule.CalculationOrderTopToBottom) {
+                            if (!topToBottom) {
                                 // Each of the two columns is mirrored separately. Rows stay paired
                                 // across the columns because both use the same swap indices.
                                 for (int i = 0; i < numDataColumns; i++) {
@@ -637,7 +644,8 @@ namespace TALibProExcel {
                     return error;
                 }
                 // The three ranges are reversed together to keep the rows aligned.
-                if (!XLLModule.CalculationOrderTopToBottom) {
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom) {
                     Array.Reverse(HighRange);
                     Array.Reverse(LowRange);
                     Array.Reverse(CloseRange);
@@ -685,7 +693,7 @@ namespace TALibProExcel {
                         }
                         if (retCode) {
                             // Mirrors both columns back to the sheet's order.
-                            if (!XLLModule.CalculationOrderTopToBottom) {
+                            if (!topToBottom) {
                                 for (int i = 0; i < numDataColumns; i++) {
                                     for (int j = 0; j < outnbElement / 2; j++) {
                                         object swapHelper = outputData[outnbElement - j - 1, i];
@@ -738,7 +746,8 @@ namespace TALibProExcel {
                     return error;
                 }
                 // Only one range to reverse, even though two columns come out.
-                if (!XLLModule.CalculationOrderTopToBottom) {
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom) {
                     Array.Reverse(InputRange);
                 }
                 Locks.AcquireByUDF();
@@ -787,7 +796,7 @@ namespace TALibProExcel {
                         if (retCode) {
                             // Both output columns are mirrored back so that each result row lines
                             // up with its input row.
-                            if (!XLLModule.CalculationOrderTopToBottom) {
+                            if (!topToBottom) {
                                 for (int i = 0; i < numDataColumns; i++) {
                                     for (int j = 0; j < outnbElement / 2; j++) {
                                         object swapHelper = outputData[outnbElement - j - 1, i];

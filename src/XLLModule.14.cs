@@ -22,7 +22,8 @@ namespace TALibProExcel
                 // other way, both inputs are reversed in place, so the caller's arrays come back
                 // reversed. Reversing them together keeps each row of the first range paired with
                 // the same row of the second.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(InputRange1);
                     Array.Reverse(InputRange2);
@@ -101,7 +102,7 @@ namespace TALibProExcel
                             // Undoes the input reversal so each output row lines up with its input
                             // row on the sheet. In that order the leading #N/A rows end up at the
                             // bottom.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (int column = 0; column < outputCount; column++)
                                 {
@@ -152,7 +153,8 @@ namespace TALibProExcel
                     return invalidParameter;
                 }
                 // Reverses the input in place when the sheet is bottom to top, as in TA_SUB.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(InputRange);
                 }
@@ -215,7 +217,7 @@ namespace TALibProExcel
                         if (success)
                         {
                             // Restores the sheet's row order before returning.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (int column = 0; column < outputCount; column++)
                                 {
@@ -267,7 +269,8 @@ namespace TALibProExcel
                     return invalidFactor;
                 }
                 // Reverses the input in place for bottom-to-top sheets.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(InputRange);
                 }
@@ -327,7 +330,7 @@ namespace TALibProExcel
                         if (success)
                         {
                             // Puts the rows back into sheet order.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (int column = 0; column < outputCount; column++)
                                 {
@@ -364,7 +367,8 @@ namespace TALibProExcel
             public static object[,] TA_TAN(object[] InputRange)
             {
                 // Reverses the input in place for bottom-to-top sheets.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(InputRange);
                 }
@@ -422,7 +426,7 @@ namespace TALibProExcel
                         if (success)
                         {
                             // Restores the sheet's row order.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (int column = 0; column < outputCount; column++)
                                 {
@@ -459,7 +463,8 @@ namespace TALibProExcel
             public static object[,] TA_TANH(object[] InputRange)
             {
                 // Reverses the input in place for bottom-to-top sheets.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(InputRange);
                 }
@@ -516,7 +521,7 @@ namespace TALibProExcel
                         if (success)
                         {
                             // Restores the sheet's row order.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (int column = 0; column < outputCount; column++)
                                 {
@@ -561,7 +566,8 @@ namespace TALibProExcel
                     return invalidParameter;
                 }
                 // Reverses the input in place for bottom-to-top sheets.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(InputRange);
                 }
@@ -620,7 +626,7 @@ namespace TALibProExcel
                         if (success)
                         {
                             // Restores the sheet's row order.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (int column = 0; column < outputCount; column++)
                                 {
@@ -658,7 +664,8 @@ namespace TALibProExcel
             {
                 // All three ranges are reversed together so each row keeps its high, low and close
                 // aligned. Reversing only some of them would mix values from different rows.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(HighRange);
                     Array.Reverse(LowRange);
@@ -721,7 +728,7 @@ namespace TALibProExcel
                         {
                             // Only the single output column is flipped back; the inputs stay
                             // reversed.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (int column = 0; column < outputCount; column++)
                                 {
@@ -765,7 +772,8 @@ namespace TALibProExcel
                     return invalidParameter;
                 }
                 // Reverses the input in place for bottom-to-top sheets.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(InputRange);
                 }
@@ -823,7 +831,7 @@ namespace TALibProExcel
                         if (success)
                         {
                             // Restores the sheet's row order.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (int column = 0; column < outputCount; column++)
                                 {
@@ -867,7 +875,8 @@ namespace TALibProExcel
                     return invalidParameter;
                 }
                 // Reverses the input in place for bottom-to-top sheets.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(InputRange);
                 }
@@ -925,7 +934,7 @@ namespace TALibProExcel
                         if (success)
                         {
                             // Restores the sheet's row order.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (int column = 0; column < outputCount; column++)
                                 {
@@ -970,7 +979,8 @@ namespace TALibProExcel
                     return invalidParameter;
                 }
                 // Reverses the input in place for bottom-to-top sheets.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(InputRange);
                 }
@@ -1028,7 +1038,7 @@ namespace TALibProExcel
                         if (success)
                         {
                             // Restores the sheet's row order.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (int column = 0; column < outputCount; column++)
                                 {

@@ -39,6 +39,7 @@ namespace TALibProExcel
                 return -1;
 
             object retValue = theKey.GetValue(name);
+            theKey.Close();
             if (retValue == null)
                 return -1;
             // A stored value that is not a registry integer makes this cast throw, which reaches
@@ -53,6 +54,7 @@ namespace TALibProExcel
             RegistryKey theKey = Registry.CurrentUser.OpenSubKey("TicTacTec\\TAPExcel\\Options", true);
             if (theKey == null) return;
             theKey.SetValue(name, theValue);
+            theKey.Close();
         }
 
         internal static void LoadConfig()

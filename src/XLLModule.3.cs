@@ -34,7 +34,8 @@ namespace TALibProExcel
                 // Array.Reverse works in place on the arrays passed in, so a bottom-to-top sheet
                 // reaches CalculateIO and the core in top-to-bottom order. The output is flipped
                 // back only on the success path below.
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(HighRange);
                     Array.Reverse(LowRange);
@@ -119,7 +120,7 @@ namespace TALibProExcel
                             // lEnd 5, rows 0 and 4 swap, rows 1 and 3 swap, and row 2 stays. The
                             // leading #N/A rows end up at the bottom, beside the rows that were
                             // processed first.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (int i = 0; i < oneOutput; i++)
                                 {
@@ -160,7 +161,8 @@ namespace TALibProExcel
             /// </summary>
             public static object[,] TA_ASIN(object[] InputRange)
             {
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(InputRange);
                 }
@@ -224,7 +226,7 @@ namespace TALibProExcel
                         {
                             // This flip undoes the input reversal so that each result lines up
                             // with its source row.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (int i = 0; i < oneOutput; i++)
                                 {
@@ -257,7 +259,8 @@ namespace TALibProExcel
             /// </summary>
             public static object[,] TA_ATAN(object[] InputRange)
             {
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(InputRange);
                 }
@@ -311,7 +314,7 @@ namespace TALibProExcel
                         }
                         if (RetCode == true)
                         {
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (int i = 0; i < oneOutput; i++)
                                 {
@@ -356,7 +359,8 @@ namespace TALibProExcel
                 }
                 // All three ranges are reversed together so that row i of each still refers to the
                 // same sheet row.
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(HighRange);
                     Array.Reverse(LowRange);
@@ -417,7 +421,7 @@ namespace TALibProExcel
                         if (RetCode == true)
                         {
                             // This flip restores the sheet's row order only on success.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (int i = 0; i < oneOutput; i++)
                                 {
@@ -453,7 +457,8 @@ namespace TALibProExcel
                 object[] HighRange, object[] LowRange, object[] CloseRange)
             {
                 // All four ranges are reversed together to keep their rows aligned.
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(OpenRange);
                     Array.Reverse(HighRange);
@@ -512,7 +517,7 @@ namespace TALibProExcel
                         }
                         if (RetCode == true)
                         {
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (int i = 0; i < oneOutput; i++)
                                 {
@@ -583,7 +588,8 @@ namespace TALibProExcel
                     retValue4[0, 0] = ADXExcelError.xlErrValue;
                     return retValue4;
                 }
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(InputRange);
                 }
@@ -644,7 +650,7 @@ namespace TALibProExcel
                         }
                         if (RetCode == true)
                         {
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 // This loop runs over all numOutputs columns. A bound of one would
                                 // flip only the first column and leave the other two out of line
@@ -690,7 +696,8 @@ namespace TALibProExcel
                     return retValue1;
                 }
                 // Both ranges are reversed so that paired values stay on matching rows.
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(InputRange1);
                     Array.Reverse(InputRange2);
@@ -750,7 +757,7 @@ namespace TALibProExcel
                         if (RetCode == true)
                         {
                             // This flip restores the sheet's row order after the input reversal.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (int i = 0; i < oneOutput; i++)
                                 {
@@ -785,7 +792,8 @@ namespace TALibProExcel
             public static object[,] TA_BOP(object[] OpenRange,
                 object[] HighRange, object[] LowRange, object[] CloseRange)
             {
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(OpenRange);
                     Array.Reverse(HighRange);
@@ -843,7 +851,7 @@ namespace TALibProExcel
                         }
                         if (RetCode == true)
                         {
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (int i = 0; i < oneOutput; i++)
                                 {
@@ -887,7 +895,8 @@ namespace TALibProExcel
                     return retValue1;
                 }
                 // The three ranges are reversed together so their rows stay matched.
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(HighRange);
                     Array.Reverse(LowRange);
@@ -947,7 +956,7 @@ namespace TALibProExcel
                         if (RetCode == true)
                         {
                             // This flip undoes the input reversal on success only.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (int i = 0; i < oneOutput; i++)
                                 {
@@ -984,7 +993,8 @@ namespace TALibProExcel
             {
                 // The four ranges are reversed together so that each row keeps its open, high, low
                 // and close.
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(OpenRange);
                     Array.Reverse(HighRange);
@@ -1047,7 +1057,7 @@ namespace TALibProExcel
                         {
                             // This flip restores the sheet's row order so each result sits beside
                             // its source row.
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 for (int i = 0; i < oneOutput; i++)
                                 {

@@ -24,7 +24,8 @@ namespace TALibProExcel
         // The core always reads rows in one fixed order. Bottom-to-top data is flipped here, and
         // the result is flipped back before returning. Array.Reverse works in place, so these are
         // the same arrays the caller passed in.
-        if (!CalculationOrderTopToBottom)
+        bool topToBottom = CalculationOrderTopToBottom;
+        if (!topToBottom)
         {
           Array.Reverse(OpenRange);
           Array.Reverse(HighRange);
@@ -97,7 +98,7 @@ namespace TALibProExcel
               // Restores the sheet's row order to match the inputs reversed above. Only endIdx / 2
               // swaps are made: with endIdx 5, rows 0 and 4 and rows 1 and 3 swap, and row 2 stays
               // put.
-              if (!CalculationOrderTopToBottom)
+              if (!topToBottom)
                 for (int j = 0; j < numRows; j++)
                   for (int i = 0; i < endIdx / 2; i++)
                   {
@@ -132,7 +133,8 @@ namespace TALibProExcel
       public static object[,] TA_CDL3INSIDE(object [] OpenRange, object [] HighRange, object [] LowRange, object [] CloseRange)
       {
         // Flips the caller's arrays in place, and the result is flipped back before returning.
-        if (!CalculationOrderTopToBottom)
+        bool topToBottom = CalculationOrderTopToBottom;
+        if (!topToBottom)
         {
           Array.Reverse(OpenRange);
           Array.Reverse(HighRange);
@@ -187,7 +189,7 @@ namespace TALibProExcel
 
             if (retCode)
             {
-              if (!CalculationOrderTopToBottom)
+              if (!topToBottom)
                 for (int j = 0; j < numRows; j++)
                   for (int i = 0; i < endIdx / 2; i++)
                   {
@@ -220,7 +222,8 @@ namespace TALibProExcel
       public static object[,] TA_CDL3LINESTRIKE(object [] OpenRange, object [] HighRange, object [] LowRange, object [] CloseRange)
       {
         // Flips the caller's arrays in place, and the result is flipped back before returning.
-        if (!CalculationOrderTopToBottom)
+        bool topToBottom = CalculationOrderTopToBottom;
+        if (!topToBottom)
         {
           Array.Reverse(OpenRange);
           Array.Reverse(HighRange);
@@ -275,7 +278,7 @@ namespace TALibProExcel
 
             if (retCode)
             {
-              if (!CalculationOrderTopToBottom)
+              if (!topToBottom)
                 for (int j = 0; j < numRows; j++)
                   for (int i = 0; i < endIdx / 2; i++)
                   {
@@ -308,7 +311,8 @@ namespace TALibProExcel
       public static object[,] TA_CDL3OUTSIDE(object [] OpenRange, object [] HighRange, object [] LowRange, object [] CloseRange)
       {
         // Flips the caller's arrays in place, and the result is flipped back before returning.
-        if (!CalculationOrderTopToBottom)
+        bool topToBottom = CalculationOrderTopToBottom;
+        if (!topToBottom)
         {
           Array.Reverse(OpenRange);
           Array.Reverse(HighRange);
@@ -363,7 +367,7 @@ namespace TALibProExcel
 
             if (retCode)
             {
-              if (!CalculationOrderTopToBottom)
+              if (!topToBottom)
                 for (int j = 0; j < numRows; j++)
                   for (int i = 0; i < endIdx / 2; i++)
                   {
@@ -396,7 +400,8 @@ namespace TALibProExcel
       public static object[,] TA_CDL3STARSINSOUTH(object [] OpenRange, object [] HighRange, object [] LowRange, object [] CloseRange)
       {
         // Flips the caller's arrays in place, and the result is flipped back before returning.
-        if (!CalculationOrderTopToBottom)
+        bool topToBottom = CalculationOrderTopToBottom;
+        if (!topToBottom)
         {
           Array.Reverse(OpenRange);
           Array.Reverse(HighRange);
@@ -451,7 +456,7 @@ namespace TALibProExcel
 
             if (retCode)
             {
-              if (!CalculationOrderTopToBottom)
+              if (!topToBottom)
                 for (int j = 0; j < numRows; j++)
                   for (int i = 0; i < endIdx / 2; i++)
                   {
@@ -484,7 +489,8 @@ namespace TALibProExcel
       public static object[,] TA_CDL3WHITESOLDIERS(object [] OpenRange, object [] HighRange, object [] LowRange, object [] CloseRange)
       {
         // Flips the caller's arrays in place, and the result is flipped back before returning.
-        if (!CalculationOrderTopToBottom)
+        bool topToBottom = CalculationOrderTopToBottom;
+        if (!topToBottom)
         {
           Array.Reverse(OpenRange);
           Array.Reverse(HighRange);
@@ -539,7 +545,7 @@ namespace TALibProExcel
 
             if (retCode)
             {
-              if (!CalculationOrderTopToBottom)
+              if (!topToBottom)
                 for (int j = 0; j < numRows; j++)
                   for (int i = 0; i < endIdx / 2; i++)
                   {
@@ -585,7 +591,8 @@ namespace TALibProExcel
         }
 
         // Flips the caller's arrays in place, and the result is flipped back before returning.
-        if (!CalculationOrderTopToBottom)
+        bool topToBottom = CalculationOrderTopToBottom;
+        if (!topToBottom)
         {
           Array.Reverse(OpenRange);
           Array.Reverse(HighRange);
@@ -644,7 +651,7 @@ namespace TALibProExcel
 
             if (retCode)
             {
-              if (!CalculationOrderTopToBottom)
+              if (!topToBottom)
                 for (int j = 0; j < numRows; j++)
                   for (int i = 0; i < endIdx / 2; i++)
                   {
@@ -678,7 +685,8 @@ namespace TALibProExcel
         object [] LowRange, object [] CloseRange)
       {
         // Flips the caller's arrays in place, and the result is flipped back before returning.
-        if (!CalculationOrderTopToBottom)
+        bool topToBottom = CalculationOrderTopToBottom;
+        if (!topToBottom)
         {
           Array.Reverse(OpenRange);
           Array.Reverse(HighRange);
@@ -733,7 +741,7 @@ namespace TALibProExcel
 
             if (retCode)
             {
-              if (!CalculationOrderTopToBottom)
+              if (!topToBottom)
                 for (int j = 0; j < numRows; j++)
                   for (int i = 0; i < endIdx / 2; i++)
                   {
@@ -767,7 +775,8 @@ namespace TALibProExcel
         object [] LowRange, object [] CloseRange)
       {
         // Flips the caller's arrays in place, and the result is flipped back before returning.
-        if (!CalculationOrderTopToBottom)
+        bool topToBottom = CalculationOrderTopToBottom;
+        if (!topToBottom)
         {
           Array.Reverse(OpenRange);
           Array.Reverse(HighRange);
@@ -822,7 +831,7 @@ namespace TALibProExcel
 
             if (retCode)
             {
-              if (!CalculationOrderTopToBottom)
+              if (!topToBottom)
                 for (int j = 0; j < numRows; j++)
                   for (int i = 0; i < endIdx / 2; i++)
                   {
@@ -856,7 +865,8 @@ namespace TALibProExcel
         object [] LowRange, object [] CloseRange)
       {
         // Flips the caller's arrays in place, and the result is flipped back before returning.
-        if (!CalculationOrderTopToBottom)
+        bool topToBottom = CalculationOrderTopToBottom;
+        if (!topToBottom)
         {
           Array.Reverse(OpenRange);
           Array.Reverse(HighRange);
@@ -911,7 +921,7 @@ namespace TALibProExcel
 
             if (retCode)
             {
-              if (!CalculationOrderTopToBottom)
+              if (!topToBottom)
                 for (int j = 0; j < numRows; j++)
                   for (int i = 0; i < endIdx / 2; i++)
                   {

@@ -14,7 +14,8 @@ namespace TALibProExcel {
         // The core is always given rows in top-to-bottom order. When Excel calculates the other
         // way, the input arrays are flipped in place, which changes the caller's arrays. The
         // output is flipped back before it is returned.
-        if (!CalculationOrderTopToBottom) {
+        bool topToBottom = CalculationOrderTopToBottom;
+        if (!topToBottom) {
           Array.Reverse(OpenRange);
           Array.Reverse(HighRange);
           Array.Reverse(LowRange);
@@ -78,7 +79,7 @@ namespace TALibProExcel {
             // Only a successful core call returns the column. A failed one falls through to
             // #VALUE!, and any partial output is discarded.
             if (success){ 
-              if (!CalculationOrderTopToBottom) {
+              if (!topToBottom) {
                 for (int j = 0; j < outCols; j++) {
                   // Rows are mirrored pairwise, and with an odd count the middle row stays put.
                   // Example: numElements 5 swaps rows 0 and 4, then 1 and 3, and leaves row 2.
@@ -108,7 +109,8 @@ namespace TALibProExcel {
       /// Same steps as TA_CDLCLOSINGMARUBOZU, using the CdlConcealBabysWall lookback and core call.
       /// </summary>
       public static object[,] TA_CDLCONCEALBABYSWALL(object[] OpenRange, object[] HighRange, object[] LowRange, object[] CloseRange) {
-        if (!CalculationOrderTopToBottom) {
+        bool topToBottom = CalculationOrderTopToBottom;
+        if (!topToBottom) {
           Array.Reverse(OpenRange);
           Array.Reverse(HighRange);
           Array.Reverse(LowRange);
@@ -155,7 +157,7 @@ namespace TALibProExcel {
             }
 
             if (success){ 
-              if (!CalculationOrderTopToBottom) {
+              if (!topToBottom) {
                 for (int j = 0; j < outCols; j++) {
                   for (int i = 0; i < numElements / 2; i++){
                     object swap = outValue[numElements - i - 1, j];
@@ -182,7 +184,8 @@ namespace TALibProExcel {
       /// Same steps as TA_CDLCLOSINGMARUBOZU, using the CdlCounterAttack lookback and core call.
       /// </summary>
       public static object[,] TA_CDLCOUNTERATTACK(object[] OpenRange, object[] HighRange, object[] LowRange, object[] CloseRange) {
-        if (!CalculationOrderTopToBottom) {
+        bool topToBottom = CalculationOrderTopToBottom;
+        if (!topToBottom) {
           Array.Reverse(OpenRange);
           Array.Reverse(HighRange);
           Array.Reverse(LowRange);
@@ -229,7 +232,7 @@ namespace TALibProExcel {
             }
 
             if (success){ 
-              if (!CalculationOrderTopToBottom) {
+              if (!topToBottom) {
                 for (int j = 0; j < outCols; j++) {
                   for (int i = 0; i < numElements / 2; i++){
                     object swap = outValue[numElements - i - 1, j];
@@ -271,7 +274,8 @@ namespace TALibProExcel {
 					// unboxing conversions and would throw for any other boxed type.
 					Penetration = _Penetration;
 				}
-        if (!CalculationOrderTopToBottom) {
+        bool topToBottom = CalculationOrderTopToBottom;
+        if (!topToBottom) {
           Array.Reverse(OpenRange);
           Array.Reverse(HighRange);
           Array.Reverse(LowRange);
@@ -319,7 +323,7 @@ namespace TALibProExcel {
             }
 
             if (success){ 
-              if (!CalculationOrderTopToBottom) {
+              if (!topToBottom) {
                 for (int j = 0; j < outCols; j++) {
                   for (int i = 0; i < numElements / 2; i++){
                     object swap = outValue[numElements - i - 1, j];
@@ -346,7 +350,8 @@ namespace TALibProExcel {
       /// Same steps as TA_CDLCLOSINGMARUBOZU, using the CdlDoji lookback and core call.
       /// </summary>
       public static object[,] TA_CDLDOJI(object[] OpenRange, object[] HighRange, object[] LowRange, object[] CloseRange) {
-        if (!CalculationOrderTopToBottom) {
+        bool topToBottom = CalculationOrderTopToBottom;
+        if (!topToBottom) {
           Array.Reverse(OpenRange);
           Array.Reverse(HighRange);
           Array.Reverse(LowRange);
@@ -393,7 +398,7 @@ namespace TALibProExcel {
             }
 
             if (success){ 
-              if (!CalculationOrderTopToBottom) {
+              if (!topToBottom) {
                 for (int j = 0; j < outCols; j++) {
                   for (int i = 0; i < numElements / 2; i++){
                     object swap = outValue[numElements - i - 1, j];
@@ -420,7 +425,8 @@ namespace TALibProExcel {
       /// Same steps as TA_CDLCLOSINGMARUBOZU, using the CdlDojiStar lookback and core call.
       /// </summary>
       public static object[,] TA_CDLDOJISTAR(object[] OpenRange, object[] HighRange, object[] LowRange, object[] CloseRange) {
-        if (!CalculationOrderTopToBottom) {
+        bool topToBottom = CalculationOrderTopToBottom;
+        if (!topToBottom) {
           Array.Reverse(OpenRange);
           Array.Reverse(HighRange);
           Array.Reverse(LowRange);
@@ -467,7 +473,7 @@ namespace TALibProExcel {
             }
 
             if (success){ 
-              if (!CalculationOrderTopToBottom) {
+              if (!topToBottom) {
                 for (int j = 0; j < outCols; j++) {
                   for (int i = 0; i < numElements / 2; i++){
                     object swap = outValue[numElements - i - 1, j];
@@ -494,7 +500,8 @@ namespace TALibProExcel {
       /// Same steps as TA_CDLCLOSINGMARUBOZU, using the CdlDragonflyDoji lookback and core call.
       /// </summary>
       public static object[,] TA_CDLDRAGONFLYDOJI(object[] OpenRange, object[] HighRange, object[] LowRange, object[] CloseRange) {
-        if (!CalculationOrderTopToBottom) {
+        bool topToBottom = CalculationOrderTopToBottom;
+        if (!topToBottom) {
           Array.Reverse(OpenRange);
           Array.Reverse(HighRange);
           Array.Reverse(LowRange);
@@ -541,7 +548,7 @@ namespace TALibProExcel {
             }
 
             if (success){ 
-              if (!CalculationOrderTopToBottom) {
+              if (!topToBottom) {
                 for (int j = 0; j < outCols; j++) {
                   for (int i = 0; i < numElements / 2; i++){
                     object swap = outValue[numElements - i - 1, j];
@@ -568,7 +575,8 @@ namespace TALibProExcel {
       /// Same steps as TA_CDLCLOSINGMARUBOZU, using the CdlEngulfing lookback and core call.
       /// </summary>
       public static object[,] TA_CDLENGULFING(object[] OpenRange, object[] HighRange, object[] LowRange, object[] CloseRange) {
-        if (!CalculationOrderTopToBottom) {
+        bool topToBottom = CalculationOrderTopToBottom;
+        if (!topToBottom) {
           Array.Reverse(OpenRange);
           Array.Reverse(HighRange);
           Array.Reverse(LowRange);
@@ -615,7 +623,7 @@ namespace TALibProExcel {
             }
 
             if (success){ 
-              if (!CalculationOrderTopToBottom) {
+              if (!topToBottom) {
                 for (int j = 0; j < outCols; j++) {
                   for (int i = 0; i < numElements / 2; i++){
                     object swap = outValue[numElements - i - 1, j];
@@ -655,7 +663,8 @@ namespace TALibProExcel {
 					// Stored as a boxed double so the (double) unboxing casts below succeed.
 					Penetration = _Penetration;
 				}
-        if (!CalculationOrderTopToBottom) {
+        bool topToBottom = CalculationOrderTopToBottom;
+        if (!topToBottom) {
           Array.Reverse(OpenRange);
           Array.Reverse(HighRange);
           Array.Reverse(LowRange);
@@ -704,7 +713,7 @@ namespace TALibProExcel {
             }
 
             if (success){ 
-              if (!CalculationOrderTopToBottom) {
+              if (!topToBottom) {
                 for (int j = 0; j < outCols; j++) {
                   for (int i = 0; i < numElements / 2; i++){
                     object swap = outValue[numElements - i - 1, j];

@@ -22,7 +22,8 @@ namespace TALibProExcel
 				{
 					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrorValue}};
 				}
-				if (!CalculationOrderTopToBottom)
+				bool topToBottom = CalculationOrderTopToBottom;
+				if (!topToBottom)
 				{
 					// The caller's arrays are reversed in place so the core always sees the oldest
 					// bar first. This runs before the lock is taken, and the inputs are never
@@ -99,7 +100,7 @@ namespace TALibProExcel
 						// single #VALUE! cell below is returned instead.
 						if (finResult)
 						{
-							if (!CalculationOrderTopToBottom)
+							if (!topToBottom)
 							{
 								for (int j = 0; j < OutputArrayCount; j++)
 								{
@@ -142,7 +143,8 @@ namespace TALibProExcel
 			{
 				// Reversed in place so the core sees the oldest bar first; the result is swapped
 				// back only on success.
-				if (!CalculationOrderTopToBottom)
+				bool topToBottom = CalculationOrderTopToBottom;
+				if (!topToBottom)
 				{
 					System.Array.Reverse(OpenRange);
 					System.Array.Reverse(HighRange);
@@ -205,7 +207,7 @@ namespace TALibProExcel
 						{
 							// Undoes the input reversal so results line up with the sheet's date
 							// order.
-							if (!CalculationOrderTopToBottom)
+							if (!topToBottom)
 							{
 								for (int j = 0; j < OutputArrayCount; j++)
 								{
@@ -237,7 +239,8 @@ namespace TALibProExcel
 			/// </summary>
 			static public object[,] TA_CDLGRAVESTONEDOJI(object[] OpenRange, object[] HighRange, object[] LowRange, object[] CloseRange)
 			{
-				if (!CalculationOrderTopToBottom)
+				bool topToBottom = CalculationOrderTopToBottom;
+				if (!topToBottom)
 				{
 					System.Array.Reverse(OpenRange);
 					System.Array.Reverse(HighRange);
@@ -297,7 +300,7 @@ namespace TALibProExcel
 						}
 						if (finResult)
 						{
-							if (!CalculationOrderTopToBottom)
+							if (!topToBottom)
 							{
 								for (int j = 0; j < OutputArrayCount; j++)
 								{
@@ -329,7 +332,8 @@ namespace TALibProExcel
 			/// </summary>
 			static public object[,] TA_CDLHAMMER(object[] OpenRange, object[] HighRange, object[] LowRange, object[] CloseRange)
 			{
-				if (!CalculationOrderTopToBottom)
+				bool topToBottom = CalculationOrderTopToBottom;
+				if (!topToBottom)
 				{
 					System.Array.Reverse(OpenRange);
 					System.Array.Reverse(HighRange);
@@ -389,7 +393,7 @@ namespace TALibProExcel
 						}
 						if (finResult)
 						{
-							if (!CalculationOrderTopToBottom)
+							if (!topToBottom)
 							{
 								for (int j = 0; j < OutputArrayCount; j++)
 								{
@@ -421,7 +425,8 @@ namespace TALibProExcel
 			/// </summary>
 			static public object[,] TA_CDLHANGINGMAN(object[] OpenRange, object[] HighRange, object[] LowRange, object[] CloseRange)
 			{
-				if (!CalculationOrderTopToBottom)
+				bool topToBottom = CalculationOrderTopToBottom;
+				if (!topToBottom)
 				{
 					System.Array.Reverse(OpenRange);
 					System.Array.Reverse(HighRange);
@@ -481,7 +486,7 @@ namespace TALibProExcel
 						}
 						if (finResult)
 						{
-							if (!CalculationOrderTopToBottom)
+							if (!topToBottom)
 							{
 								for (int j = 0; j < OutputArrayCount; j++)
 								{
@@ -513,7 +518,8 @@ namespace TALibProExcel
 			/// </summary>
 			static public object[,] TA_CDLHARAMI(object[] OpenRange, object[] HighRange, object[] LowRange, object[] CloseRange)
 			{
-				if (!CalculationOrderTopToBottom)
+				bool topToBottom = CalculationOrderTopToBottom;
+				if (!topToBottom)
 				{
 					System.Array.Reverse(OpenRange);
 					System.Array.Reverse(HighRange);
@@ -573,7 +579,7 @@ namespace TALibProExcel
 						}
 						if (finResult)
 						{
-							if (!CalculationOrderTopToBottom)
+							if (!topToBottom)
 							{
 								for (int j = 0; j < OutputArrayCount; j++)
 								{
@@ -605,7 +611,8 @@ namespace TALibProExcel
 			/// </summary>
 			static public object[,] TA_CDLHARAMICROSS(object[] OpenRange, object[] HighRange, object[] LowRange, object[] CloseRange)
 			{
-				if (!CalculationOrderTopToBottom)
+				bool topToBottom = CalculationOrderTopToBottom;
+				if (!topToBottom)
 				{
 					System.Array.Reverse(OpenRange);
 					System.Array.Reverse(HighRange);
@@ -665,7 +672,7 @@ namespace TALibProExcel
 						}
 						if (finResult)
 						{
-							if (!CalculationOrderTopToBottom)
+							if (!topToBottom)
 							{
 								for (int j = 0; j < OutputArrayCount; j++)
 								{
@@ -697,7 +704,8 @@ namespace TALibProExcel
 			/// </summary>
 			static public object[,] TA_CDLHIGHWAVE(object[] OpenRange, object[] HighRange, object[] LowRange, object[] CloseRange)
 			{
-				if (!CalculationOrderTopToBottom)
+				bool topToBottom = CalculationOrderTopToBottom;
+				if (!topToBottom)
 				{
 					System.Array.Reverse(OpenRange);
 					System.Array.Reverse(HighRange);
@@ -757,7 +765,7 @@ namespace TALibProExcel
 						}
 						if (finResult)
 						{
-							if (!CalculationOrderTopToBottom)
+							if (!topToBottom)
 							{
 								for (int j = 0; j < OutputArrayCount; j++)
 								{
@@ -789,7 +797,8 @@ namespace TALibProExcel
 			/// </summary>
 			static public object[,] TA_CDLHIKKAKE(object[] OpenRange, object[] HighRange, object[] LowRange, object[] CloseRange)
 			{
-				if (!CalculationOrderTopToBottom)
+				bool topToBottom = CalculationOrderTopToBottom;
+				if (!topToBottom)
 				{
 					System.Array.Reverse(OpenRange);
 					System.Array.Reverse(HighRange);
@@ -849,7 +858,7 @@ namespace TALibProExcel
 						}
 						if (finResult)
 						{
-							if (!CalculationOrderTopToBottom)
+							if (!topToBottom)
 							{
 								for (int j = 0; j < OutputArrayCount; j++)
 								{
@@ -881,7 +890,8 @@ namespace TALibProExcel
 			/// </summary>
 			static public object[,] TA_CDLHIKKAKEMOD(object[] OpenRange, object[] HighRange, object[] LowRange, object[] CloseRange)
 			{
-				if (!CalculationOrderTopToBottom)
+				bool topToBottom = CalculationOrderTopToBottom;
+				if (!topToBottom)
 				{
 					System.Array.Reverse(OpenRange);
 					System.Array.Reverse(HighRange);
@@ -941,7 +951,7 @@ namespace TALibProExcel
 						}
 						if (finResult)
 						{
-							if (!CalculationOrderTopToBottom)
+							if (!topToBottom)
 							{
 								for (int j = 0; j < OutputArrayCount; j++)
 								{

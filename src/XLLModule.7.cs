@@ -30,7 +30,8 @@ namespace TALibProExcel
         // When the sheet calculates bottom to top, the inputs are flipped in place so the core
         // always walks the rows in one direction. The output column is flipped back at the end so
         // each result sits beside its own input row.
-        if (!XLLModule.CalculationOrderTopToBottom)
+        bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+        if (!topToBottom)
         {
           System.Array.Reverse(OpenRange);
           System.Array.Reverse(HighRange);
@@ -120,7 +121,7 @@ namespace TALibProExcel
             {
               // Undoes the input reversal. The leading #N/A rows move to the bottom, next to the
               // rows that come first in bottom-to-top order.
-              if (!XLLModule.CalculationOrderTopToBottom)
+              if (!topToBottom)
                 for (int n = 0; n < iParameterOptionalCounter; n++)
                   for (int i = 0; i < iLengthFactor / 2; i++)
                   {
@@ -162,7 +163,8 @@ namespace TALibProExcel
         object[] CloseRange)
       {
         // Flipped in place, before the lock, and undone only on the output side.
-        if (!XLLModule.CalculationOrderTopToBottom)
+        bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+        if (!topToBottom)
         {
           System.Array.Reverse(OpenRange);
           System.Array.Reverse(HighRange);
@@ -231,7 +233,7 @@ namespace TALibProExcel
 
             if (bSuccess)
             {
-              if (!XLLModule.CalculationOrderTopToBottom)
+              if (!topToBottom)
                 for (int n = 0; n < iParameterOptionalCounter; n++)
                   for (int i = 0; i < iLengthFactor / 2; i++)
                   {
@@ -266,7 +268,8 @@ namespace TALibProExcel
         object[] LowRange,
         object[] CloseRange)
       {
-        if (!XLLModule.CalculationOrderTopToBottom)
+        bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+        if (!topToBottom)
         {
           System.Array.Reverse(OpenRange);
           System.Array.Reverse(HighRange);
@@ -334,7 +337,7 @@ namespace TALibProExcel
 
             if (bSuccess)
             {
-              if (!XLLModule.CalculationOrderTopToBottom)
+              if (!topToBottom)
                 for (int n = 0; n < iParameterOptionalCounter; n++)
                   for (int i = 0; i < iLengthFactor / 2; i++)
                   {
@@ -370,7 +373,8 @@ namespace TALibProExcel
         object[] LowRange,
         object[] CloseRange)
       {
-        if (!XLLModule.CalculationOrderTopToBottom)
+        bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+        if (!topToBottom)
         {
           System.Array.Reverse(OpenRange);
           System.Array.Reverse(HighRange);
@@ -437,7 +441,7 @@ namespace TALibProExcel
 
             if (bSuccess)
             {
-              if (!XLLModule.CalculationOrderTopToBottom)
+              if (!topToBottom)
                 for (int n = 0; n < iParameterOptionalCounter; n++)
                   for (int i = 0; i < iLengthFactor / 2; i++)
                   {
@@ -472,7 +476,8 @@ namespace TALibProExcel
         object[] LowRange,
         object[] CloseRange)
       {
-        if (!XLLModule.CalculationOrderTopToBottom)
+        bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+        if (!topToBottom)
         {
           System.Array.Reverse(OpenRange);
           System.Array.Reverse(HighRange);
@@ -541,7 +546,7 @@ namespace TALibProExcel
             {
               // Runs only on success, because the failure path returns a fresh 1x1 array and
               // nothing needs flipping.
-              if (!XLLModule.CalculationOrderTopToBottom)
+              if (!topToBottom)
                 for (int n = 0; n < iParameterOptionalCounter; n++)
                   for (int i = 0; i < iLengthFactor / 2; i++)
                   {
@@ -576,7 +581,8 @@ namespace TALibProExcel
         object[] LowRange,
         object[] CloseRange)
       {
-        if (!XLLModule.CalculationOrderTopToBottom)
+        bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+        if (!topToBottom)
         {
           System.Array.Reverse(OpenRange);
           System.Array.Reverse(HighRange);
@@ -644,7 +650,7 @@ namespace TALibProExcel
 
             if (bSuccess)
             {
-              if (!XLLModule.CalculationOrderTopToBottom)
+              if (!topToBottom)
                 for (int n = 0; n < iParameterOptionalCounter; n++)
                   for (int i = 0; i < iLengthFactor / 2; i++)
                   {
@@ -679,7 +685,8 @@ namespace TALibProExcel
         object[] LowRange,
         object[] CloseRange)
       {
-        if (!XLLModule.CalculationOrderTopToBottom)
+        bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+        if (!topToBottom)
         {
           System.Array.Reverse(OpenRange);
           System.Array.Reverse(HighRange);
@@ -747,7 +754,7 @@ namespace TALibProExcel
             // partly filled column is dropped.
             if (bSuccess)
             {
-              if (!XLLModule.CalculationOrderTopToBottom)
+              if (!topToBottom)
                 for (int n = 0; n < iParameterOptionalCounter; n++)
                   for (int i = 0; i < iLengthFactor / 2; i++)
                   {
@@ -782,7 +789,8 @@ namespace TALibProExcel
         object[] LowRange,
         object[] CloseRange)
       {
-        if (!XLLModule.CalculationOrderTopToBottom)
+        bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+        if (!topToBottom)
         {
           System.Array.Reverse(OpenRange);
           System.Array.Reverse(HighRange);
@@ -849,7 +857,7 @@ namespace TALibProExcel
             if (bSuccess)
             {
               // Restores bottom-to-top order so the output lines up with the caller's rows.
-              if (!XLLModule.CalculationOrderTopToBottom)
+              if (!topToBottom)
                 for (int n = 0; n < iParameterOptionalCounter; n++)
                   for (int i = 0; i < iLengthFactor / 2; i++)
                   {
@@ -884,7 +892,8 @@ namespace TALibProExcel
         object[] LowRange,
         object[] CloseRange)
       {
-        if (!XLLModule.CalculationOrderTopToBottom)
+        bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+        if (!topToBottom)
         {
           System.Array.Reverse(OpenRange);
           System.Array.Reverse(HighRange);
@@ -951,7 +960,7 @@ namespace TALibProExcel
 
             if (bSuccess)
             {
-              if (!XLLModule.CalculationOrderTopToBottom)
+              if (!topToBottom)
                 for (int n = 0; n < iParameterOptionalCounter; n++)
                   for (int i = 0; i < iLengthFactor / 2; i++)
                   {
@@ -986,7 +995,8 @@ namespace TALibProExcel
         object[] LowRange,
         object[] CloseRange)
       {
-        if (!XLLModule.CalculationOrderTopToBottom)
+        bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+        if (!topToBottom)
         {
           System.Array.Reverse(OpenRange);
           System.Array.Reverse(HighRange);
@@ -1053,7 +1063,7 @@ namespace TALibProExcel
 
             if (bSuccess)
             {
-              if (!XLLModule.CalculationOrderTopToBottom)
+              if (!topToBottom)
                 for (int n = 0; n < iParameterOptionalCounter; n++)
                   for (int i = 0; i < iLengthFactor / 2; i++)
                   {

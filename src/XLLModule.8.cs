@@ -30,7 +30,8 @@ namespace TALibProExcel
                 // When the calculation order is not top to bottom, the four inputs are turned
                 // around before anything else. The output is turned back further down so each
                 // result lines up with its source row again.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // Array.Reverse works on the passed arrays themselves, so every later use in
                     // this call sees them reversed, including the library call. All four must be
@@ -115,7 +116,7 @@ namespace TALibProExcel
                         if (RetCode)
                         {
                             //revert the range if we need to updown vs downtop
-                            if (!CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 // Swaps row i with row inEnd-1-i to undo the input reversal. Only
                                 // the first inEnd/2 rows are walked, so each pair is swapped once.
@@ -181,7 +182,8 @@ namespace TALibProExcel
             {
                 // The inputs are reversed in place when the order is not top to bottom, and the
                 // output is turned back below. All four ranges must be reversed together.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(OpenRange);
                     Array.Reverse(HighRange);
@@ -247,7 +249,7 @@ namespace TALibProExcel
                             if (RetCode)
                             {
                                 //revert the range if we need to updown vs downtop
-                                if (!CalculationOrderTopToBottom)
+                                if (!topToBottom)
                                 {
                                     for (int j = 0; j < OutputColumns; j++)
                                     {
@@ -305,7 +307,8 @@ namespace TALibProExcel
             {
                 // In-place reversal of all four inputs for the non-top-to-bottom order. It is
                 // undone on the output only when the call succeeds.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(OpenRange);
                     Array.Reverse(HighRange);
@@ -370,7 +373,7 @@ namespace TALibProExcel
                             if (RetCode)
                             {
                                 //revert the range if we need to updown vs downtop
-                                if (!CalculationOrderTopToBottom)
+                                if (!topToBottom)
                                 {
                                     for (int j = 0; j < OutputColumns; j++)
                                     {
@@ -427,7 +430,8 @@ namespace TALibProExcel
             {
                 // The inputs are reversed in place together, and the output is reversed back
                 // below.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(OpenRange);
                     Array.Reverse(HighRange);
@@ -492,7 +496,7 @@ namespace TALibProExcel
                             if (RetCode)
                             {
                                 //revert the range if we need to updown vs downtop
-                                if (!CalculationOrderTopToBottom)
+                                if (!topToBottom)
                                 {
                                     for (int j = 0; j < OutputColumns; j++)
                                     {
@@ -550,7 +554,8 @@ namespace TALibProExcel
             {
                 // The inputs are reversed in place together, and the output is reversed back
                 // below.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(OpenRange);
                     Array.Reverse(HighRange);
@@ -614,7 +619,7 @@ namespace TALibProExcel
                             if (RetCode)
                             {
                                 //revert the range if we need to updown vs downtop
-                                if (!CalculationOrderTopToBottom)
+                                if (!topToBottom)
                                 {
                                     for (int j = 0; j < OutputColumns; j++)
                                     {
@@ -671,7 +676,8 @@ namespace TALibProExcel
             {
                 // The inputs are reversed in place together, and the output is reversed back
                 // below.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(OpenRange);
                     Array.Reverse(HighRange);
@@ -735,7 +741,7 @@ namespace TALibProExcel
                             if (RetCode)
                             {
                                 //revert the range if we need to updown vs downtop
-                                if (!CalculationOrderTopToBottom)
+                                if (!topToBottom)
                                 {
                                     for (int j = 0; j < OutputColumns; j++)
                                     {
@@ -792,7 +798,8 @@ namespace TALibProExcel
             {
                 // The inputs are reversed in place together, and the output is reversed back
                 // below.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(OpenRange);
                     Array.Reverse(HighRange);
@@ -856,7 +863,7 @@ namespace TALibProExcel
                             if (RetCode)
                             {
                                 //revert the range if we need to updown vs downtop
-                                if (!CalculationOrderTopToBottom)
+                                if (!topToBottom)
                                 {
                                     for (int j = 0; j < OutputColumns; j++)
                                     {
@@ -913,7 +920,8 @@ namespace TALibProExcel
             {
                 // The inputs are reversed in place together, and the output is reversed back
                 // below.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(OpenRange);
                     Array.Reverse(HighRange);
@@ -977,7 +985,7 @@ namespace TALibProExcel
                             if (RetCode)
                             {
                                 //revert the range if we need to updown vs downtop
-                                if (!CalculationOrderTopToBottom)
+                                if (!topToBottom)
                                 {
                                     for (int j = 0; j < OutputColumns; j++)
                                     {
@@ -1034,7 +1042,8 @@ namespace TALibProExcel
             {
                 // The inputs are reversed in place together, and the output is reversed back
                 // below.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(OpenRange);
                     Array.Reverse(HighRange);
@@ -1098,7 +1107,7 @@ namespace TALibProExcel
                             if (RetCode)
                             {
                                 //revert the range if we need to updown vs downtop
-                                if (!CalculationOrderTopToBottom)
+                                if (!topToBottom)
                                 {
                                     for (int j = 0; j < OutputColumns; j++)
                                     {
@@ -1155,7 +1164,8 @@ namespace TALibProExcel
             {
                 // The inputs are reversed in place together, and the output is reversed back
                 // below.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(OpenRange);
                     Array.Reverse(HighRange);
@@ -1219,7 +1229,7 @@ namespace TALibProExcel
                             if (RetCode)
                             {
                                 //revert the range if we need to updown vs downtop
-                                if (!CalculationOrderTopToBottom)
+                                if (!topToBottom)
                                 {
                                     for (int j = 0; j < OutputColumns; j++)
                                     {

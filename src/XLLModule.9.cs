@@ -20,7 +20,8 @@ namespace TALibProExcel
                 // The inputs are reversed in place so the core always sees them in top-to-bottom
                 // order. The caller's arrays stay reversed after return. All four must be flipped
                 // together or the bars fall out of alignment.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(OpenRange);
                     Array.Reverse(HighRange);
@@ -94,7 +95,7 @@ namespace TALibProExcel
 						if (boolRes)
 						{
 							/* flip the output legs */
-							if (!CalculationOrderTopToBottom)
+							if (!topToBottom)
 							{
 								for (int j = 0; j < numVals; j++)
 								{
@@ -132,7 +133,8 @@ namespace TALibProExcel
 			{
                 // All four ranges must be reversed together so each bar's open, high, low and
                 // close stay on the same index.
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(OpenRange);
                     Array.Reverse(HighRange);
@@ -193,7 +195,7 @@ namespace TALibProExcel
 						if (boolRes)
 						{
 							/* flip the output legs */
-							if (!CalculationOrderTopToBottom)
+							if (!topToBottom)
 							{
 								for (int j = 0; j < numVals; j++)
 								{
@@ -228,7 +230,8 @@ namespace TALibProExcel
 			/// </summary>
 			public static object[,] TA_CEIL(object[] InputRange)
 			{
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // The single input is reversed in place when the sheet runs bottom-to-top.
                     Array.Reverse(InputRange);
@@ -287,7 +290,7 @@ namespace TALibProExcel
 						if (boolRes)
 						{
 							/* flip the output legs */
-							if (!CalculationOrderTopToBottom)
+							if (!topToBottom)
 							{
 								for (int j = 0; j < numVals; j++)
 								{
@@ -321,7 +324,8 @@ namespace TALibProExcel
 				// returns #VALUE! before the lock is taken, so no release is owed on that path.
 				if (!Utilities.ConvertParamToInt(TimePeriod, 14, out optInTimePeriod)) return new object[1,1] {{ ADXExcelError.ExcelErrorValue }};
 
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(InputRange);
                 }
@@ -378,7 +382,7 @@ namespace TALibProExcel
 						if (boolRes)
 						{
 							/* flip the output legs */
-							if (!CalculationOrderTopToBottom)
+							if (!topToBottom)
 							{
 								for (int j = 0; j < numVals; j++)
 								{
@@ -412,7 +416,8 @@ namespace TALibProExcel
 				// input is reversed or the lock is taken.
 				if (!Utilities.ConvertParamToInt(TimePeriod, 30, out optInTimePeriod)) return new object[1,1] {{ ADXExcelError.ExcelErrorValue }};
 
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // Both series are reversed together so paired values keep the same index.
                     Array.Reverse(InputRange1);
@@ -470,7 +475,7 @@ namespace TALibProExcel
 						if (boolRes)
 						{
 							/* flip the output legs */
-							if (!CalculationOrderTopToBottom)
+							if (!topToBottom)
 							{
 								for (int j = 0; j < numVals; j++)
 								{
@@ -499,7 +504,8 @@ namespace TALibProExcel
 			}
 			public static object[,] TA_COS(object[] InputRange)
 			{
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // The input is reversed in place for bottom-to-top sheets and stays reversed
                     // after return.
@@ -556,7 +562,7 @@ namespace TALibProExcel
 						if (boolRes)
 						{
 							/* flip the output legs */
-							if (!CalculationOrderTopToBottom)
+							if (!topToBottom)
 							{
 								for (int j = 0; j < numVals; j++)
 								{
@@ -585,7 +591,8 @@ namespace TALibProExcel
 			}
 			public static object[,] TA_COSH(object[] InputRange)
 			{
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // The input is reversed in place for bottom-to-top sheets and stays reversed
                     // after return.
@@ -643,7 +650,7 @@ namespace TALibProExcel
 						if (boolRes)
 						{
 							/* flip the output legs */
-							if (!CalculationOrderTopToBottom)
+							if (!topToBottom)
 							{
 								for (int j = 0; j < numVals; j++)
 								{
@@ -677,7 +684,8 @@ namespace TALibProExcel
 				// the lock.
 				if (!Utilities.ConvertParamToInt(TimePeriod, 30, out optInTimePeriod)) return new object[1,1] {{ ADXExcelError.ExcelErrorValue }};
 
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(InputRange);
                 }
@@ -733,7 +741,7 @@ namespace TALibProExcel
 						if (boolRes)
 						{
 							/* flip the output legs */
-							if (!CalculationOrderTopToBottom)
+							if (!topToBottom)
 							{
 								for (int j = 0; j < numVals; j++)
 								{
@@ -762,7 +770,8 @@ namespace TALibProExcel
 			}
 			public static object[,] TA_DIV(object[] InputRange1, object[] InputRange2)
 			{
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // Both operands are reversed together so each quotient pairs values from the
                     // same row.
@@ -820,7 +829,7 @@ namespace TALibProExcel
 						if (boolRes)
 						{
 							/* flip the output legs */
-							if (!CalculationOrderTopToBottom)
+							if (!topToBottom)
 							{
 								for (int j = 0; j < numVals; j++)
 								{
@@ -854,7 +863,8 @@ namespace TALibProExcel
 				// is taken.
 				if (!Utilities.ConvertParamToInt(TimePeriod, 14, out optInTimePeriod)) return new object[1,1] {{ ADXExcelError.ExcelErrorValue }};
 
-                if (!CalculationOrderTopToBottom)
+                bool topToBottom = CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // High, low and close are reversed together so each bar stays aligned across
                     // all three.
@@ -914,7 +924,7 @@ namespace TALibProExcel
 						if (boolRes)
 						{
 							/* flip the output legs */
-							if (!CalculationOrderTopToBottom)
+							if (!topToBottom)
 							{
 								for (int j = 0; j < numVals; j++)
 								{

@@ -37,7 +37,8 @@ namespace TALibProExcel
                     res[0, 0] = ADXExcelError.ADXErrValue;
                     return res;
                 }
-                if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = TALibProExcel.XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // Array.Reverse changes the caller's array in place, so the core always sees
                     // rows in top-to-bottom order. The result is flipped back near the end so
@@ -115,7 +116,7 @@ namespace TALibProExcel
                         // cell below is returned. No reversal is done on that path.
                         if (success)
                         {
-                            if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 //reverse the result columns
                                 for (int c = 0; c < outCols; ++c)
@@ -162,7 +163,8 @@ namespace TALibProExcel
             {
                 // Flips the caller's array in place before the lock is taken. The result is
                 // flipped back at the end to restore row alignment.
-                if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = TALibProExcel.XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     System.Array.Reverse(InputRange);
                 }
@@ -221,7 +223,7 @@ namespace TALibProExcel
                         }
                         if (success)
                         {
-                            if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 //reverse the result columns
                                 for (int c = 0; c < outCols; ++c)
@@ -261,7 +263,8 @@ namespace TALibProExcel
                 )
             {
                 // In-place flip of the caller's array, undone on the result at the end.
-                if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = TALibProExcel.XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     System.Array.Reverse(InputRange);
                 }
@@ -316,7 +319,7 @@ namespace TALibProExcel
                         }
                         if (success)
                         {
-                            if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 //reverse the result columns
                                 for (int c = 0; c < outCols; ++c)
@@ -354,7 +357,8 @@ namespace TALibProExcel
                 object[] InputRange
                 )
             {
-                if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = TALibProExcel.XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // In-place flip of the caller's array, undone on the result at the end.
                     System.Array.Reverse(InputRange);
@@ -411,7 +415,7 @@ namespace TALibProExcel
                         }
                         if (success)
                         {
-                            if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 //reverse the result columns
                                 for (int c = 0; c < outCols; ++c)
@@ -448,7 +452,8 @@ namespace TALibProExcel
                 object[] InputRange
                 )
             {
-                if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = TALibProExcel.XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // In-place flip of the caller's array, undone on the result at the end.
                     System.Array.Reverse(InputRange);
@@ -504,7 +509,7 @@ namespace TALibProExcel
                         }
                         if (success)
                         {
-                            if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 //reverse the result columns
                                 for (int c = 0; c < outCols; ++c)
@@ -542,7 +547,8 @@ namespace TALibProExcel
                 object[] InputRange
                 )
             {
-                if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = TALibProExcel.XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // In-place flip of the caller's array, undone on both result columns at the
                     // end.
@@ -605,7 +611,7 @@ namespace TALibProExcel
                         }
                         if (success)
                         {
-                            if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 //reverse the result columns
                                 for (int c = 0; c < outCols; ++c)
@@ -643,7 +649,8 @@ namespace TALibProExcel
                 object[] InputRange
                 )
             {
-                if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = TALibProExcel.XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // In-place flip of the caller's array, undone on both result columns at the
                     // end.
@@ -701,7 +708,7 @@ namespace TALibProExcel
                         }
                         if (success)
                         {
-                            if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 //reverse the result columns
                                 for (int c = 0; c < outCols; ++c)
@@ -738,7 +745,8 @@ namespace TALibProExcel
                 object[] InputRange
                 )
             {
-                if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = TALibProExcel.XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // In-place flip of the caller's array, undone on the result at the end.
                     System.Array.Reverse(InputRange);
@@ -794,7 +802,7 @@ namespace TALibProExcel
                         }
                         if (success)
                         {
-                            if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 //reverse the result columns
                                 for (int c = 0; c < outCols; ++c)
@@ -831,7 +839,8 @@ namespace TALibProExcel
                 object[] InputRange
                 )
             {
-                if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = TALibProExcel.XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // In-place flip of the caller's array, undone on the result at the end.
                     System.Array.Reverse(InputRange);
@@ -887,7 +896,7 @@ namespace TALibProExcel
                         }
                         if (success)
                         {
-                            if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 //reverse the result columns
                                 for (int c = 0; c < outCols; ++c)
@@ -936,7 +945,8 @@ namespace TALibProExcel
                     res[0, 0] = ADXExcelError.ADXErrValue;
                     return res;
                 }
-                if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = TALibProExcel.XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // In-place flip of the caller's array, undone on the result at the end.
                     System.Array.Reverse(InputRange);
@@ -994,7 +1004,7 @@ namespace TALibProExcel
                         }
                         if (success)
                         {
-                            if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 //reverse the result columns
                                 for (int c = 0; c < outCols; ++c)
@@ -1042,7 +1052,8 @@ namespace TALibProExcel
                     res[0, 0] = ADXExcelError.ADXErrValue;
                     return res;
                 }
-                if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = TALibProExcel.XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // In-place flip of the caller's array, undone on the result at the end.
                     System.Array.Reverse(InputRange);
@@ -1100,7 +1111,7 @@ namespace TALibProExcel
                         }
                         if (success)
                         {
-                            if (!TALibProExcel.XLLModule.CalculationOrderTopToBottom)
+                            if (!topToBottom)
                             {
                                 //reverse the result columns
                                 for (int c = 0; c < outCols; ++c)

@@ -60,7 +60,8 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           return error;
         }
 
-        if (XLLModule.CalculationOrderTopToBottom == false)
+        bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+        if (topToBottom == false)
         {
           System.Array.Reverse(HighRange);
           System.Array.Reverse(LowRange);
@@ -120,7 +121,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           if (tempRetValue)
           {
-            if (XLLModule.CalculationOrderTopToBottom == false)
+            if (topToBottom == false)
             {
               for (int i = 0; i < numCols; i++)
               {
@@ -150,7 +151,8 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
       #region AD_ACOS
       public static object[,] TA_ACOS(object[] InputRange)
       {
-        if (XLLModule.CalculationOrderTopToBottom == false)
+        bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+        if (topToBottom == false)
         {
           System.Array.Reverse(InputRange);
         }
@@ -208,7 +210,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           if (tempRetValue)
           {
-            if (XLLModule.CalculationOrderTopToBottom == false)
+            if (topToBottom == false)
             {
               for (int i = 0; i < numCols; i++)
               {
@@ -238,7 +240,8 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
       #region AD_AD
       public static object[,] TA_AD(object[] HighRange, object[] LowRange, object[] CloseRange, object[] VolumeRange)
       {
-        if (XLLModule.CalculationOrderTopToBottom == false)
+        bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+        if (topToBottom == false)
         {
           System.Array.Reverse(HighRange);
           System.Array.Reverse(LowRange);
@@ -299,7 +302,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           if (tempRetValue)
           {
-            if (XLLModule.CalculationOrderTopToBottom == false)
+            if (topToBottom == false)
             {
               for (int i = 0; i < numCols; i++)
               {
@@ -329,7 +332,8 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
       #region AD_ADD
       public static object[,] TA_ADD(object[] InputRange1, object[] InputRange2)
       {
-        if (XLLModule.CalculationOrderTopToBottom == false)
+        bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+        if (topToBottom == false)
         {
           System.Array.Reverse(InputRange1);
           System.Array.Reverse(InputRange2);
@@ -388,7 +392,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           if (tempRetValue)
           {
-            if (XLLModule.CalculationOrderTopToBottom == false)
+            if (topToBottom == false)
             {
               for (int i = 0; i < numCols; i++)
               {
@@ -434,7 +438,8 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           return error;
         }
 
-        if (XLLModule.CalculationOrderTopToBottom == false)
+        bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+        if (topToBottom == false)
         {
           System.Array.Reverse(HighRange);
           System.Array.Reverse(LowRange);
@@ -495,7 +500,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           if (tempRetValue)
           {
-            if (XLLModule.CalculationOrderTopToBottom == false)
+            if (topToBottom == false)
             {
               for (int i = 0; i < numCols; i++)
               {
@@ -533,7 +538,8 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           return error;
         }
 
-        if (XLLModule.CalculationOrderTopToBottom == false)
+        bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+        if (topToBottom == false)
         {
           System.Array.Reverse(HighRange);
           System.Array.Reverse(LowRange);
@@ -593,7 +599,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           if (tempRetValue)
           {
-            if (XLLModule.CalculationOrderTopToBottom == false)
+            if (topToBottom == false)
             {
               for (int i = 0; i < numCols; i++)
               {
@@ -631,7 +637,8 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           return error;
         }
 
-        if (XLLModule.CalculationOrderTopToBottom == false)
+        bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+        if (topToBottom == false)
         {
           System.Array.Reverse(HighRange);
           System.Array.Reverse(LowRange);
@@ -691,7 +698,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           if (tempRetValue)
           {
-            if (XLLModule.CalculationOrderTopToBottom == false)
+            if (topToBottom == false)
             {
               for (int i = 0; i < numCols; i++)
               {
@@ -745,7 +752,8 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           return error;
         }
 
-        if (XLLModule.CalculationOrderTopToBottom == false)
+        bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+        if (topToBottom == false)
         {
           System.Array.Reverse(InputRange);
         }
@@ -803,7 +811,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           if (tempRetValue)
           {
-            if (XLLModule.CalculationOrderTopToBottom == false)
+            if (topToBottom == false)
             {
               for (int i = 0; i < numCols; i++)
               {
@@ -841,7 +849,8 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           return error;
         }
 
-        if (XLLModule.CalculationOrderTopToBottom == false)
+        bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+        if (topToBottom == false)
         {
           System.Array.Reverse(HighRange);
           System.Array.Reverse(LowRange);
@@ -900,7 +909,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           if (tempRetValue)
           {
-            if (XLLModule.CalculationOrderTopToBottom == false)
+            if (topToBottom == false)
             {
               for (int i = 0; i < numCols; i++)
               {

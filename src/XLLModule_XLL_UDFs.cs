@@ -21,7 +21,8 @@ namespace TALibProExcel
                 // In bottom-to-top mode the inputs are flipped so that row 0 is the first value
                 // the core reads. Array.Reverse works in place on the passed arrays, so every
                 // later use in this method, including the core call, sees the flipped order.
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(OpenRange);
                     Array.Reverse(HighRange);
@@ -113,7 +114,7 @@ namespace TALibProExcel
                             // partly filled block is dropped.
                             if (tapSuccess)
                             {
-                                if (!XLLModule.CalculationOrderTopToBottom) //return global ordering of parameters
+                                if (!topToBottom) //return global ordering of parameters
                                 {
                                     for (int col = 0; col < numberOfOutputs; col++)
                                     {
@@ -183,7 +184,8 @@ namespace TALibProExcel
 
                 // Reverses the passed arrays in place for bottom-to-top mode. The output is
                 // flipped back further down only when the core call succeeds.
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     Array.Reverse(OpenRange);
                     Array.Reverse(HighRange);
@@ -261,7 +263,7 @@ namespace TALibProExcel
                             // #VALUE! cell below is returned.
                             if (tapSuccess)
                             {
-                                if (!XLLModule.CalculationOrderTopToBottom) //return global ordering of parameters
+                                if (!topToBottom) //return global ordering of parameters
                                 {
                                     for (int col = 0; col < numberOfOutputs; col++)
                                     {
@@ -324,7 +326,8 @@ namespace TALibProExcel
                     return ResultWithErrorN_A;
                 }
 
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // Array.Reverse flips the passed arrays in place, so the rest of the method
                     // sees them in flipped order.
@@ -401,7 +404,7 @@ namespace TALibProExcel
                             // On failure, control falls through to the #VALUE! cell.
                             if (tapSuccess)
                             {
-                                if (!XLLModule.CalculationOrderTopToBottom) //return global ordering of parameters
+                                if (!topToBottom) //return global ordering of parameters
                                 {
                                     for (int col = 0; col < numberOfOutputs; col++)
                                     {
@@ -460,7 +463,8 @@ namespace TALibProExcel
                     return ResultWithErrorN_A;
                 }
 
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // The passed arrays are reversed in place for bottom-to-top mode.
                     Array.Reverse(OpenRange);
@@ -532,7 +536,7 @@ namespace TALibProExcel
                             }
                             if (tapSuccess)
                             {
-                                if (!XLLModule.CalculationOrderTopToBottom) //return global ordering of parameters
+                                if (!topToBottom) //return global ordering of parameters
                                 {
                                     for (int col = 0; col < numberOfOutputs; col++)
                                     {
@@ -580,7 +584,8 @@ namespace TALibProExcel
                 , object[] LowRange
                 , object[] CloseRange )
             {
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // The passed arrays are reversed in place, so the core reads them in flipped
                     // order.
@@ -655,7 +660,7 @@ namespace TALibProExcel
                             // #VALUE! cell.
                             if (tapSuccess)
                             {
-                                if (!XLLModule.CalculationOrderTopToBottom) //return global ordering of parameters
+                                if (!topToBottom) //return global ordering of parameters
                                 {
                                     for (int col = 0; col < numberOfOutputs; col++)
                                     {
@@ -701,7 +706,8 @@ namespace TALibProExcel
                 , object[] LowRange
                 , object[] CloseRange )
             {
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // Flips the passed arrays in place for bottom-to-top mode.
                     Array.Reverse(OpenRange);
@@ -773,7 +779,7 @@ namespace TALibProExcel
                             // On failure, control falls through to the #VALUE! cell.
                             if (tapSuccess)
                             {
-                                if (!XLLModule.CalculationOrderTopToBottom) //return global ordering of parameters
+                                if (!topToBottom) //return global ordering of parameters
                                 {
                                     for (int col = 0; col < numberOfOutputs; col++)
                                     {
@@ -817,7 +823,8 @@ namespace TALibProExcel
                 , object[] LowRange
                 , object[] CloseRange )
             {
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // Array.Reverse changes the passed arrays in place.
                     Array.Reverse(OpenRange);
@@ -888,7 +895,7 @@ namespace TALibProExcel
                             // On failure, control falls through to the #VALUE! cell.
                             if (tapSuccess)
                             {
-                                if (!XLLModule.CalculationOrderTopToBottom) //return global ordering of parameters
+                                if (!topToBottom) //return global ordering of parameters
                                 {
                                     for (int col = 0; col < numberOfOutputs; col++)
                                     {
@@ -932,7 +939,8 @@ namespace TALibProExcel
                 , object[] LowRange
                 , object[] CloseRange )
             {
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // The passed arrays are reversed in place.
                     Array.Reverse(OpenRange);
@@ -1003,7 +1011,7 @@ namespace TALibProExcel
                             // On failure, control falls through to the #VALUE! cell.
                             if (tapSuccess)
                             {
-                                if (!XLLModule.CalculationOrderTopToBottom) //return global ordering of parameters
+                                if (!topToBottom) //return global ordering of parameters
                                 {
                                     for (int col = 0; col < numberOfOutputs; col++)
                                     {
@@ -1047,7 +1055,8 @@ namespace TALibProExcel
                 , object[] LowRange
                 , object[] CloseRange )
             {
-                if (!XLLModule.CalculationOrderTopToBottom)
+                bool topToBottom = XLLModule.CalculationOrderTopToBottom;
+                if (!topToBottom)
                 {
                     // The passed arrays are reversed in place.
                     Array.Reverse(OpenRange);
@@ -1118,7 +1127,7 @@ namespace TALibProExcel
                             // On failure, control falls through to the #VALUE! cell.
                             if (tapSuccess)
                             {
-                                if (!XLLModule.CalculationOrderTopToBottom) //return global ordering of parameters
+                                if (!topToBottom) //return global ordering of parameters
                                 {
                                     for (int col = 0; col < numberOfOutputs; col++)
                                     {
