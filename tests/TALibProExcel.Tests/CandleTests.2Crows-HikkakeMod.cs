@@ -6,7 +6,7 @@ using X = TALibProExcel.XLLModule.XLLContainer;
 
 namespace TALibProExcel.Tests
 {
-    public class CandleTests1
+    public class CandleTests2CrowsToHikkakeMod
     {
         private delegate object[,] Cdl(object[] open, object[] high, object[] low, object[] close);
 

@@ -5,7 +5,7 @@ using static TALibProExcel.XLLModule.XLLContainer;
 
 namespace TALibProExcel.Tests
 {
-    public class CandleTests2
+    public class CandleTestsHomingPigeonToXSideGap3Methods
     {
         /// <summary>
         /// An ordinary candle: white body 1, shadows 0.5, range 2.
