@@ -56,7 +56,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         if (!Utilities.ConvertParamToInt(TimePeriod, 20, out inTimePeriod))
         {
           object[,] error = new object[1, 1];
-          error[0, 0] = AddinExpress.MSO.ADXExcelError.ADXE_VALUE;
+          error[0, 0] = AddinExpress.MSO.ADXExcelError.xlErrValue;
           return error;
         }
 
@@ -88,14 +88,14 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
-              outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+              outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
           for (int i = inUsePeriod + missingDataInTheBeginning; i < inArrayLen; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
-              outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+              outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
 
@@ -114,7 +114,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
             {
               for (int j = 0; j < outArray.GetLength(1); j++)
               {
-                outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+                outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
               }
             }
           }
@@ -139,7 +139,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         }
 
         object[,] error = new object[1, 1];
-        error[0, 0] = AddinExpress.MSO.ADXExcelError.ADXE_VALUE;
+        error[0, 0] = AddinExpress.MSO.ADXExcelError.xlErrValue;
         return error;
         }
         finally {
@@ -177,14 +177,14 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
-              outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+              outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
           for (int i = inUsePeriod + missingDataInTheBeginning; i < inArrayLen; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
-              outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+              outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
 
@@ -203,7 +203,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
             {
               for (int j = 0; j < outArray.GetLength(1); j++)
               {
-                outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+                outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
               }
             }
           }
@@ -228,7 +228,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         }
 
         object[,] error = new object[1, 1];
-        error[0, 0] = AddinExpress.MSO.ADXExcelError.ADXE_VALUE;
+        error[0, 0] = AddinExpress.MSO.ADXExcelError.xlErrValue;
         return error;
         }
         finally {
@@ -269,14 +269,14 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
-              outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+              outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
           for (int i = inUsePeriod + missingDataInTheBeginning; i < inArrayLen; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
-              outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+              outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
 
@@ -295,7 +295,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
             {
               for (int j = 0; j < outArray.GetLength(1); j++)
               {
-                outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+                outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
               }
             }
           }
@@ -320,7 +320,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         }
 
         object[,] error = new object[1, 1];
-        error[0, 0] = AddinExpress.MSO.ADXExcelError.ADXE_VALUE;
+        error[0, 0] = AddinExpress.MSO.ADXExcelError.xlErrValue;
         return error;
         }
         finally {
@@ -359,14 +359,14 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
-              outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+              outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
           for (int i = inUsePeriod + missingDataInTheBeginning; i < inArrayLen; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
-              outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+              outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
 
@@ -385,7 +385,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
             {
               for (int j = 0; j < outArray.GetLength(1); j++)
               {
-                outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+                outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
               }
             }
           }
@@ -410,7 +410,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         }
 
         object[,] error = new object[1, 1];
-        error[0, 0] = AddinExpress.MSO.ADXExcelError.ADXE_VALUE;
+        error[0, 0] = AddinExpress.MSO.ADXExcelError.xlErrValue;
         return error;
         }
         finally {
@@ -426,7 +426,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         if (!Utilities.ConvertParamToInt(FastPeriod, 3, out inFastPeriod))
         {
           object[,] error = new object[1, 1];
-          error[0, 0] = AddinExpress.MSO.ADXExcelError.ADXE_VALUE;
+          error[0, 0] = AddinExpress.MSO.ADXExcelError.xlErrValue;
           return error;
         }
 
@@ -434,7 +434,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         if (!Utilities.ConvertParamToInt(SlowPeriod, 10, out inSlowPeriod))
         {
           object[,] error = new object[1, 1];
-          error[0, 0] = AddinExpress.MSO.ADXExcelError.ADXE_VALUE;
+          error[0, 0] = AddinExpress.MSO.ADXExcelError.xlErrValue;
           return error;
         }
 
@@ -467,14 +467,14 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
-              outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+              outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
           for (int i = inUsePeriod + missingDataInTheBeginning; i < inArrayLen; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
-              outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+              outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
 
@@ -493,7 +493,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
             {
               for (int j = 0; j < outArray.GetLength(1); j++)
               {
-                outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+                outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
               }
             }
           }
@@ -518,7 +518,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         }
 
         object[,] error = new object[1, 1];
-        error[0, 0] = AddinExpress.MSO.ADXExcelError.ADXE_VALUE;
+        error[0, 0] = AddinExpress.MSO.ADXExcelError.xlErrValue;
         return error;
         }
         finally {
@@ -534,7 +534,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         if (!Utilities.ConvertParamToInt(TimePeriod, 14, out inTimePeriod))
         {
           object[,] error = new object[1, 1];
-          error[0, 0] = AddinExpress.MSO.ADXExcelError.ADXE_VALUE;
+          error[0, 0] = AddinExpress.MSO.ADXExcelError.xlErrValue;
           return error;
         }
 
@@ -566,14 +566,14 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
-              outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+              outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
           for (int i = inUsePeriod + missingDataInTheBeginning; i < inArrayLen; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
-              outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+              outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
 
@@ -592,7 +592,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
             {
               for (int j = 0; j < outArray.GetLength(1); j++)
               {
-                outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+                outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
               }
             }
           }
@@ -617,7 +617,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         }
 
         object[,] error = new object[1, 1];
-        error[0, 0] = AddinExpress.MSO.ADXExcelError.ADXE_VALUE;
+        error[0, 0] = AddinExpress.MSO.ADXExcelError.xlErrValue;
         return error;
         }
         finally {
@@ -633,7 +633,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         if (!Utilities.ConvertParamToInt(TimePeriod, 14, out inTimePeriod))
         {
           object[,] error = new object[1, 1];
-          error[0, 0] = AddinExpress.MSO.ADXExcelError.ADXE_VALUE;
+          error[0, 0] = AddinExpress.MSO.ADXExcelError.xlErrValue;
           return error;
         }
 
@@ -665,14 +665,14 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
-              outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+              outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
           for (int i = inUsePeriod + missingDataInTheBeginning; i < inArrayLen; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
-              outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+              outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
 
@@ -691,7 +691,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
             {
               for (int j = 0; j < outArray.GetLength(1); j++)
               {
-                outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+                outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
               }
             }
           }
@@ -716,7 +716,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         }
 
         object[,] error = new object[1, 1];
-        error[0, 0] = AddinExpress.MSO.ADXExcelError.ADXE_VALUE;
+        error[0, 0] = AddinExpress.MSO.ADXExcelError.xlErrValue;
         return error;
         }
         finally {
@@ -732,7 +732,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         if (!Utilities.ConvertParamToInt(FastPeriod, 12, out inFastPeriod))
         {
           object[,] error = new object[1, 1];
-          error[0, 0] = AddinExpress.MSO.ADXExcelError.ADXE_VALUE;
+          error[0, 0] = AddinExpress.MSO.ADXExcelError.xlErrValue;
           return error;
         }
 
@@ -740,7 +740,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         if (!Utilities.ConvertParamToInt(SlowPeriod, 26, out inSlowPeriod))
         {
           object[,] error = new object[1, 1];
-          error[0, 0] = AddinExpress.MSO.ADXExcelError.ADXE_VALUE;
+          error[0, 0] = AddinExpress.MSO.ADXExcelError.xlErrValue;
           return error;
         }
 
@@ -748,7 +748,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         if (!Utilities.ConvertMATypeToInt(MAType, 0, out inME_Type))
         {
           object[,] error = new object[1, 1];
-          error[0, 0] = AddinExpress.MSO.ADXExcelError.ADXE_VALUE;
+          error[0, 0] = AddinExpress.MSO.ADXExcelError.xlErrValue;
           return error;
         }
 
@@ -778,14 +778,14 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
-              outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+              outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
           for (int i = inUsePeriod + missingDataInTheBeginning; i < inArrayLen; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
-              outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+              outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
 
@@ -804,7 +804,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
             {
               for (int j = 0; j < outArray.GetLength(1); j++)
               {
-                outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+                outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
               }
             }
           }
@@ -829,7 +829,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         }
 
         object[,] error = new object[1, 1];
-        error[0, 0] = AddinExpress.MSO.ADXExcelError.ADXE_VALUE;
+        error[0, 0] = AddinExpress.MSO.ADXExcelError.xlErrValue;
         return error;
         }
         finally {
@@ -845,7 +845,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         if (!Utilities.ConvertParamToInt(TimePeriod, 14, out inTimePeriod))
         {
           object[,] error = new object[1, 1];
-          error[0, 0] = AddinExpress.MSO.ADXExcelError.ADXE_VALUE;
+          error[0, 0] = AddinExpress.MSO.ADXExcelError.xlErrValue;
           return error;
         }
 
@@ -876,14 +876,14 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
-              outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+              outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
           for (int i = inUsePeriod + missingDataInTheBeginning; i < inArrayLen; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
-              outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+              outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
 
@@ -902,7 +902,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
             {
               for (int j = 0; j < outArray.GetLength(1); j++)
               {
-                outArray[i, j] = AddinExpress.MSO.ADXExcelError.ADXE_NA;
+                outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
               }
             }
           }
@@ -927,7 +927,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         }
 
         object[,] error = new object[1, 1];
-        error[0, 0] = AddinExpress.MSO.ADXExcelError.ADXE_VALUE;
+        error[0, 0] = AddinExpress.MSO.ADXExcelError.xlErrValue;
         return error;
         }
         finally {

@@ -60,11 +60,11 @@ namespace TALibProExcel
 
             for (int i = 0; i < outRowsShift; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
-                retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                retArr[i, j] = ADXExcelError.xlErrNA;
 
             for (int i = outRowsShift + outShift; i < endIdx; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
-                retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                retArr[i, j] = ADXExcelError.xlErrNA;
 
             // Every row is already #N/A, so the core is not called. A uniform column also needs no
             // flip back.
@@ -88,7 +88,7 @@ namespace TALibProExcel
             {
               for (int i = outRowsShift + outNbElement; i < outRowsShift + outShift; i++)
                 for (int j = 0; j < retArr.GetLength(1); j++)
-                  retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                  retArr[i, j] = ADXExcelError.xlErrNA;
             }
 
             // When the core reports failure, the partly filled retArr is dropped and the single
@@ -114,7 +114,7 @@ namespace TALibProExcel
 
           // Reached when CalculateIO rejects the inputs or the core returns false.
           object[,] retNA = new object[1, 1];
-          retNA[0, 0] = ADXExcelError.ExcelErrorValue;
+          retNA[0, 0] = ADXExcelError.xlErrValue;
 
           Locks.ReleaseByUDF();
           return retNA;
@@ -162,11 +162,11 @@ namespace TALibProExcel
 
             for (int i = 0; i < outRowsShift; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
-                retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                retArr[i, j] = ADXExcelError.xlErrNA;
 
             for (int i = outRowsShift + outShift; i < endIdx; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
-                retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                retArr[i, j] = ADXExcelError.xlErrNA;
 
             if (outShift == 0)
             {
@@ -184,7 +184,7 @@ namespace TALibProExcel
             {
               for (int i = outRowsShift + outNbElement; i < outRowsShift + outShift; i++)
                 for (int j = 0; j < retArr.GetLength(1); j++)
-                  retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                  retArr[i, j] = ADXExcelError.xlErrNA;
             }
 
             if (retCode)
@@ -204,7 +204,7 @@ namespace TALibProExcel
           }
 
           object[,] retNA = new object[1, 1];
-          retNA[0, 0] = ADXExcelError.ExcelErrorValue;
+          retNA[0, 0] = ADXExcelError.xlErrValue;
 
           Locks.ReleaseByUDF();
           return retNA;
@@ -251,11 +251,11 @@ namespace TALibProExcel
 
             for (int i = 0; i < outRowsShift; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
-                retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                retArr[i, j] = ADXExcelError.xlErrNA;
 
             for (int i = outRowsShift + outShift; i < endIdx; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
-                retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                retArr[i, j] = ADXExcelError.xlErrNA;
 
             if (outShift == 0)
             {
@@ -273,7 +273,7 @@ namespace TALibProExcel
             {
               for (int i = outRowsShift + outNbElement; i < outRowsShift + outShift; i++)
                 for (int j = 0; j < retArr.GetLength(1); j++)
-                  retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                  retArr[i, j] = ADXExcelError.xlErrNA;
             }
 
             if (retCode)
@@ -293,7 +293,7 @@ namespace TALibProExcel
           }
 
           object[,] retNA = new object[1, 1];
-          retNA[0, 0] = ADXExcelError.ExcelErrorValue;
+          retNA[0, 0] = ADXExcelError.xlErrValue;
 
           Locks.ReleaseByUDF();
           return retNA;
@@ -340,11 +340,11 @@ namespace TALibProExcel
 
             for (int i = 0; i < outRowsShift; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
-                retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                retArr[i, j] = ADXExcelError.xlErrNA;
 
             for (int i = outRowsShift + outShift; i < endIdx; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
-                retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                retArr[i, j] = ADXExcelError.xlErrNA;
 
             if (outShift == 0)
             {
@@ -362,7 +362,7 @@ namespace TALibProExcel
             {
               for (int i = outRowsShift + outNbElement; i < outRowsShift + outShift; i++)
                 for (int j = 0; j < retArr.GetLength(1); j++)
-                  retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                  retArr[i, j] = ADXExcelError.xlErrNA;
             }
 
             if (retCode)
@@ -382,7 +382,7 @@ namespace TALibProExcel
           }
 
           object[,] retNA = new object[1, 1];
-          retNA[0, 0] = ADXExcelError.ExcelErrorValue;
+          retNA[0, 0] = ADXExcelError.xlErrValue;
 
           Locks.ReleaseByUDF();
           return retNA;
@@ -429,11 +429,11 @@ namespace TALibProExcel
 
             for (int i = 0; i < outRowsShift; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
-                retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                retArr[i, j] = ADXExcelError.xlErrNA;
 
             for (int i = outRowsShift + outShift; i < endIdx; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
-                retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                retArr[i, j] = ADXExcelError.xlErrNA;
 
             if (outShift == 0)
             {
@@ -451,7 +451,7 @@ namespace TALibProExcel
             {
               for (int i = outRowsShift + outNbElement; i < outRowsShift + outShift; i++)
                 for (int j = 0; j < retArr.GetLength(1); j++)
-                  retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                  retArr[i, j] = ADXExcelError.xlErrNA;
             }
 
             if (retCode)
@@ -471,7 +471,7 @@ namespace TALibProExcel
           }
 
           object[,] retNA = new object[1, 1];
-          retNA[0, 0] = ADXExcelError.ExcelErrorValue;
+          retNA[0, 0] = ADXExcelError.xlErrValue;
 
           Locks.ReleaseByUDF();
           return retNA;
@@ -518,11 +518,11 @@ namespace TALibProExcel
 
             for (int i = 0; i < outRowsShift; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
-                retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                retArr[i, j] = ADXExcelError.xlErrNA;
 
             for (int i = outRowsShift + outShift; i < endIdx; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
-                retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                retArr[i, j] = ADXExcelError.xlErrNA;
 
             if (outShift == 0)
             {
@@ -540,7 +540,7 @@ namespace TALibProExcel
             {
               for (int i = outRowsShift + outNbElement; i < outRowsShift + outShift; i++)
                 for (int j = 0; j < retArr.GetLength(1); j++)
-                  retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                  retArr[i, j] = ADXExcelError.xlErrNA;
             }
 
             if (retCode)
@@ -560,7 +560,7 @@ namespace TALibProExcel
           }
 
           object[,] retNA = new object[1, 1];
-          retNA[0, 0] = ADXExcelError.ExcelErrorValue;
+          retNA[0, 0] = ADXExcelError.xlErrValue;
 
           Locks.ReleaseByUDF();
           return retNA;
@@ -586,7 +586,7 @@ namespace TALibProExcel
           // This exit comes before the inputs are reversed and before the lock is taken, so there
           // is nothing to undo or release.
           object [,] retErr = new object[1, 1];
-          retErr[0, 0] = ADXExcelError.ExcelErrorValue;
+          retErr[0, 0] = ADXExcelError.xlErrValue;
           return retErr;
         }
 
@@ -622,11 +622,11 @@ namespace TALibProExcel
 
             for (int i = 0; i < outRowsShift; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
-                retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                retArr[i, j] = ADXExcelError.xlErrNA;
 
             for (int i = outRowsShift + outShift; i < endIdx; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
-                retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                retArr[i, j] = ADXExcelError.xlErrNA;
 
             if (outShift == 0)
             {
@@ -646,7 +646,7 @@ namespace TALibProExcel
             {
               for (int i = outRowsShift + outNbElement; i < outRowsShift + outShift; i++)
                 for (int j = 0; j < retArr.GetLength(1); j++)
-                  retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                  retArr[i, j] = ADXExcelError.xlErrNA;
             }
 
             if (retCode)
@@ -666,7 +666,7 @@ namespace TALibProExcel
           }
 
           object[,] retNA = new object[1, 1];
-          retNA[0, 0] = ADXExcelError.ExcelErrorValue;
+          retNA[0, 0] = ADXExcelError.xlErrValue;
 
           Locks.ReleaseByUDF();
           return retNA;
@@ -714,11 +714,11 @@ namespace TALibProExcel
 
             for (int i = 0; i < outRowsShift; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
-                retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                retArr[i, j] = ADXExcelError.xlErrNA;
 
             for (int i = outRowsShift + outShift; i < endIdx; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
-                retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                retArr[i, j] = ADXExcelError.xlErrNA;
 
             if (outShift == 0)
             {
@@ -736,7 +736,7 @@ namespace TALibProExcel
             {
               for (int i = outRowsShift + outNbElement; i < outRowsShift + outShift; i++)
                 for (int j = 0; j < retArr.GetLength(1); j++)
-                  retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                  retArr[i, j] = ADXExcelError.xlErrNA;
             }
 
             if (retCode)
@@ -756,7 +756,7 @@ namespace TALibProExcel
           }
 
           object[,] retNA = new object[1, 1];
-          retNA[0, 0] = ADXExcelError.ExcelErrorValue;
+          retNA[0, 0] = ADXExcelError.xlErrValue;
 
           Locks.ReleaseByUDF();
           return retNA;
@@ -804,11 +804,11 @@ namespace TALibProExcel
 
             for (int i = 0; i < outRowsShift; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
-                retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                retArr[i, j] = ADXExcelError.xlErrNA;
 
             for (int i = outRowsShift + outShift; i < endIdx; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
-                retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                retArr[i, j] = ADXExcelError.xlErrNA;
 
             if (outShift == 0)
             {
@@ -826,7 +826,7 @@ namespace TALibProExcel
             {
               for (int i = outRowsShift + outNbElement; i < outRowsShift + outShift; i++)
                 for (int j = 0; j < retArr.GetLength(1); j++)
-                  retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                  retArr[i, j] = ADXExcelError.xlErrNA;
             }
 
             if (retCode)
@@ -846,7 +846,7 @@ namespace TALibProExcel
           }
 
           object[,] retNA = new object[1, 1];
-          retNA[0, 0] = ADXExcelError.ExcelErrorValue;
+          retNA[0, 0] = ADXExcelError.xlErrValue;
 
           Locks.ReleaseByUDF();
           return retNA;
@@ -894,11 +894,11 @@ namespace TALibProExcel
 
             for (int i = 0; i < outRowsShift; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
-                retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                retArr[i, j] = ADXExcelError.xlErrNA;
 
             for (int i = outRowsShift + outShift; i < endIdx; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
-                retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                retArr[i, j] = ADXExcelError.xlErrNA;
 
             if (outShift == 0)
             {
@@ -916,7 +916,7 @@ namespace TALibProExcel
             {
               for (int i = outRowsShift + outNbElement; i < outRowsShift + outShift; i++)
                 for (int j = 0; j < retArr.GetLength(1); j++)
-                  retArr[i, j] = ADXExcelError.ExcelErrorNA;
+                  retArr[i, j] = ADXExcelError.xlErrNA;
             }
 
             if (retCode)
@@ -936,7 +936,7 @@ namespace TALibProExcel
           }
 
           object[,] retNA = new object[1, 1];
-          retNA[0, 0] = ADXExcelError.ExcelErrorValue;
+          retNA[0, 0] = ADXExcelError.xlErrValue;
 
           Locks.ReleaseByUDF();
           return retNA;

@@ -42,12 +42,12 @@ namespace TALibProExcel {
             int outRangeEnd = numElements - outNBElement;  
             for (int i = 0; i < outNBElement; i++) {  
               for (int j = 0; j < outValue.GetLength(1); j++){
-                outValue[i, j] = ADXExcelError.xlErrorNA;
+                outValue[i, j] = ADXExcelError.xlErrNA;
               }
             }
             for (int i = outNBElement + outRangeEnd; i < numElements; i++){
               for (int j = 0; j < outValue.GetLength(1); j++){
-                outValue[i, j] = ADXExcelError.xlErrorNA;
+                outValue[i, j] = ADXExcelError.xlErrNA;
               }
             }
               
@@ -71,7 +71,7 @@ namespace TALibProExcel {
             if (outNBElementOut != outRangeEnd){
               for (int i = outNBElement + outNBElementOut; i < outNBElement + outRangeEnd; i++){
                 for (int j = 0; j < outValue.GetLength(1); j++) {
-                  outValue[i, j] = ADXExcelError.xlErrorNA;
+                  outValue[i, j] = ADXExcelError.xlErrNA;
                 }
               }
             }
@@ -96,7 +96,7 @@ namespace TALibProExcel {
           } 
           // This one cell covers both rejected inputs and a failed core call.
           object[,] result = new object[1, 1];
-          result[0, 0] = ADXExcelError.xlErrorValue;
+          result[0, 0] = ADXExcelError.xlErrValue;
           Locks.ReleaseByUDF();
           return result;
         } catch {
@@ -129,12 +129,12 @@ namespace TALibProExcel {
             int outRangeEnd = numElements - outNBElement;  
             for (int i = 0; i < outNBElement; i++) {  
               for (int j = 0; j < outValue.GetLength(1); j++){
-                outValue[i, j] = ADXExcelError.xlErrorNA;
+                outValue[i, j] = ADXExcelError.xlErrNA;
               }
             }
             for (int i = outNBElement + outRangeEnd; i < numElements; i++){
               for (int j = 0; j < outValue.GetLength(1); j++){
-                outValue[i, j] = ADXExcelError.xlErrorNA;
+                outValue[i, j] = ADXExcelError.xlErrNA;
               }
             }
               
@@ -151,7 +151,7 @@ namespace TALibProExcel {
             if (outNBElementOut != outRangeEnd){
               for (int i = outNBElement + outNBElementOut; i < outNBElement + outRangeEnd; i++){
                 for (int j = 0; j < outValue.GetLength(1); j++) {
-                  outValue[i, j] = ADXExcelError.xlErrorNA;
+                  outValue[i, j] = ADXExcelError.xlErrNA;
                 }
               }
             }
@@ -171,7 +171,7 @@ namespace TALibProExcel {
             } 
           } 
           object[,] result = new object[1, 1];
-          result[0, 0] = ADXExcelError.xlErrorValue;
+          result[0, 0] = ADXExcelError.xlErrValue;
           Locks.ReleaseByUDF();
           return result;
         } catch {
@@ -204,12 +204,12 @@ namespace TALibProExcel {
             int outRangeEnd = numElements - outNBElement;  
             for (int i = 0; i < outNBElement; i++) {  
               for (int j = 0; j < outValue.GetLength(1); j++){
-                outValue[i, j] = ADXExcelError.xlErrorNA;
+                outValue[i, j] = ADXExcelError.xlErrNA;
               }
             }
             for (int i = outNBElement + outRangeEnd; i < numElements; i++){
               for (int j = 0; j < outValue.GetLength(1); j++){
-                outValue[i, j] = ADXExcelError.xlErrorNA;
+                outValue[i, j] = ADXExcelError.xlErrNA;
               }
             }
               
@@ -226,7 +226,7 @@ namespace TALibProExcel {
             if (outNBElementOut != outRangeEnd){
               for (int i = outNBElement + outNBElementOut; i < outNBElement + outRangeEnd; i++){
                 for (int j = 0; j < outValue.GetLength(1); j++) {
-                  outValue[i, j] = ADXExcelError.xlErrorNA;
+                  outValue[i, j] = ADXExcelError.xlErrNA;
                 }
               }
             }
@@ -246,7 +246,7 @@ namespace TALibProExcel {
             } 
           } 
           object[,] result = new object[1, 1];
-          result[0, 0] = ADXExcelError.xlErrorValue;
+          result[0, 0] = ADXExcelError.xlErrValue;
           Locks.ReleaseByUDF();
           return result;
         } catch {
@@ -267,7 +267,7 @@ namespace TALibProExcel {
 				if (!Utilities.ConvertParamToDouble(Penetration, 0.5, out _Penetration)) {
 					// Invalid input parameter
 					var _resultp = new object[1, 1];
-					_resultp[0, 0] = ADXExcelError.xlErrorValue;
+					_resultp[0, 0] = ADXExcelError.xlErrValue;
 					return _resultp;
 				} else {
 					// A boxed double is stored back into Penetration. The (double) casts below are
@@ -295,12 +295,12 @@ namespace TALibProExcel {
             int outRangeEnd = numElements - outNBElement;  
             for (int i = 0; i < outNBElement; i++) {  
               for (int j = 0; j < outValue.GetLength(1); j++){
-                outValue[i, j] = ADXExcelError.xlErrorNA;
+                outValue[i, j] = ADXExcelError.xlErrNA;
               }
             }
             for (int i = outNBElement + outRangeEnd; i < numElements; i++){
               for (int j = 0; j < outValue.GetLength(1); j++){
-                outValue[i, j] = ADXExcelError.xlErrorNA;
+                outValue[i, j] = ADXExcelError.xlErrNA;
               }
             }
               
@@ -317,7 +317,7 @@ namespace TALibProExcel {
             if (outNBElementOut != outRangeEnd){
               for (int i = outNBElement + outNBElementOut; i < outNBElement + outRangeEnd; i++){
                 for (int j = 0; j < outValue.GetLength(1); j++) {
-                  outValue[i, j] = ADXExcelError.xlErrorNA;
+                  outValue[i, j] = ADXExcelError.xlErrNA;
                 }
               }
             }
@@ -337,7 +337,7 @@ namespace TALibProExcel {
             } 
           } 
           object[,] result = new object[1, 1];
-          result[0, 0] = ADXExcelError.xlErrorValue;
+          result[0, 0] = ADXExcelError.xlErrValue;
           Locks.ReleaseByUDF();
           return result;
         } catch {
@@ -370,12 +370,12 @@ namespace TALibProExcel {
             int outRangeEnd = numElements - outNBElement;  
             for (int i = 0; i < outNBElement; i++) {  
               for (int j = 0; j < outValue.GetLength(1); j++){
-                outValue[i, j] = ADXExcelError.xlErrorNA;
+                outValue[i, j] = ADXExcelError.xlErrNA;
               }
             }
             for (int i = outNBElement + outRangeEnd; i < numElements; i++){
               for (int j = 0; j < outValue.GetLength(1); j++){
-                outValue[i, j] = ADXExcelError.xlErrorNA;
+                outValue[i, j] = ADXExcelError.xlErrNA;
               }
             }
               
@@ -392,7 +392,7 @@ namespace TALibProExcel {
             if (outNBElementOut != outRangeEnd){
               for (int i = outNBElement + outNBElementOut; i < outNBElement + outRangeEnd; i++){
                 for (int j = 0; j < outValue.GetLength(1); j++) {
-                  outValue[i, j] = ADXExcelError.xlErrorNA;
+                  outValue[i, j] = ADXExcelError.xlErrNA;
                 }
               }
             }
@@ -412,7 +412,7 @@ namespace TALibProExcel {
             } 
           } 
           object[,] result = new object[1, 1];
-          result[0, 0] = ADXExcelError.xlErrorValue;
+          result[0, 0] = ADXExcelError.xlErrValue;
           Locks.ReleaseByUDF();
           return result;
         } catch {
@@ -445,12 +445,12 @@ namespace TALibProExcel {
             int outRangeEnd = numElements - outNBElement;  
             for (int i = 0; i < outNBElement; i++) {  
               for (int j = 0; j < outValue.GetLength(1); j++){
-                outValue[i, j] = ADXExcelError.xlErrorNA;
+                outValue[i, j] = ADXExcelError.xlErrNA;
               }
             }
             for (int i = outNBElement + outRangeEnd; i < numElements; i++){
               for (int j = 0; j < outValue.GetLength(1); j++){
-                outValue[i, j] = ADXExcelError.xlErrorNA;
+                outValue[i, j] = ADXExcelError.xlErrNA;
               }
             }
               
@@ -467,7 +467,7 @@ namespace TALibProExcel {
             if (outNBElementOut != outRangeEnd){
               for (int i = outNBElement + outNBElementOut; i < outNBElement + outRangeEnd; i++){
                 for (int j = 0; j < outValue.GetLength(1); j++) {
-                  outValue[i, j] = ADXExcelError.xlErrorNA;
+                  outValue[i, j] = ADXExcelError.xlErrNA;
                 }
               }
             }
@@ -487,7 +487,7 @@ namespace TALibProExcel {
             } 
           } 
           object[,] result = new object[1, 1];
-          result[0, 0] = ADXExcelError.xlErrorValue;
+          result[0, 0] = ADXExcelError.xlErrValue;
           Locks.ReleaseByUDF();
           return result;
         } catch {
@@ -520,12 +520,12 @@ namespace TALibProExcel {
             int outRangeEnd = numElements - outNBElement;  
             for (int i = 0; i < outNBElement; i++) {  
               for (int j = 0; j < outValue.GetLength(1); j++){
-                outValue[i, j] = ADXExcelError.xlErrorNA;
+                outValue[i, j] = ADXExcelError.xlErrNA;
               }
             }
             for (int i = outNBElement + outRangeEnd; i < numElements; i++){
               for (int j = 0; j < outValue.GetLength(1); j++){
-                outValue[i, j] = ADXExcelError.xlErrorNA;
+                outValue[i, j] = ADXExcelError.xlErrNA;
               }
             }
               
@@ -542,7 +542,7 @@ namespace TALibProExcel {
             if (outNBElementOut != outRangeEnd){
               for (int i = outNBElement + outNBElementOut; i < outNBElement + outRangeEnd; i++){
                 for (int j = 0; j < outValue.GetLength(1); j++) {
-                  outValue[i, j] = ADXExcelError.xlErrorNA;
+                  outValue[i, j] = ADXExcelError.xlErrNA;
                 }
               }
             }
@@ -562,7 +562,7 @@ namespace TALibProExcel {
             } 
           } 
           object[,] result = new object[1, 1];
-          result[0, 0] = ADXExcelError.xlErrorValue;
+          result[0, 0] = ADXExcelError.xlErrValue;
           Locks.ReleaseByUDF();
           return result;
         } catch {
@@ -595,12 +595,12 @@ namespace TALibProExcel {
             int outRangeEnd = numElements - outNBElement;  
             for (int i = 0; i < outNBElement; i++) {  
               for (int j = 0; j < outValue.GetLength(1); j++){
-                outValue[i, j] = ADXExcelError.xlErrorNA;
+                outValue[i, j] = ADXExcelError.xlErrNA;
               }
             }
             for (int i = outNBElement + outRangeEnd; i < numElements; i++){
               for (int j = 0; j < outValue.GetLength(1); j++){
-                outValue[i, j] = ADXExcelError.xlErrorNA;
+                outValue[i, j] = ADXExcelError.xlErrNA;
               }
             }
               
@@ -617,7 +617,7 @@ namespace TALibProExcel {
             if (outNBElementOut != outRangeEnd){
               for (int i = outNBElement + outNBElementOut; i < outNBElement + outRangeEnd; i++){
                 for (int j = 0; j < outValue.GetLength(1); j++) {
-                  outValue[i, j] = ADXExcelError.xlErrorNA;
+                  outValue[i, j] = ADXExcelError.xlErrNA;
                 }
               }
             }
@@ -637,7 +637,7 @@ namespace TALibProExcel {
             } 
           } 
           object[,] result = new object[1, 1];
-          result[0, 0] = ADXExcelError.xlErrorValue;
+          result[0, 0] = ADXExcelError.xlErrValue;
           Locks.ReleaseByUDF();
           return result;
         } catch {
@@ -657,7 +657,7 @@ namespace TALibProExcel {
 				if (!Utilities.ConvertParamToDouble(Penetration, 0.3, out _Penetration)) {
 					// Invalid input parameter
 					var _resultp = new object[1, 1];
-					_resultp[0, 0] = ADXExcelError.xlErrorValue;
+					_resultp[0, 0] = ADXExcelError.xlErrValue;
 					return _resultp;
 				} else {
 					// Stored as a boxed double so the (double) unboxing casts below succeed.
@@ -684,12 +684,12 @@ namespace TALibProExcel {
             int outRangeEnd = numElements - outNBElement;  
             for (int i = 0; i < outNBElement; i++) {  
               for (int j = 0; j < outValue.GetLength(1); j++){
-                outValue[i, j] = ADXExcelError.xlErrorNA;
+                outValue[i, j] = ADXExcelError.xlErrNA;
               }
             }
             for (int i = outNBElement + outRangeEnd; i < numElements; i++){
               for (int j = 0; j < outValue.GetLength(1); j++){
-                outValue[i, j] = ADXExcelError.xlErrorNA;
+                outValue[i, j] = ADXExcelError.xlErrNA;
               }
             }
               
@@ -707,7 +707,7 @@ namespace TALibProExcel {
             if (outNBElementOut != outRangeEnd){
               for (int i = outNBElement + outNBElementOut; i < outNBElement + outRangeEnd; i++){
                 for (int j = 0; j < outValue.GetLength(1); j++) {
-                  outValue[i, j] = ADXExcelError.xlErrorNA;
+                  outValue[i, j] = ADXExcelError.xlErrNA;
                 }
               }
             }
@@ -727,7 +727,7 @@ namespace TALibProExcel {
             } 
           } 
           object[,] result = new object[1, 1];
-          result[0, 0] = ADXExcelError.xlErrorValue;
+          result[0, 0] = ADXExcelError.xlErrValue;
           Locks.ReleaseByUDF();
           return result;
         } catch {

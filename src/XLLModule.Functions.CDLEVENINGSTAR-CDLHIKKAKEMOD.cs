@@ -20,7 +20,7 @@ namespace TALibProExcel
 				// a single #VALUE! cell before any reversal or locking takes place.
 				if (!Utilities.ConvertParamToDouble(Penetration, 0.3, out lPenetration))
 				{
-					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrorValue}};
+					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrValue}};
 				}
 				bool topToBottom = CalculationOrderTopToBottom;
 				if (!topToBottom)
@@ -61,14 +61,14 @@ namespace TALibProExcel
 						{
 							for (int j = 0; j < outputArray.GetLength(1); j++)
 							{
-								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 							}
 						}
 						for (int i = outputOffsetElementsCount + goodOutputElements; i < inputElementsCount; i++)
 						{
 							for (int j = 0; j < outputArray.GetLength(1); j++)
 							{
-								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 							}
 						}
 						// When no row has enough history, the all-#N/A column is returned without
@@ -92,7 +92,7 @@ namespace TALibProExcel
 							{
 								for (int j = 0; j < outputArray.GetLength(1); j++)
 								{
-									outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+									outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 								}
 							}
 						}
@@ -124,7 +124,7 @@ namespace TALibProExcel
 					Locks.ReleaseByUDF();
 					// Reached when CalculateIO rejects the ranges or the core reports failure; the
 					// lock is released first.
-					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrorValue}};
+					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrValue}};
 				}
 				catch
 				{
@@ -171,14 +171,14 @@ namespace TALibProExcel
 						{
 							for (int j = 0; j < outputArray.GetLength(1); j++)
 							{
-								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 							}
 						}
 						for (int i = outputOffsetElementsCount + goodOutputElements; i < inputElementsCount; i++)
 						{
 							for (int j = 0; j < outputArray.GetLength(1); j++)
 							{
-								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 							}
 						}
 						// An all-#N/A column is returned without calling the core when no row has
@@ -199,7 +199,7 @@ namespace TALibProExcel
 							{
 								for (int j = 0; j < outputArray.GetLength(1); j++)
 								{
-									outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+									outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 								}
 							}
 						}
@@ -224,7 +224,7 @@ namespace TALibProExcel
 						}
 					}
 					Locks.ReleaseByUDF();
-					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrorValue}};
+					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrValue}};
 				}
 				catch
 				{
@@ -267,14 +267,14 @@ namespace TALibProExcel
 						{
 							for (int j = 0; j < outputArray.GetLength(1); j++)
 							{
-								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 							}
 						}
 						for (int i = outputOffsetElementsCount + goodOutputElements; i < inputElementsCount; i++)
 						{
 							for (int j = 0; j < outputArray.GetLength(1); j++)
 							{
-								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 							}
 						}
 						if (goodOutputElements == 0)
@@ -294,7 +294,7 @@ namespace TALibProExcel
 							{
 								for (int j = 0; j < outputArray.GetLength(1); j++)
 								{
-									outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+									outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 								}
 							}
 						}
@@ -317,7 +317,7 @@ namespace TALibProExcel
 						}
 					}
 					Locks.ReleaseByUDF();
-					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrorValue}};
+					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrValue}};
 				}
 				catch
 				{
@@ -360,14 +360,14 @@ namespace TALibProExcel
 						{
 							for (int j = 0; j < outputArray.GetLength(1); j++)
 							{
-								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 							}
 						}
 						for (int i = outputOffsetElementsCount + goodOutputElements; i < inputElementsCount; i++)
 						{
 							for (int j = 0; j < outputArray.GetLength(1); j++)
 							{
-								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 							}
 						}
 						if (goodOutputElements == 0)
@@ -387,7 +387,7 @@ namespace TALibProExcel
 							{
 								for (int j = 0; j < outputArray.GetLength(1); j++)
 								{
-									outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+									outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 								}
 							}
 						}
@@ -410,7 +410,7 @@ namespace TALibProExcel
 						}
 					}
 					Locks.ReleaseByUDF();
-					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrorValue}};
+					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrValue}};
 				}
 				catch
 				{
@@ -453,14 +453,14 @@ namespace TALibProExcel
 						{
 							for (int j = 0; j < outputArray.GetLength(1); j++)
 							{
-								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 							}
 						}
 						for (int i = outputOffsetElementsCount + goodOutputElements; i < inputElementsCount; i++)
 						{
 							for (int j = 0; j < outputArray.GetLength(1); j++)
 							{
-								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 							}
 						}
 						if (goodOutputElements == 0)
@@ -480,7 +480,7 @@ namespace TALibProExcel
 							{
 								for (int j = 0; j < outputArray.GetLength(1); j++)
 								{
-									outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+									outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 								}
 							}
 						}
@@ -503,7 +503,7 @@ namespace TALibProExcel
 						}
 					}
 					Locks.ReleaseByUDF();
-					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrorValue}};
+					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrValue}};
 				}
 				catch
 				{
@@ -546,14 +546,14 @@ namespace TALibProExcel
 						{
 							for (int j = 0; j < outputArray.GetLength(1); j++)
 							{
-								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 							}
 						}
 						for (int i = outputOffsetElementsCount + goodOutputElements; i < inputElementsCount; i++)
 						{
 							for (int j = 0; j < outputArray.GetLength(1); j++)
 							{
-								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 							}
 						}
 						if (goodOutputElements == 0)
@@ -573,7 +573,7 @@ namespace TALibProExcel
 							{
 								for (int j = 0; j < outputArray.GetLength(1); j++)
 								{
-									outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+									outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 								}
 							}
 						}
@@ -596,7 +596,7 @@ namespace TALibProExcel
 						}
 					}
 					Locks.ReleaseByUDF();
-					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrorValue}};
+					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrValue}};
 				}
 				catch
 				{
@@ -639,14 +639,14 @@ namespace TALibProExcel
 						{
 							for (int j = 0; j < outputArray.GetLength(1); j++)
 							{
-								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 							}
 						}
 						for (int i = outputOffsetElementsCount + goodOutputElements; i < inputElementsCount; i++)
 						{
 							for (int j = 0; j < outputArray.GetLength(1); j++)
 							{
-								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 							}
 						}
 						if (goodOutputElements == 0)
@@ -666,7 +666,7 @@ namespace TALibProExcel
 							{
 								for (int j = 0; j < outputArray.GetLength(1); j++)
 								{
-									outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+									outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 								}
 							}
 						}
@@ -689,7 +689,7 @@ namespace TALibProExcel
 						}
 					}
 					Locks.ReleaseByUDF();
-					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrorValue}};
+					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrValue}};
 				}
 				catch
 				{
@@ -732,14 +732,14 @@ namespace TALibProExcel
 						{
 							for (int j = 0; j < outputArray.GetLength(1); j++)
 							{
-								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 							}
 						}
 						for (int i = outputOffsetElementsCount + goodOutputElements; i < inputElementsCount; i++)
 						{
 							for (int j = 0; j < outputArray.GetLength(1); j++)
 							{
-								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 							}
 						}
 						if (goodOutputElements == 0)
@@ -759,7 +759,7 @@ namespace TALibProExcel
 							{
 								for (int j = 0; j < outputArray.GetLength(1); j++)
 								{
-									outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+									outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 								}
 							}
 						}
@@ -782,7 +782,7 @@ namespace TALibProExcel
 						}
 					}
 					Locks.ReleaseByUDF();
-					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrorValue}};
+					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrValue}};
 				}
 				catch
 				{
@@ -825,14 +825,14 @@ namespace TALibProExcel
 						{
 							for (int j = 0; j < outputArray.GetLength(1); j++)
 							{
-								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 							}
 						}
 						for (int i = outputOffsetElementsCount + goodOutputElements; i < inputElementsCount; i++)
 						{
 							for (int j = 0; j < outputArray.GetLength(1); j++)
 							{
-								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 							}
 						}
 						if (goodOutputElements == 0)
@@ -852,7 +852,7 @@ namespace TALibProExcel
 							{
 								for (int j = 0; j < outputArray.GetLength(1); j++)
 								{
-									outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+									outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 								}
 							}
 						}
@@ -875,7 +875,7 @@ namespace TALibProExcel
 						}
 					}
 					Locks.ReleaseByUDF();
-					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrorValue}};
+					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrValue}};
 				}
 				catch
 				{
@@ -918,14 +918,14 @@ namespace TALibProExcel
 						{
 							for (int j = 0; j < outputArray.GetLength(1); j++)
 							{
-								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 							}
 						}
 						for (int i = outputOffsetElementsCount + goodOutputElements; i < inputElementsCount; i++)
 						{
 							for (int j = 0; j < outputArray.GetLength(1); j++)
 							{
-								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+								outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 							}
 						}
 						if (goodOutputElements == 0)
@@ -945,7 +945,7 @@ namespace TALibProExcel
 							{
 								for (int j = 0; j < outputArray.GetLength(1); j++)
 								{
-									outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrorNA;
+									outputArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
 								}
 							}
 						}
@@ -968,7 +968,7 @@ namespace TALibProExcel
 						}
 					}
 					Locks.ReleaseByUDF();
-					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrorValue}};
+					return new object[,] {{AddinExpress.MSO.ADXExcelError.xlErrValue}};
 				}
 				catch
 				{

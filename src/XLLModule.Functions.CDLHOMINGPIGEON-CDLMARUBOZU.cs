@@ -79,10 +79,10 @@ namespace TALibProExcel
             // Rows before the first possible result are marked #N/A.
             for (int i = 0; i < iOutputOffset; i++)
               for (int n = 0; n < outReal.GetLength(1); n++)
-                outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
             for (int i = iOutputOffset + iOutputCount; i < iLengthFactor; i++)
               for (int n = 0; n < outReal.GetLength(1); n++)
-                outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
 
             // Too few rows for any result: the column is all #N/A and the core is never called.
             // This return needs its own release because it skips the ones below.
@@ -113,7 +113,7 @@ namespace TALibProExcel
             if (outNBElement != iOutputCount)
               for (int i = iOutputOffset + outNBElement; i < iOutputOffset + iOutputCount; i++)
                 for (int n = 0; n < outReal.GetLength(1); n++)
-                  outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                  outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
 
             // On failure the filled column is dropped and the single #VALUE! cell below is
             // returned instead.
@@ -139,7 +139,7 @@ namespace TALibProExcel
           // Reached when CalculateIO rejects the inputs or the core call returns false. The caller
           // gets one #VALUE! cell rather than a column.
           object[,] res = new object[1, 1];
-          res[0, 0] = ADXExcelError.xlErrorValue;
+          res[0, 0] = ADXExcelError.xlErrValue;
           Locks.ReleaseByUDF();
           return res;
         }
@@ -200,10 +200,10 @@ namespace TALibProExcel
             int iOutputCount = iLengthFactor - iOutputOffset;
             for (int i = 0; i < iOutputOffset; i++)
               for (int n = 0; n < outReal.GetLength(1); n++)
-                outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
             for (int i = iOutputOffset + iOutputCount; i < iLengthFactor; i++)
               for (int n = 0; n < outReal.GetLength(1); n++)
-                outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
 
             if (iOutputCount == 0)
             {
@@ -229,7 +229,7 @@ namespace TALibProExcel
             if (outNBElement != iOutputCount)
               for (int i = iOutputOffset + outNBElement; i < iOutputOffset + iOutputCount; i++)
                 for (int n = 0; n < outReal.GetLength(1); n++)
-                  outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                  outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
 
             if (bSuccess)
             {
@@ -247,7 +247,7 @@ namespace TALibProExcel
             }
           }
           object[,] res = new object[1, 1];
-          res[0, 0] = ADXExcelError.xlErrorValue;
+          res[0, 0] = ADXExcelError.xlErrValue;
           Locks.ReleaseByUDF();
           return res;
         }
@@ -305,10 +305,10 @@ namespace TALibProExcel
             int iOutputCount = iLengthFactor - iOutputOffset;
             for (int i = 0; i < iOutputOffset; i++)
               for (int n = 0; n < outReal.GetLength(1); n++)
-                outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
             for (int i = iOutputOffset + iOutputCount; i < iLengthFactor; i++)
               for (int n = 0; n < outReal.GetLength(1); n++)
-                outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
 
             // With every row inside the lookback the result is an all-#N/A column, not #VALUE!.
             if (iOutputCount == 0)
@@ -333,7 +333,7 @@ namespace TALibProExcel
             if (outNBElement != iOutputCount)
               for (int i = iOutputOffset + outNBElement; i < iOutputOffset + iOutputCount; i++)
                 for (int n = 0; n < outReal.GetLength(1); n++)
-                  outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                  outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
 
             if (bSuccess)
             {
@@ -351,7 +351,7 @@ namespace TALibProExcel
             }
           }
           object[,] res = new object[1, 1];
-          res[0, 0] = ADXExcelError.xlErrorValue;
+          res[0, 0] = ADXExcelError.xlErrValue;
           Locks.ReleaseByUDF();
           return res;
         }
@@ -409,10 +409,10 @@ namespace TALibProExcel
             int iOutputCount = iLengthFactor - iOutputOffset;
             for (int i = 0; i < iOutputOffset; i++)
               for (int n = 0; n < outReal.GetLength(1); n++)
-                outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
             for (int i = iOutputOffset + iOutputCount; i < iLengthFactor; i++)
               for (int n = 0; n < outReal.GetLength(1); n++)
-                outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
 
             if (iOutputCount == 0)
             {
@@ -437,7 +437,7 @@ namespace TALibProExcel
             if (outNBElement != iOutputCount)
               for (int i = iOutputOffset + outNBElement; i < iOutputOffset + iOutputCount; i++)
                 for (int n = 0; n < outReal.GetLength(1); n++)
-                  outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                  outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
 
             if (bSuccess)
             {
@@ -455,7 +455,7 @@ namespace TALibProExcel
             }
           }
           object[,] res = new object[1, 1];
-          res[0, 0] = ADXExcelError.xlErrorValue;
+          res[0, 0] = ADXExcelError.xlErrValue;
           Locks.ReleaseByUDF();
           return res;
         }
@@ -513,10 +513,10 @@ namespace TALibProExcel
             int iOutputCount = iLengthFactor - iOutputOffset;
             for (int i = 0; i < iOutputOffset; i++)
               for (int n = 0; n < outReal.GetLength(1); n++)
-                outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
             for (int i = iOutputOffset + iOutputCount; i < iLengthFactor; i++)
               for (int n = 0; n < outReal.GetLength(1); n++)
-                outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
 
             if (iOutputCount == 0)
             {
@@ -540,7 +540,7 @@ namespace TALibProExcel
             if (outNBElement != iOutputCount)
               for (int i = iOutputOffset + outNBElement; i < iOutputOffset + iOutputCount; i++)
                 for (int n = 0; n < outReal.GetLength(1); n++)
-                  outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                  outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
 
             if (bSuccess)
             {
@@ -560,7 +560,7 @@ namespace TALibProExcel
             }
           }
           object[,] res = new object[1, 1];
-          res[0, 0] = ADXExcelError.xlErrorValue;
+          res[0, 0] = ADXExcelError.xlErrValue;
           Locks.ReleaseByUDF();
           return res;
         }
@@ -618,10 +618,10 @@ namespace TALibProExcel
             int iOutputCount = iLengthFactor - iOutputOffset;
             for (int i = 0; i < iOutputOffset; i++)
               for (int n = 0; n < outReal.GetLength(1); n++)
-                outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
             for (int i = iOutputOffset + iOutputCount; i < iLengthFactor; i++)
               for (int n = 0; n < outReal.GetLength(1); n++)
-                outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
 
             // No room for results: the all-#N/A column is returned and the lock released here.
             if (iOutputCount == 0)
@@ -646,7 +646,7 @@ namespace TALibProExcel
             if (outNBElement != iOutputCount)
               for (int i = iOutputOffset + outNBElement; i < iOutputOffset + iOutputCount; i++)
                 for (int n = 0; n < outReal.GetLength(1); n++)
-                  outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                  outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
 
             if (bSuccess)
             {
@@ -664,7 +664,7 @@ namespace TALibProExcel
             }
           }
           object[,] res = new object[1, 1];
-          res[0, 0] = ADXExcelError.xlErrorValue;
+          res[0, 0] = ADXExcelError.xlErrValue;
           Locks.ReleaseByUDF();
           return res;
         }
@@ -721,10 +721,10 @@ namespace TALibProExcel
             int iOutputCount = iLengthFactor - iOutputOffset;
             for (int i = 0; i < iOutputOffset; i++)
               for (int n = 0; n < outReal.GetLength(1); n++)
-                outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
             for (int i = iOutputOffset + iOutputCount; i < iLengthFactor; i++)
               for (int n = 0; n < outReal.GetLength(1); n++)
-                outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
 
             if (iOutputCount == 0)
             {
@@ -748,7 +748,7 @@ namespace TALibProExcel
             if (outNBElement != iOutputCount)
               for (int i = iOutputOffset + outNBElement; i < iOutputOffset + iOutputCount; i++)
                 for (int n = 0; n < outReal.GetLength(1); n++)
-                  outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                  outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
 
             // A false return from the core falls through to the single #VALUE! cell, and the
             // partly filled column is dropped.
@@ -768,7 +768,7 @@ namespace TALibProExcel
             }
           }
           object[,] res = new object[1, 1];
-          res[0, 0] = ADXExcelError.xlErrorValue;
+          res[0, 0] = ADXExcelError.xlErrValue;
           Locks.ReleaseByUDF();
           return res;
         }
@@ -825,10 +825,10 @@ namespace TALibProExcel
             int iOutputCount = iLengthFactor - iOutputOffset;
             for (int i = 0; i < iOutputOffset; i++)
               for (int n = 0; n < outReal.GetLength(1); n++)
-                outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
             for (int i = iOutputOffset + iOutputCount; i < iLengthFactor; i++)
               for (int n = 0; n < outReal.GetLength(1); n++)
-                outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
 
             if (iOutputCount == 0)
             {
@@ -852,7 +852,7 @@ namespace TALibProExcel
             if (outNBElement != iOutputCount)
               for (int i = iOutputOffset + outNBElement; i < iOutputOffset + iOutputCount; i++)
                 for (int n = 0; n < outReal.GetLength(1); n++)
-                  outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                  outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
 
             if (bSuccess)
             {
@@ -871,7 +871,7 @@ namespace TALibProExcel
             }
           }
           object[,] res = new object[1, 1];
-          res[0, 0] = ADXExcelError.xlErrorValue;
+          res[0, 0] = ADXExcelError.xlErrValue;
           Locks.ReleaseByUDF();
           return res;
         }
@@ -928,10 +928,10 @@ namespace TALibProExcel
             int iOutputCount = iLengthFactor - iOutputOffset;
             for (int i = 0; i < iOutputOffset; i++)
               for (int n = 0; n < outReal.GetLength(1); n++)
-                outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
             for (int i = iOutputOffset + iOutputCount; i < iLengthFactor; i++)
               for (int n = 0; n < outReal.GetLength(1); n++)
-                outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
 
             if (iOutputCount == 0)
             {
@@ -956,7 +956,7 @@ namespace TALibProExcel
             if (outNBElement != iOutputCount)
               for (int i = iOutputOffset + outNBElement; i < iOutputOffset + iOutputCount; i++)
                 for (int n = 0; n < outReal.GetLength(1); n++)
-                  outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                  outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
 
             if (bSuccess)
             {
@@ -974,7 +974,7 @@ namespace TALibProExcel
             }
           }
           object[,] res = new object[1, 1];
-          res[0, 0] = ADXExcelError.xlErrorValue;
+          res[0, 0] = ADXExcelError.xlErrValue;
           Locks.ReleaseByUDF();
           return res;
         }
@@ -1032,10 +1032,10 @@ namespace TALibProExcel
             int iOutputCount = iLengthFactor - iOutputOffset;
             for (int i = 0; i < iOutputOffset; i++)
               for (int n = 0; n < outReal.GetLength(1); n++)
-                outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
             for (int i = iOutputOffset + iOutputCount; i < iLengthFactor; i++)
               for (int n = 0; n < outReal.GetLength(1); n++)
-                outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
 
             if (iOutputCount == 0)
             {
@@ -1059,7 +1059,7 @@ namespace TALibProExcel
             if (outNBElement != iOutputCount)
               for (int i = iOutputOffset + outNBElement; i < iOutputOffset + iOutputCount; i++)
                 for (int n = 0; n < outReal.GetLength(1); n++)
-                  outReal[i, n] = ADXExcelError.xlErrorNA; // No Data From Range
+                  outReal[i, n] = ADXExcelError.xlErrNA; // No Data From Range
 
             if (bSuccess)
             {
@@ -1077,7 +1077,7 @@ namespace TALibProExcel
             }
           }
           object[,] res = new object[1, 1];
-          res[0, 0] = ADXExcelError.xlErrorValue;
+          res[0, 0] = ADXExcelError.xlErrValue;
           Locks.ReleaseByUDF();
           return res;
         }

@@ -71,7 +71,7 @@ namespace TALibProExcel
                             {
                                 for (int ww = 0; ww < result_CDLMATCHINGLOW.GetLength(1); ww++)
                                 {
-                                    result_CDLMATCHINGLOW[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                    result_CDLMATCHINGLOW[qq, ww] = ADXExcelError.xlErrNA;
                                 }
                             }
 
@@ -79,7 +79,7 @@ namespace TALibProExcel
                             {
                                 for (int ww = 0; ww < result_CDLMATCHINGLOW.GetLength(1); ww++)
                                 {
-                                    result_CDLMATCHINGLOW[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                    result_CDLMATCHINGLOW[qq, ww] = ADXExcelError.xlErrNA;
                                 }
                             }
                             // Every row is a stub, so there is nothing for the core to compute.
@@ -106,7 +106,7 @@ namespace TALibProExcel
                                 {
                                     for (int ww = 0; ww < result_CDLMATCHINGLOW.GetLength(1); ww++)
                                     {
-                                        result_CDLMATCHINGLOW[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                        result_CDLMATCHINGLOW[qq, ww] = ADXExcelError.xlErrNA;
                                     }
                                 }
                             }
@@ -145,7 +145,7 @@ namespace TALibProExcel
                         // failure. The lock is still held here, so it is released before
                         // returning.
                         object[,] ResultWithErrorN_A = new object[1, 1];
-                        ResultWithErrorN_A[0, 0] = ADXExcelError.ExcelErrorValue;
+                        ResultWithErrorN_A[0, 0] = ADXExcelError.xlErrValue;
                          Locks.ReleaseByUDF();
        return ResultWithErrorN_A;
     
@@ -178,7 +178,7 @@ namespace TALibProExcel
                 {
                    
                     object[,] ResultWithErrorN_A = new object[1, 1];
-                    ResultWithErrorN_A[0, 0] = ADXExcelError.ExcelErrorValue;
+                    ResultWithErrorN_A[0, 0] = ADXExcelError.xlErrValue;
                     return ResultWithErrorN_A;
                 }
 
@@ -221,7 +221,7 @@ namespace TALibProExcel
                             {
                                 for (int ww = 0; ww < result_CDLMATHOLD.GetLength(1); ww++)
                                 {
-                                    result_CDLMATHOLD[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                    result_CDLMATHOLD[qq, ww] = ADXExcelError.xlErrNA;
                                 }
                             }
 
@@ -229,7 +229,7 @@ namespace TALibProExcel
                             {
                                 for (int ww = 0; ww < result_CDLMATHOLD.GetLength(1); ww++)
                                 {
-                                    result_CDLMATHOLD[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                    result_CDLMATHOLD[qq, ww] = ADXExcelError.xlErrNA;
                                 }
                             }
                             // When every row is a stub, the all-#N/A block is returned without
@@ -255,7 +255,7 @@ namespace TALibProExcel
                                 {
                                     for (int ww = 0; ww < result_CDLMATHOLD.GetLength(1); ww++)
                                     {
-                                        result_CDLMATHOLD[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                        result_CDLMATHOLD[qq, ww] = ADXExcelError.xlErrNA;
                                     }
                                 }
                             }
@@ -291,7 +291,7 @@ namespace TALibProExcel
                         // Reached from a rejected size check or a failed core call. The lock is
                         // released before returning.
                         object[,] ResultWithErrorN_A = new object[1, 1];
-                        ResultWithErrorN_A[0, 0] = ADXExcelError.ExcelErrorValue;
+                        ResultWithErrorN_A[0, 0] = ADXExcelError.xlErrValue;
                          Locks.ReleaseByUDF();
        return ResultWithErrorN_A;
     
@@ -322,7 +322,7 @@ namespace TALibProExcel
                 {
                    
                     object[,] ResultWithErrorN_A = new object[1, 1];
-                    ResultWithErrorN_A[0, 0] = ADXExcelError.ExcelErrorValue;
+                    ResultWithErrorN_A[0, 0] = ADXExcelError.xlErrValue;
                     return ResultWithErrorN_A;
                 }
 
@@ -364,7 +364,7 @@ namespace TALibProExcel
                             {
                                 for (int ww = 0; ww < result_CDLMORNINGDOJISTAR.GetLength(1); ww++)
                                 {
-                                    result_CDLMORNINGDOJISTAR[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                    result_CDLMORNINGDOJISTAR[qq, ww] = ADXExcelError.xlErrNA;
                                 }
                             }
 
@@ -372,7 +372,7 @@ namespace TALibProExcel
                             {
                                 for (int ww = 0; ww < result_CDLMORNINGDOJISTAR.GetLength(1); ww++)
                                 {
-                                    result_CDLMORNINGDOJISTAR[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                    result_CDLMORNINGDOJISTAR[qq, ww] = ADXExcelError.xlErrNA;
                                 }
                             }
                             // When there are only stub rows, the all-#N/A block is returned
@@ -397,7 +397,7 @@ namespace TALibProExcel
                                 {
                                     for (int ww = 0; ww < result_CDLMORNINGDOJISTAR.GetLength(1); ww++)
                                     {
-                                        result_CDLMORNINGDOJISTAR[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                        result_CDLMORNINGDOJISTAR[qq, ww] = ADXExcelError.xlErrNA;
                                     }
                                 }
                             }
@@ -430,7 +430,7 @@ namespace TALibProExcel
                         }
                         // The lock is released before returning the #VALUE! cell.
                         object[,] ResultWithErrorN_A = new object[1, 1];
-                        ResultWithErrorN_A[0, 0] = ADXExcelError.ExcelErrorValue;
+                        ResultWithErrorN_A[0, 0] = ADXExcelError.xlErrValue;
                          Locks.ReleaseByUDF();
        return ResultWithErrorN_A;
     
@@ -459,7 +459,7 @@ namespace TALibProExcel
                 {
                    
                     object[,] ResultWithErrorN_A = new object[1, 1];
-                    ResultWithErrorN_A[0, 0] = ADXExcelError.ExcelErrorValue;
+                    ResultWithErrorN_A[0, 0] = ADXExcelError.xlErrValue;
                     return ResultWithErrorN_A;
                 }
 
@@ -500,7 +500,7 @@ namespace TALibProExcel
                             {
                                 for (int ww = 0; ww < result_CDLMORNINGSTAR.GetLength(1); ww++)
                                 {
-                                    result_CDLMORNINGSTAR[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                    result_CDLMORNINGSTAR[qq, ww] = ADXExcelError.xlErrNA;
                                 }
                             }
 
@@ -508,7 +508,7 @@ namespace TALibProExcel
                             {
                                 for (int ww = 0; ww < result_CDLMORNINGSTAR.GetLength(1); ww++)
                                 {
-                                    result_CDLMORNINGSTAR[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                    result_CDLMORNINGSTAR[qq, ww] = ADXExcelError.xlErrNA;
                                 }
                             }
                             // When only stub rows remain, the all-#N/A block is returned directly.
@@ -530,7 +530,7 @@ namespace TALibProExcel
                                 {
                                     for (int ww = 0; ww < result_CDLMORNINGSTAR.GetLength(1); ww++)
                                     {
-                                        result_CDLMORNINGSTAR[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                        result_CDLMORNINGSTAR[qq, ww] = ADXExcelError.xlErrNA;
                                     }
                                 }
                             }
@@ -563,7 +563,7 @@ namespace TALibProExcel
                         // Reached after a rejected size check or a failed core call. The lock is
                         // released before returning.
                         object[,] ResultWithErrorN_A = new object[1, 1];
-                        ResultWithErrorN_A[0, 0] = ADXExcelError.ExcelErrorValue;
+                        ResultWithErrorN_A[0, 0] = ADXExcelError.xlErrValue;
                          Locks.ReleaseByUDF();
        return ResultWithErrorN_A;
     
@@ -622,7 +622,7 @@ namespace TALibProExcel
                             {
                                 for (int ww = 0; ww < result_CDLONNECK.GetLength(1); ww++)
                                 {
-                                    result_CDLONNECK[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                    result_CDLONNECK[qq, ww] = ADXExcelError.xlErrNA;
                                 }
                             }
 
@@ -630,7 +630,7 @@ namespace TALibProExcel
                             {
                                 for (int ww = 0; ww < result_CDLONNECK.GetLength(1); ww++)
                                 {
-                                    result_CDLONNECK[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                    result_CDLONNECK[qq, ww] = ADXExcelError.xlErrNA;
                                 }
                             }
                             // When every row is a stub, the all-#N/A block is returned without a
@@ -652,7 +652,7 @@ namespace TALibProExcel
                                 {
                                     for (int ww = 0; ww < result_CDLONNECK.GetLength(1); ww++)
                                     {
-                                        result_CDLONNECK[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                        result_CDLONNECK[qq, ww] = ADXExcelError.xlErrNA;
                                     }
                                 }
                             }
@@ -685,7 +685,7 @@ namespace TALibProExcel
                           
                         }
                         object[,] ResultWithErrorN_A = new object[1, 1];
-                        ResultWithErrorN_A[0, 0] = ADXExcelError.ExcelErrorValue;
+                        ResultWithErrorN_A[0, 0] = ADXExcelError.xlErrValue;
                          Locks.ReleaseByUDF();
        return ResultWithErrorN_A;
     
@@ -742,7 +742,7 @@ namespace TALibProExcel
                             {
                                 for (int ww = 0; ww < result_CDLPIERCING.GetLength(1); ww++)
                                 {
-                                    result_CDLPIERCING[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                    result_CDLPIERCING[qq, ww] = ADXExcelError.xlErrNA;
                                 }
                             }
 
@@ -750,7 +750,7 @@ namespace TALibProExcel
                             {
                                 for (int ww = 0; ww < result_CDLPIERCING.GetLength(1); ww++)
                                 {
-                                    result_CDLPIERCING[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                    result_CDLPIERCING[qq, ww] = ADXExcelError.xlErrNA;
                                 }
                             }
                             // When there are only stub rows, the all-#N/A block is returned and
@@ -772,7 +772,7 @@ namespace TALibProExcel
                                 {
                                     for (int ww = 0; ww < result_CDLPIERCING.GetLength(1); ww++)
                                     {
-                                        result_CDLPIERCING[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                        result_CDLPIERCING[qq, ww] = ADXExcelError.xlErrNA;
                                     }
                                 }
                             }
@@ -802,7 +802,7 @@ namespace TALibProExcel
                           
                         }
                         object[,] ResultWithErrorN_A = new object[1, 1];
-                        ResultWithErrorN_A[0, 0] = ADXExcelError.ExcelErrorValue;
+                        ResultWithErrorN_A[0, 0] = ADXExcelError.xlErrValue;
                          Locks.ReleaseByUDF();
        return ResultWithErrorN_A;
     
@@ -859,7 +859,7 @@ namespace TALibProExcel
                             {
                                 for (int ww = 0; ww < result_CDLRICKSHAWMAN.GetLength(1); ww++)
                                 {
-                                    result_CDLRICKSHAWMAN[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                    result_CDLRICKSHAWMAN[qq, ww] = ADXExcelError.xlErrNA;
                                 }
                             }
 
@@ -867,7 +867,7 @@ namespace TALibProExcel
                             {
                                 for (int ww = 0; ww < result_CDLRICKSHAWMAN.GetLength(1); ww++)
                                 {
-                                    result_CDLRICKSHAWMAN[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                    result_CDLRICKSHAWMAN[qq, ww] = ADXExcelError.xlErrNA;
                                 }
                             }
                             // When there are only stub rows, the all-#N/A block is returned
@@ -888,7 +888,7 @@ namespace TALibProExcel
                                 {
                                     for (int ww = 0; ww < result_CDLRICKSHAWMAN.GetLength(1); ww++)
                                     {
-                                        result_CDLRICKSHAWMAN[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                        result_CDLRICKSHAWMAN[qq, ww] = ADXExcelError.xlErrNA;
                                     }
                                 }
                             }
@@ -918,7 +918,7 @@ namespace TALibProExcel
                           
                         }
                         object[,] ResultWithErrorN_A = new object[1, 1];
-                        ResultWithErrorN_A[0, 0] = ADXExcelError.ExcelErrorValue;
+                        ResultWithErrorN_A[0, 0] = ADXExcelError.xlErrValue;
                          Locks.ReleaseByUDF();
        return ResultWithErrorN_A;
     
@@ -975,7 +975,7 @@ namespace TALibProExcel
                             {
                                 for (int ww = 0; ww < result_CDLRISEFALL3METHODS.GetLength(1); ww++)
                                 {
-                                    result_CDLRISEFALL3METHODS[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                    result_CDLRISEFALL3METHODS[qq, ww] = ADXExcelError.xlErrNA;
                                 }
                             }
 
@@ -983,7 +983,7 @@ namespace TALibProExcel
                             {
                                 for (int ww = 0; ww < result_CDLRISEFALL3METHODS.GetLength(1); ww++)
                                 {
-                                    result_CDLRISEFALL3METHODS[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                    result_CDLRISEFALL3METHODS[qq, ww] = ADXExcelError.xlErrNA;
                                 }
                             }
                             // When there are only stub rows, the all-#N/A block is returned.
@@ -1004,7 +1004,7 @@ namespace TALibProExcel
                                 {
                                     for (int ww = 0; ww < result_CDLRISEFALL3METHODS.GetLength(1); ww++)
                                     {
-                                        result_CDLRISEFALL3METHODS[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                        result_CDLRISEFALL3METHODS[qq, ww] = ADXExcelError.xlErrNA;
                                     }
                                 }
                             }
@@ -1034,7 +1034,7 @@ namespace TALibProExcel
                           
                         }
                         object[,] ResultWithErrorN_A = new object[1, 1];
-                        ResultWithErrorN_A[0, 0] = ADXExcelError.ExcelErrorValue;
+                        ResultWithErrorN_A[0, 0] = ADXExcelError.xlErrValue;
                          Locks.ReleaseByUDF();
        return ResultWithErrorN_A;
     
@@ -1091,7 +1091,7 @@ namespace TALibProExcel
                             {
                                 for (int ww = 0; ww < result_CDLSEPARATINGLINES.GetLength(1); ww++)
                                 {
-                                    result_CDLSEPARATINGLINES[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                    result_CDLSEPARATINGLINES[qq, ww] = ADXExcelError.xlErrNA;
                                 }
                             }
 
@@ -1099,7 +1099,7 @@ namespace TALibProExcel
                             {
                                 for (int ww = 0; ww < result_CDLSEPARATINGLINES.GetLength(1); ww++)
                                 {
-                                    result_CDLSEPARATINGLINES[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                    result_CDLSEPARATINGLINES[qq, ww] = ADXExcelError.xlErrNA;
                                 }
                             }
                             // When there are only stub rows, the all-#N/A block is returned.
@@ -1120,7 +1120,7 @@ namespace TALibProExcel
                                 {
                                     for (int ww = 0; ww < result_CDLSEPARATINGLINES.GetLength(1); ww++)
                                     {
-                                        result_CDLSEPARATINGLINES[qq, ww] = ADXExcelError.ExcelErrorNA;
+                                        result_CDLSEPARATINGLINES[qq, ww] = ADXExcelError.xlErrNA;
                                     }
                                 }
                             }
@@ -1150,7 +1150,7 @@ namespace TALibProExcel
                           
                         }
                         object[,] ResultWithErrorN_A = new object[1, 1];
-                        ResultWithErrorN_A[0, 0] = ADXExcelError.ExcelErrorValue;
+                        ResultWithErrorN_A[0, 0] = ADXExcelError.xlErrValue;
                          Locks.ReleaseByUDF();
        return ResultWithErrorN_A;
     

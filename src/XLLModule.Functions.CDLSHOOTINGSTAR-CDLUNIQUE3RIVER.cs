@@ -74,12 +74,12 @@ namespace TALibProExcel
                     // are left for the library.
                     for (int i = 0; i < outBeg; i++)
                         for (int j = 0; j < Output.GetLength(1); j++)
-                            Output[i, j] = ADXExcelError.ExcelErrorNA;
+                            Output[i, j] = ADXExcelError.xlErrNA;
 
                     //pad the end missing area, TAPI writes 0
                     for (int i = outBeg + NAs; i < inEnd; i++)
                         for (int j = 0; j < Output.GetLength(1); j++)
-                            Output[i, j] = ADXExcelError.ExcelErrorNA;
+                            Output[i, j] = ADXExcelError.xlErrNA;
 
 
                     // Here outBeg equals inEnd, so every row is already #N/A and the library is
@@ -108,7 +108,7 @@ namespace TALibProExcel
                             // #N/A.
                             for (int i = outBeg + outNbTAPI; i < outBeg + NAs; i++)
                                 for (int j = 0; j < Output.GetLength(1); j++)
-                                    Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                    Output[i, j] = ADXExcelError.xlErrNA;
                         }
 
                         // On failure the partly filled Output is dropped, and the call falls
@@ -146,7 +146,7 @@ namespace TALibProExcel
                 //if all else fails, we arrive here
                 object[,] errOut = new object[1, 1];
                 // A one-by-one array, so the whole result is a single #VALUE!.
-                errOut[0, 0] = ADXExcelError.ExcelErrorValue;
+                errOut[0, 0] = ADXExcelError.xlErrValue;
                 //do some final cleanup
                 Locks.ReleaseByUDF();
                 return errOut;
@@ -213,12 +213,12 @@ namespace TALibProExcel
                         int NAs = inEnd - outBeg;
                         for (int i = 0; i < outBeg; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
-                                Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                Output[i, j] = ADXExcelError.xlErrNA;
 
                         //pad the end missing area, TAPI writes 0
                         for (int i = outBeg + NAs; i < inEnd; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
-                                Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                Output[i, j] = ADXExcelError.xlErrNA;
 
 
                         // When outBeg equals inEnd, every row is already #N/A, so the library is
@@ -243,7 +243,7 @@ namespace TALibProExcel
                                 // not write become #N/A.
                                 for (int i = outBeg + outNbTAPI; i < outBeg + NAs; i++)
                                     for (int j = 0; j < Output.GetLength(1); j++)
-                                        Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                        Output[i, j] = ADXExcelError.xlErrNA;
                             }
 
                             if (RetCode)
@@ -273,7 +273,7 @@ namespace TALibProExcel
 
                     //if all else fails, we arrive here
                     object[,] errOut = new object[1, 1];
-                    errOut[0, 0] = ADXExcelError.ExcelErrorValue;
+                    errOut[0, 0] = ADXExcelError.xlErrValue;
                     //do some final cleanup
                     Locks.ReleaseByUDF();
                     return errOut;
@@ -337,12 +337,12 @@ namespace TALibProExcel
                         int NAs = inEnd - outBeg;
                         for (int i = 0; i < outBeg; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
-                                Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                Output[i, j] = ADXExcelError.xlErrNA;
 
                         //pad the end missing area, TAPI writes 0
                         for (int i = outBeg + NAs; i < inEnd; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
-                                Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                Output[i, j] = ADXExcelError.xlErrNA;
 
 
                         // When outBeg equals inEnd, there is nothing to compute and the column is
@@ -367,7 +367,7 @@ namespace TALibProExcel
                                 // with #N/A.
                                 for (int i = outBeg + outNbTAPI; i < outBeg + NAs; i++)
                                     for (int j = 0; j < Output.GetLength(1); j++)
-                                        Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                        Output[i, j] = ADXExcelError.xlErrNA;
                             }
 
                             if (RetCode)
@@ -396,7 +396,7 @@ namespace TALibProExcel
 
                     //if all else fails, we arrive here
                     object[,] errOut = new object[1, 1];
-                    errOut[0, 0] = ADXExcelError.ExcelErrorValue;
+                    errOut[0, 0] = ADXExcelError.xlErrValue;
                     //do some final cleanup
                     Locks.ReleaseByUDF();
                     return errOut;
@@ -460,12 +460,12 @@ namespace TALibProExcel
                         int NAs = inEnd - outBeg;
                         for (int i = 0; i < outBeg; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
-                                Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                Output[i, j] = ADXExcelError.xlErrNA;
 
                         //pad the end missing area, TAPI writes 0
                         for (int i = outBeg + NAs; i < inEnd; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
-                                Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                Output[i, j] = ADXExcelError.xlErrNA;
 
 
                         // When outBeg equals inEnd, the column is already all #N/A, so the library
@@ -490,7 +490,7 @@ namespace TALibProExcel
                                 // null.
                                 for (int i = outBeg + outNbTAPI; i < outBeg + NAs; i++)
                                     for (int j = 0; j < Output.GetLength(1); j++)
-                                        Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                        Output[i, j] = ADXExcelError.xlErrNA;
                             }
 
                             if (RetCode)
@@ -519,7 +519,7 @@ namespace TALibProExcel
 
                     //if all else fails, we arrive here
                     object[,] errOut = new object[1, 1];
-                    errOut[0, 0] = ADXExcelError.ExcelErrorValue;
+                    errOut[0, 0] = ADXExcelError.xlErrValue;
                     //do some final cleanup
                     Locks.ReleaseByUDF();
                     return errOut;
@@ -584,12 +584,12 @@ namespace TALibProExcel
                         int NAs = inEnd - outBeg;
                         for (int i = 0; i < outBeg; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
-                                Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                Output[i, j] = ADXExcelError.xlErrNA;
 
                         //pad the end missing area, TAPI writes 0
                         for (int i = outBeg + NAs; i < inEnd; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
-                                Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                Output[i, j] = ADXExcelError.xlErrNA;
 
 
                         // When outBeg equals inEnd, all rows are #N/A and there is no library
@@ -613,7 +613,7 @@ namespace TALibProExcel
                                 // Fills rows the library did not write with #N/A.
                                 for (int i = outBeg + outNbTAPI; i < outBeg + NAs; i++)
                                     for (int j = 0; j < Output.GetLength(1); j++)
-                                        Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                        Output[i, j] = ADXExcelError.xlErrNA;
                             }
 
                             if (RetCode)
@@ -642,7 +642,7 @@ namespace TALibProExcel
 
                     //if all else fails, we arrive here
                     object[,] errOut = new object[1, 1];
-                    errOut[0, 0] = ADXExcelError.ExcelErrorValue;
+                    errOut[0, 0] = ADXExcelError.xlErrValue;
                     //do some final cleanup
                     Locks.ReleaseByUDF();
                     return errOut;
@@ -706,12 +706,12 @@ namespace TALibProExcel
                         int NAs = inEnd - outBeg;
                         for (int i = 0; i < outBeg; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
-                                Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                Output[i, j] = ADXExcelError.xlErrNA;
 
                         //pad the end missing area, TAPI writes 0
                         for (int i = outBeg + NAs; i < inEnd; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
-                                Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                Output[i, j] = ADXExcelError.xlErrNA;
 
 
                         // When outBeg equals inEnd, the all-#N/A column is returned without a
@@ -735,7 +735,7 @@ namespace TALibProExcel
                                 // Rows the library left unwritten become #N/A.
                                 for (int i = outBeg + outNbTAPI; i < outBeg + NAs; i++)
                                     for (int j = 0; j < Output.GetLength(1); j++)
-                                        Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                        Output[i, j] = ADXExcelError.xlErrNA;
                             }
 
                             if (RetCode)
@@ -764,7 +764,7 @@ namespace TALibProExcel
 
                     //if all else fails, we arrive here
                     object[,] errOut = new object[1, 1];
-                    errOut[0, 0] = ADXExcelError.ExcelErrorValue;
+                    errOut[0, 0] = ADXExcelError.xlErrValue;
                     //do some final cleanup
                     Locks.ReleaseByUDF();
                     return errOut;
@@ -828,12 +828,12 @@ namespace TALibProExcel
                         int NAs = inEnd - outBeg;
                         for (int i = 0; i < outBeg; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
-                                Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                Output[i, j] = ADXExcelError.xlErrNA;
 
                         //pad the end missing area, TAPI writes 0
                         for (int i = outBeg + NAs; i < inEnd; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
-                                Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                Output[i, j] = ADXExcelError.xlErrNA;
 
 
                         // When outBeg equals inEnd, the all-#N/A column is returned without a
@@ -857,7 +857,7 @@ namespace TALibProExcel
                                 // Rows the library left unwritten become #N/A.
                                 for (int i = outBeg + outNbTAPI; i < outBeg + NAs; i++)
                                     for (int j = 0; j < Output.GetLength(1); j++)
-                                        Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                        Output[i, j] = ADXExcelError.xlErrNA;
                             }
 
                             if (RetCode)
@@ -886,7 +886,7 @@ namespace TALibProExcel
 
                     //if all else fails, we arrive here
                     object[,] errOut = new object[1, 1];
-                    errOut[0, 0] = ADXExcelError.ExcelErrorValue;
+                    errOut[0, 0] = ADXExcelError.xlErrValue;
                     //do some final cleanup
                     Locks.ReleaseByUDF();
                     return errOut;
@@ -950,12 +950,12 @@ namespace TALibProExcel
                         int NAs = inEnd - outBeg;
                         for (int i = 0; i < outBeg; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
-                                Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                Output[i, j] = ADXExcelError.xlErrNA;
 
                         //pad the end missing area, TAPI writes 0
                         for (int i = outBeg + NAs; i < inEnd; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
-                                Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                Output[i, j] = ADXExcelError.xlErrNA;
 
 
                         // When outBeg equals inEnd, the all-#N/A column is returned without a
@@ -979,7 +979,7 @@ namespace TALibProExcel
                                 // Rows the library left unwritten become #N/A.
                                 for (int i = outBeg + outNbTAPI; i < outBeg + NAs; i++)
                                     for (int j = 0; j < Output.GetLength(1); j++)
-                                        Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                        Output[i, j] = ADXExcelError.xlErrNA;
                             }
 
                             if (RetCode)
@@ -1008,7 +1008,7 @@ namespace TALibProExcel
 
                     //if all else fails, we arrive here
                     object[,] errOut = new object[1, 1];
-                    errOut[0, 0] = ADXExcelError.ExcelErrorValue;
+                    errOut[0, 0] = ADXExcelError.xlErrValue;
                     //do some final cleanup
                     Locks.ReleaseByUDF();
                     return errOut;
@@ -1072,12 +1072,12 @@ namespace TALibProExcel
                         int NAs = inEnd - outBeg;
                         for (int i = 0; i < outBeg; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
-                                Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                Output[i, j] = ADXExcelError.xlErrNA;
 
                         //pad the end missing area, TAPI writes 0
                         for (int i = outBeg + NAs; i < inEnd; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
-                                Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                Output[i, j] = ADXExcelError.xlErrNA;
 
 
                         // When outBeg equals inEnd, the all-#N/A column is returned without a
@@ -1101,7 +1101,7 @@ namespace TALibProExcel
                                 // Rows the library left unwritten become #N/A.
                                 for (int i = outBeg + outNbTAPI; i < outBeg + NAs; i++)
                                     for (int j = 0; j < Output.GetLength(1); j++)
-                                        Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                        Output[i, j] = ADXExcelError.xlErrNA;
                             }
 
                             if (RetCode)
@@ -1130,7 +1130,7 @@ namespace TALibProExcel
 
                     //if all else fails, we arrive here
                     object[,] errOut = new object[1, 1];
-                    errOut[0, 0] = ADXExcelError.ExcelErrorValue;
+                    errOut[0, 0] = ADXExcelError.xlErrValue;
                     //do some final cleanup
                     Locks.ReleaseByUDF();
                     return errOut;
@@ -1194,12 +1194,12 @@ namespace TALibProExcel
                         int NAs = inEnd - outBeg;
                         for (int i = 0; i < outBeg; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
-                                Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                Output[i, j] = ADXExcelError.xlErrNA;
 
                         //pad the end missing area, TAPI writes 0
                         for (int i = outBeg + NAs; i < inEnd; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
-                                Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                Output[i, j] = ADXExcelError.xlErrNA;
 
 
                         // When outBeg equals inEnd, the all-#N/A column is returned without a
@@ -1223,7 +1223,7 @@ namespace TALibProExcel
                                 // Rows the library left unwritten become #N/A.
                                 for (int i = outBeg + outNbTAPI; i < outBeg + NAs; i++)
                                     for (int j = 0; j < Output.GetLength(1); j++)
-                                        Output[i, j] = ADXExcelError.ExcelErrorNA;
+                                        Output[i, j] = ADXExcelError.xlErrNA;
                             }
 
                             if (RetCode)
@@ -1252,7 +1252,7 @@ namespace TALibProExcel
 
                     //if all else fails, we arrive here
                     object[,] errOut = new object[1, 1];
-                    errOut[0, 0] = ADXExcelError.ExcelErrorValue;
+                    errOut[0, 0] = ADXExcelError.xlErrValue;
                     //do some final cleanup
                     Locks.ReleaseByUDF();
                     return errOut;

@@ -62,8 +62,8 @@ namespace TALibProExcel
 						// The first outNbElement_padding rows cannot have a value because of the
 						// lookback. For example, outNbElement 20 with padding 13 gives valrange 7:
 						// rows 0 to 12 get #N/A and rows 13 to 19 are left for the core to fill.
-						for (int i = 0; i < outNbElement_padding; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; } }
-						for (int i = outNbElement_padding + valrange; i < outNbElement; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; } }
+						for (int i = 0; i < outNbElement_padding; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; } }
+						for (int i = outNbElement_padding + valrange; i < outNbElement; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; } }
 
 						if (valrange == 0)    /* no calcuation necessary, all points fit in lookback */
 						{
@@ -86,7 +86,7 @@ namespace TALibProExcel
 							// null.
 							for (int i = outNbElement_padding + nbElement_temp; i < outNbElement_padding + valrange; i++)
 							{
-								for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; }
+								for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; }
 							}
 						}
 
@@ -117,7 +117,7 @@ namespace TALibProExcel
 					}
 					// Both a rejected input and a failed core call end here.
 					result = new object[1, 1];
-					result[0, 0] = ADXExcelError.ExcelErrorValue;
+					result[0, 0] = ADXExcelError.xlErrValue;
 					Locks.ReleaseByUDF();
 					return result;
 				}
@@ -169,8 +169,8 @@ namespace TALibProExcel
 
 						/* Pad with #N/A to fill Excel's screen. */
 						valrange = outNbElement - outNbElement_padding;
-						for (int i = 0; i < outNbElement_padding; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; } }
-						for (int i = outNbElement_padding + valrange; i < outNbElement; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; } }
+						for (int i = 0; i < outNbElement_padding; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; } }
+						for (int i = outNbElement_padding + valrange; i < outNbElement; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; } }
 
 						if (valrange == 0)    /* no calcuation necessary, all points fit in lookback */
 						{
@@ -188,7 +188,7 @@ namespace TALibProExcel
 						{
 							for (int i = outNbElement_padding + nbElement_temp; i < outNbElement_padding + valrange; i++)
 							{
-								for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; }
+								for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; }
 							}
 						}
 
@@ -214,7 +214,7 @@ namespace TALibProExcel
 						}
 					}
 					result = new object[1, 1];
-					result[0, 0] = ADXExcelError.ExcelErrorValue;
+					result[0, 0] = ADXExcelError.xlErrValue;
 					Locks.ReleaseByUDF();
 					return result;
 				}
@@ -264,8 +264,8 @@ namespace TALibProExcel
 
 						/* Pad with #N/A to fill Excel's screen. */
 						valrange = outNbElement - outNbElement_padding;
-						for (int i = 0; i < outNbElement_padding; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; } }
-						for (int i = outNbElement_padding + valrange; i < outNbElement; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; } }
+						for (int i = 0; i < outNbElement_padding; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; } }
+						for (int i = outNbElement_padding + valrange; i < outNbElement; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; } }
 
 						if (valrange == 0)    /* no calcuation necessary, all points fit in lookback */
 						{
@@ -283,7 +283,7 @@ namespace TALibProExcel
 						{
 							for (int i = outNbElement_padding + nbElement_temp; i < outNbElement_padding + valrange; i++)
 							{
-								for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; }
+								for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; }
 							}
 						}
 
@@ -307,7 +307,7 @@ namespace TALibProExcel
 						}
 					}
 					result = new object[1, 1];
-					result[0, 0] = ADXExcelError.ExcelErrorValue;
+					result[0, 0] = ADXExcelError.xlErrValue;
 					Locks.ReleaseByUDF();
 					return result;
 				}
@@ -322,7 +322,7 @@ namespace TALibProExcel
 				int optInTimePeriod;
 				// 14 is given to ConvertParamToInt as the fallback period. A failed conversion
 				// returns #VALUE! before the lock is taken, so no release is owed on that path.
-				if (!Utilities.ConvertParamToInt(TimePeriod, 14, out optInTimePeriod)) return new object[1,1] {{ ADXExcelError.ExcelErrorValue }};
+				if (!Utilities.ConvertParamToInt(TimePeriod, 14, out optInTimePeriod)) return new object[1,1] {{ ADXExcelError.xlErrValue }};
 
                 bool topToBottom = CalculationOrderTopToBottom;
                 if (!topToBottom)
@@ -355,8 +355,8 @@ namespace TALibProExcel
 
 						/* Pad with #N/A to fill Excel's screen. */
 						valrange = outNbElement - outNbElement_padding;
-						for (int i = 0; i < outNbElement_padding; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; } }
-						for (int i = outNbElement_padding + valrange; i < outNbElement; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; } }
+						for (int i = 0; i < outNbElement_padding; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; } }
+						for (int i = outNbElement_padding + valrange; i < outNbElement; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; } }
 
 						if (valrange == 0)    /* no calcuation necessary, all points fit in lookback */
 						{
@@ -375,7 +375,7 @@ namespace TALibProExcel
 							// Rows the core left unwritten are marked #N/A.
 							for (int i = outNbElement_padding + nbElement_temp; i < outNbElement_padding + valrange; i++)
 							{
-								for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; }
+								for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; }
 							}
 						}
 
@@ -399,7 +399,7 @@ namespace TALibProExcel
 						}
 					}
 					result = new object[1, 1];
-					result[0, 0] = ADXExcelError.ExcelErrorValue;
+					result[0, 0] = ADXExcelError.xlErrValue;
 					Locks.ReleaseByUDF();
 					return result;
 				}
@@ -414,7 +414,7 @@ namespace TALibProExcel
 				int optInTimePeriod;
 				// 30 is the fallback period here. A failed conversion returns #VALUE! before any
 				// input is reversed or the lock is taken.
-				if (!Utilities.ConvertParamToInt(TimePeriod, 30, out optInTimePeriod)) return new object[1,1] {{ ADXExcelError.ExcelErrorValue }};
+				if (!Utilities.ConvertParamToInt(TimePeriod, 30, out optInTimePeriod)) return new object[1,1] {{ ADXExcelError.xlErrValue }};
 
                 bool topToBottom = CalculationOrderTopToBottom;
                 if (!topToBottom)
@@ -449,8 +449,8 @@ namespace TALibProExcel
 
 						/* Pad with #N/A to fill Excel's screen. */
 						valrange = outNbElement - outNbElement_padding;
-						for (int i = 0; i < outNbElement_padding; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; } }
-						for (int i = outNbElement_padding + valrange; i < outNbElement; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; } }
+						for (int i = 0; i < outNbElement_padding; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; } }
+						for (int i = outNbElement_padding + valrange; i < outNbElement; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; } }
 
 						if (valrange == 0)    /* no calcuation necessary, all points fit in lookback */
 						{
@@ -468,7 +468,7 @@ namespace TALibProExcel
 						{
 							for (int i = outNbElement_padding + nbElement_temp; i < outNbElement_padding + valrange; i++)
 							{
-								for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; }
+								for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; }
 							}
 						}
 
@@ -492,7 +492,7 @@ namespace TALibProExcel
 						}
 					}
 					result = new object[1, 1];
-					result[0, 0] = ADXExcelError.ExcelErrorValue;
+					result[0, 0] = ADXExcelError.xlErrValue;
 					Locks.ReleaseByUDF();
 					return result;
 				}
@@ -537,8 +537,8 @@ namespace TALibProExcel
 
 						/* Pad with #N/A to fill Excel's screen. */
 						valrange = outNbElement - outNbElement_padding;
-						for (int i = 0; i < outNbElement_padding; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; } }
-						for (int i = outNbElement_padding + valrange; i < outNbElement; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; } }
+						for (int i = 0; i < outNbElement_padding; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; } }
+						for (int i = outNbElement_padding + valrange; i < outNbElement; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; } }
 
 						if (valrange == 0)    /* no calcuation necessary, all points fit in lookback */
 						{
@@ -555,7 +555,7 @@ namespace TALibProExcel
 						{
 							for (int i = outNbElement_padding + nbElement_temp; i < outNbElement_padding + valrange; i++)
 							{
-								for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; }
+								for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; }
 							}
 						}
 
@@ -579,7 +579,7 @@ namespace TALibProExcel
 						}
 					}
 					result = new object[1, 1];
-					result[0, 0] = ADXExcelError.ExcelErrorValue;
+					result[0, 0] = ADXExcelError.xlErrValue;
 					Locks.ReleaseByUDF();
 					return result;
 				}
@@ -624,8 +624,8 @@ namespace TALibProExcel
 
 						/* Pad with #N/A to fill Excel's screen. */
 						valrange = outNbElement - outNbElement_padding;
-						for (int i = 0; i < outNbElement_padding; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; } }
-						for (int i = outNbElement_padding + valrange; i < outNbElement; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; } }
+						for (int i = 0; i < outNbElement_padding; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; } }
+						for (int i = outNbElement_padding + valrange; i < outNbElement; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; } }
 
 						if (valrange == 0)    /* no calcuation necessary, all points fit in lookback */
 						{
@@ -643,7 +643,7 @@ namespace TALibProExcel
 						{
 							for (int i = outNbElement_padding + nbElement_temp; i < outNbElement_padding + valrange; i++)
 							{
-								for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; }
+								for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; }
 							}
 						}
 
@@ -667,7 +667,7 @@ namespace TALibProExcel
 						}
 					}
 					result = new object[1, 1];
-					result[0, 0] = ADXExcelError.ExcelErrorValue;
+					result[0, 0] = ADXExcelError.xlErrValue;
 					Locks.ReleaseByUDF();
 					return result;
 				}
@@ -682,7 +682,7 @@ namespace TALibProExcel
 				int optInTimePeriod;
 				// 30 is the fallback period. A failed conversion returns #VALUE! without taking
 				// the lock.
-				if (!Utilities.ConvertParamToInt(TimePeriod, 30, out optInTimePeriod)) return new object[1,1] {{ ADXExcelError.ExcelErrorValue }};
+				if (!Utilities.ConvertParamToInt(TimePeriod, 30, out optInTimePeriod)) return new object[1,1] {{ ADXExcelError.xlErrValue }};
 
                 bool topToBottom = CalculationOrderTopToBottom;
                 if (!topToBottom)
@@ -715,8 +715,8 @@ namespace TALibProExcel
 
 						/* Pad with #N/A to fill Excel's screen. */
 						valrange = outNbElement - outNbElement_padding;
-						for (int i = 0; i < outNbElement_padding; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; } }
-						for (int i = outNbElement_padding + valrange; i < outNbElement; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; } }
+						for (int i = 0; i < outNbElement_padding; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; } }
+						for (int i = outNbElement_padding + valrange; i < outNbElement; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; } }
 
 						if (valrange == 0)    /* no calcuation necessary, all points fit in lookback */
 						{
@@ -734,7 +734,7 @@ namespace TALibProExcel
 						{
 							for (int i = outNbElement_padding + nbElement_temp; i < outNbElement_padding + valrange; i++)
 							{
-								for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; }
+								for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; }
 							}
 						}
 
@@ -758,7 +758,7 @@ namespace TALibProExcel
 						}
 					}
 					result = new object[1, 1];
-					result[0, 0] = ADXExcelError.ExcelErrorValue;
+					result[0, 0] = ADXExcelError.xlErrValue;
 					Locks.ReleaseByUDF();
 					return result;
 				}
@@ -804,8 +804,8 @@ namespace TALibProExcel
 
 						/* Pad with #N/A to fill Excel's screen. */
 						valrange = outNbElement - outNbElement_padding;
-						for (int i = 0; i < outNbElement_padding; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; } }
-						for (int i = outNbElement_padding + valrange; i < outNbElement; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; } }
+						for (int i = 0; i < outNbElement_padding; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; } }
+						for (int i = outNbElement_padding + valrange; i < outNbElement; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; } }
 
 						if (valrange == 0)    /* no calcuation necessary, all points fit in lookback */
 						{
@@ -822,7 +822,7 @@ namespace TALibProExcel
 						{
 							for (int i = outNbElement_padding + nbElement_temp; i < outNbElement_padding + valrange; i++)
 							{
-								for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; }
+								for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; }
 							}
 						}
 
@@ -846,7 +846,7 @@ namespace TALibProExcel
 						}
 					}
 					result = new object[1, 1];
-					result[0, 0] = ADXExcelError.ExcelErrorValue;
+					result[0, 0] = ADXExcelError.xlErrValue;
 					Locks.ReleaseByUDF();
 					return result;
 				}
@@ -861,7 +861,7 @@ namespace TALibProExcel
 				int optInTimePeriod;
 				// 14 is the fallback period. A failed conversion returns #VALUE! before the lock
 				// is taken.
-				if (!Utilities.ConvertParamToInt(TimePeriod, 14, out optInTimePeriod)) return new object[1,1] {{ ADXExcelError.ExcelErrorValue }};
+				if (!Utilities.ConvertParamToInt(TimePeriod, 14, out optInTimePeriod)) return new object[1,1] {{ ADXExcelError.xlErrValue }};
 
                 bool topToBottom = CalculationOrderTopToBottom;
                 if (!topToBottom)
@@ -898,8 +898,8 @@ namespace TALibProExcel
 
 						/* Pad with #N/A to fill Excel's screen. */
 						valrange = outNbElement - outNbElement_padding;
-						for (int i = 0; i < outNbElement_padding; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; } }
-						for (int i = outNbElement_padding + valrange; i < outNbElement; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; } }
+						for (int i = 0; i < outNbElement_padding; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; } }
+						for (int i = outNbElement_padding + valrange; i < outNbElement; i++) { for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; } }
 
 						if (valrange == 0)    /* no calcuation necessary, all points fit in lookback */
 						{
@@ -917,7 +917,7 @@ namespace TALibProExcel
 						{
 							for (int i = outNbElement_padding + nbElement_temp; i < outNbElement_padding + valrange; i++)
 							{
-								for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.ExcelErrorNA; }
+								for (int j = 0; j < result.GetLength(1); j++) { result[i, j] = ADXExcelError.xlErrNA; }
 							}
 						}
 
@@ -941,7 +941,7 @@ namespace TALibProExcel
 						}
 					}
 					result = new object[1, 1];
-					result[0, 0] = ADXExcelError.ExcelErrorValue;
+					result[0, 0] = ADXExcelError.xlErrValue;
 					Locks.ReleaseByUDF();
 					return result;
 				}

@@ -34,7 +34,7 @@ namespace TALibProExcel
                 if (!TALibProExcel.Utilities.ConvertParamToInt(TimePeriod, 30, out n_TimePeriod))
                 {
                     object[,] res = new object[1, 1];
-                    res[0, 0] = ADXExcelError.ADXErrValue;
+                    res[0, 0] = ADXExcelError.xlErrValue;
                     return res;
                 }
                 bool topToBottom = TALibProExcel.XLLModule.CalculationOrderTopToBottom;
@@ -73,14 +73,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = outRangeLength + nRealOutRowsCount; i < outRows; ++i)
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // With no room for real values every cell is already #N/A. So the core is
@@ -108,7 +108,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < retVal.GetLength(1); ++j)
                                 {
-                                    retVal[i, j] = ADXExcelError.ADXErrNA;
+                                    retVal[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -140,7 +140,7 @@ namespace TALibProExcel
                     // Reached when CalculateIO rejects the input or the core reports failure. The
                     // caller gets one #VALUE! cell, not an array the size of the input.
                     object[,] ret = new object[1, 1];
-                    ret[0, 0] = ADXExcelError.ADXErrValue;
+                    ret[0, 0] = ADXExcelError.xlErrValue;
                     TALibProExcel.Locks.ReleaseByUDF();
                     return ret;
 
@@ -189,14 +189,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = outRangeLength + nRealOutRowsCount; i < outRows; ++i)
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // All rows are #N/A, so the core is skipped and no reversal is needed.
@@ -217,7 +217,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < retVal.GetLength(1); ++j)
                                 {
-                                    retVal[i, j] = ADXExcelError.ADXErrNA;
+                                    retVal[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -243,7 +243,7 @@ namespace TALibProExcel
                         }
                     }
                     object[,] ret = new object[1, 1];
-                    ret[0, 0] = ADXExcelError.ADXErrValue;
+                    ret[0, 0] = ADXExcelError.xlErrValue;
                     TALibProExcel.Locks.ReleaseByUDF();
                     return ret;
 
@@ -286,14 +286,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = outRangeLength + nRealOutRowsCount; i < outRows; ++i)
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // An all-#N/A result is returned without calling the core.
@@ -313,7 +313,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < retVal.GetLength(1); ++j)
                                 {
-                                    retVal[i, j] = ADXExcelError.ADXErrNA;
+                                    retVal[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -338,7 +338,7 @@ namespace TALibProExcel
                         }
                     }
                     object[,] ret = new object[1, 1];
-                    ret[0, 0] = ADXExcelError.ADXErrValue;
+                    ret[0, 0] = ADXExcelError.xlErrValue;
                     TALibProExcel.Locks.ReleaseByUDF();
                     return ret;
 
@@ -381,14 +381,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = outRangeLength + nRealOutRowsCount; i < outRows; ++i)
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // No room for real values, so the core is skipped and the all-#N/A array
@@ -409,7 +409,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < retVal.GetLength(1); ++j)
                                 {
-                                    retVal[i, j] = ADXExcelError.ADXErrNA;
+                                    retVal[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -434,7 +434,7 @@ namespace TALibProExcel
                         }
                     }
                     object[,] ret = new object[1, 1];
-                    ret[0, 0] = ADXExcelError.ADXErrValue;
+                    ret[0, 0] = ADXExcelError.xlErrValue;
                     TALibProExcel.Locks.ReleaseByUDF();
                     return ret;
 
@@ -476,14 +476,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = outRangeLength + nRealOutRowsCount; i < outRows; ++i)
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // An all-#N/A result is returned without calling the core.
@@ -503,7 +503,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < retVal.GetLength(1); ++j)
                                 {
-                                    retVal[i, j] = ADXExcelError.ADXErrNA;
+                                    retVal[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -528,7 +528,7 @@ namespace TALibProExcel
                         }
                     }
                     object[,] ret = new object[1, 1];
-                    ret[0, 0] = ADXExcelError.ADXErrValue;
+                    ret[0, 0] = ADXExcelError.xlErrValue;
                     TALibProExcel.Locks.ReleaseByUDF();
                     return ret;
 
@@ -576,14 +576,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = outRangeLength + nRealOutRowsCount; i < outRows; ++i)
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // All rows in both columns are #N/A, so the core is skipped.
@@ -605,7 +605,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < retVal.GetLength(1); ++j)
                                 {
-                                    retVal[i, j] = ADXExcelError.ADXErrNA;
+                                    retVal[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -631,7 +631,7 @@ namespace TALibProExcel
                         }
                     }
                     object[,] ret = new object[1, 1];
-                    ret[0, 0] = ADXExcelError.ADXErrValue;
+                    ret[0, 0] = ADXExcelError.xlErrValue;
                     TALibProExcel.Locks.ReleaseByUDF();
                     return ret;
 
@@ -675,14 +675,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = outRangeLength + nRealOutRowsCount; i < outRows; ++i)
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // All cells in both columns are #N/A, so the core is skipped.
@@ -702,7 +702,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < retVal.GetLength(1); ++j)
                                 {
-                                    retVal[i, j] = ADXExcelError.ADXErrNA;
+                                    retVal[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -727,7 +727,7 @@ namespace TALibProExcel
                         }
                     }
                     object[,] ret = new object[1, 1];
-                    ret[0, 0] = ADXExcelError.ADXErrValue;
+                    ret[0, 0] = ADXExcelError.xlErrValue;
                     TALibProExcel.Locks.ReleaseByUDF();
                     return ret;
 
@@ -769,14 +769,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = outRangeLength + nRealOutRowsCount; i < outRows; ++i)
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // An all-#N/A result is returned without calling the core.
@@ -796,7 +796,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < retVal.GetLength(1); ++j)
                                 {
-                                    retVal[i, j] = ADXExcelError.ADXErrNA;
+                                    retVal[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -821,7 +821,7 @@ namespace TALibProExcel
                         }
                     }
                     object[,] ret = new object[1, 1];
-                    ret[0, 0] = ADXExcelError.ADXErrValue;
+                    ret[0, 0] = ADXExcelError.xlErrValue;
                     TALibProExcel.Locks.ReleaseByUDF();
                     return ret;
 
@@ -863,14 +863,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = outRangeLength + nRealOutRowsCount; i < outRows; ++i)
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // An all-#N/A result is returned without calling the core.
@@ -890,7 +890,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < retVal.GetLength(1); ++j)
                                 {
-                                    retVal[i, j] = ADXExcelError.ADXErrNA;
+                                    retVal[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -915,7 +915,7 @@ namespace TALibProExcel
                         }
                     }
                     object[,] ret = new object[1, 1];
-                    ret[0, 0] = ADXExcelError.ADXErrValue;
+                    ret[0, 0] = ADXExcelError.xlErrValue;
                     TALibProExcel.Locks.ReleaseByUDF();
                     return ret;
 
@@ -942,7 +942,7 @@ namespace TALibProExcel
                 if (!TALibProExcel.Utilities.ConvertParamToInt(TimePeriod, 30, out n_TimePeriod))
                 {
                     object[,] res = new object[1, 1];
-                    res[0, 0] = ADXExcelError.ADXErrValue;
+                    res[0, 0] = ADXExcelError.xlErrValue;
                     return res;
                 }
                 bool topToBottom = TALibProExcel.XLLModule.CalculationOrderTopToBottom;
@@ -971,14 +971,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = outRangeLength + nRealOutRowsCount; i < outRows; ++i)
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // No room for real values, so the core is skipped.
@@ -998,7 +998,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < retVal.GetLength(1); ++j)
                                 {
-                                    retVal[i, j] = ADXExcelError.ADXErrNA;
+                                    retVal[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -1023,7 +1023,7 @@ namespace TALibProExcel
                         }
                     }
                     object[,] ret = new object[1, 1];
-                    ret[0, 0] = ADXExcelError.ADXErrValue;
+                    ret[0, 0] = ADXExcelError.xlErrValue;
                     TALibProExcel.Locks.ReleaseByUDF();
                     return ret;
 
@@ -1049,7 +1049,7 @@ namespace TALibProExcel
                 if (!TALibProExcel.Utilities.ConvertParamToInt(TimePeriod, 14, out n_TimePeriod))
                 {
                     object[,] res = new object[1, 1];
-                    res[0, 0] = ADXExcelError.ADXErrValue;
+                    res[0, 0] = ADXExcelError.xlErrValue;
                     return res;
                 }
                 bool topToBottom = TALibProExcel.XLLModule.CalculationOrderTopToBottom;
@@ -1078,14 +1078,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = outRangeLength + nRealOutRowsCount; i < outRows; ++i)
                         {
                             for (int j = 0; j < retVal.GetLength(1); ++j)
                             {
-                                retVal[i, j] = ADXExcelError.ADXErrNA;
+                                retVal[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // An all-#N/A result is returned without calling the core.
@@ -1105,7 +1105,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < retVal.GetLength(1); ++j)
                                 {
-                                    retVal[i, j] = ADXExcelError.ADXErrNA;
+                                    retVal[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -1130,7 +1130,7 @@ namespace TALibProExcel
                         }
                     }
                     object[,] ret = new object[1, 1];
-                    ret[0, 0] = ADXExcelError.ADXErrValue;
+                    ret[0, 0] = ADXExcelError.xlErrValue;
                     TALibProExcel.Locks.ReleaseByUDF();
                     return ret;
 

@@ -27,7 +27,7 @@ namespace TALibProExcel
 		  if (!Utilities.ConvertParamToDouble(FastLimit, 0.5, out fastLimit))
 		  {
 			  object[,] ret = new object[1, 1];
-			  ret[0, 0] = ADXExcelError.Value;
+			  ret[0, 0] = ADXExcelError.xlErrValue;
 			  return ret;
 		  }
 
@@ -35,7 +35,7 @@ namespace TALibProExcel
 		  if (!Utilities.ConvertParamToDouble(SlowLimit, 0.05, out slowLimit))
 		  {
 			  object[,] ret = new object[1, 1];
-			  ret[0, 0] = ADXExcelError.Value;
+			  ret[0, 0] = ADXExcelError.xlErrValue;
 			  return ret;
 		  }
 
@@ -88,14 +88,14 @@ namespace TALibProExcel
 				  {
 					  for (int j = 0; j < ret.GetLength(1); j++)
 					  {
-						  ret[i, j] = ADXExcelError.NA;
+						  ret[i, j] = ADXExcelError.xlErrNA;
 					  }
 				  }
 				  for (int i = outNBElement + nbComputedValues; i < expectedEndElement; i++)
 				  {
 					  for (int j = 0; j < ret.GetLength(1); j++)
 					  {
-						  ret[i, j] = ADXExcelError.NA;
+						  ret[i, j] = ADXExcelError.xlErrNA;
 					  }
 				  }
 				  // When no row is computable, the all-#N/A column is returned and the core is
@@ -123,7 +123,7 @@ namespace TALibProExcel
 					  {
 						  for (int j = 0; j < ret.GetLength(1); j++)
 						  {
-							  ret[i, j] = ADXExcelError.NA;
+							  ret[i, j] = ADXExcelError.xlErrNA;
 						  }
 					  }
 				  }
@@ -159,7 +159,7 @@ namespace TALibProExcel
 			  object[,] array = new object[1, 1];
 			  // Reached when CalculateIO or the core returns false. A single #VALUE! cell replaces
 			  // the whole output, whatever its expected size.
-			  array[0, 0] = ADXExcelError.Value;
+			  array[0, 0] = ADXExcelError.xlErrValue;
 
 			  Locks.ReleaseByUDF();
 			  return array;
@@ -186,7 +186,7 @@ namespace TALibProExcel
 		  if (!Utilities.ConvertParamToInt(MinPeriod, 2, out minPeriod))
 		  {
 			  object[,] ret = new object[1, 1];
-			  ret[0, 0] = ADXExcelError.Value;
+			  ret[0, 0] = ADXExcelError.xlErrValue;
 			  return ret;
 		  }
 
@@ -194,7 +194,7 @@ namespace TALibProExcel
 		  if (!Utilities.ConvertParamToInt(MaxPeriod, 30, out maxPeriod))
 		  {
 			  object[,] ret = new object[1, 1];
-			  ret[0, 0] = ADXExcelError.Value;
+			  ret[0, 0] = ADXExcelError.xlErrValue;
 			  return ret;
 		  }
 
@@ -202,7 +202,7 @@ namespace TALibProExcel
 		  if (!Utilities.ConvertMATypeToInt(MAType, 0, out maType))
 		  {
 			  object[,] ret = new object[1, 1];
-			  ret[0, 0] = ADXExcelError.Value;
+			  ret[0, 0] = ADXExcelError.xlErrValue;
 			  return ret;
 		  }
 
@@ -247,14 +247,14 @@ namespace TALibProExcel
 				  {
 					  for (int j = 0; j < ret.GetLength(1); j++)
 					  {
-						  ret[i, j] = ADXExcelError.NA;
+						  ret[i, j] = ADXExcelError.xlErrNA;
 					  }
 				  }
 				  for (int i = outNBElement + nbComputedValues; i < expectedEndElement; i++)
 				  {
 					  for (int j = 0; j < ret.GetLength(1); j++)
 					  {
-						  ret[i, j] = ADXExcelError.NA;
+						  ret[i, j] = ADXExcelError.xlErrNA;
 					  }
 				  }
 				  if (nbComputedValues == 0)
@@ -275,7 +275,7 @@ namespace TALibProExcel
 					  {
 						  for (int j = 0; j < ret.GetLength(1); j++)
 						  {
-							  ret[i, j] = ADXExcelError.NA;
+							  ret[i, j] = ADXExcelError.xlErrNA;
 						  }
 					  }
 				  }
@@ -302,7 +302,7 @@ namespace TALibProExcel
 
 			  // error happened somewhere, return VALUE!
 			  object[,] array = new object[1, 1];
-			  array[0, 0] = ADXExcelError.Value;
+			  array[0, 0] = ADXExcelError.xlErrValue;
 
 			  Locks.ReleaseByUDF();
 			  return array;
@@ -325,7 +325,7 @@ namespace TALibProExcel
 		  if (!Utilities.ConvertParamToInt(TimePeriod, 30, out timePeriod))
 		  {
 			  object[,] ret = new object[1, 1];
-			  ret[0, 0] = ADXExcelError.Value;
+			  ret[0, 0] = ADXExcelError.xlErrValue;
 			  return ret;
 		  }
 
@@ -365,14 +365,14 @@ namespace TALibProExcel
 				  {
 					  for (int j = 0; j < ret.GetLength(1); j++)
 					  {
-						  ret[i, j] = ADXExcelError.NA;
+						  ret[i, j] = ADXExcelError.xlErrNA;
 					  }
 				  }
 				  for (int i = outNBElement + nbComputedValues; i < expectedEndElement; i++)
 				  {
 					  for (int j = 0; j < ret.GetLength(1); j++)
 					  {
-						  ret[i, j] = ADXExcelError.NA;
+						  ret[i, j] = ADXExcelError.xlErrNA;
 					  }
 				  }
 				  if (nbComputedValues == 0)
@@ -391,7 +391,7 @@ namespace TALibProExcel
 					  {
 						  for (int j = 0; j < ret.GetLength(1); j++)
 						  {
-							  ret[i, j] = ADXExcelError.NA;
+							  ret[i, j] = ADXExcelError.xlErrNA;
 						  }
 					  }
 				  }
@@ -418,7 +418,7 @@ namespace TALibProExcel
 
 			  // error happened somewhere, return VALUE!
 			  object[,] array = new object[1, 1];
-			  array[0, 0] = ADXExcelError.Value;
+			  array[0, 0] = ADXExcelError.xlErrValue;
 
 			  Locks.ReleaseByUDF();
 			  return array;
@@ -441,7 +441,7 @@ namespace TALibProExcel
 		  if (!Utilities.ConvertParamToInt(TimePeriod, 30, out timePeriod))
 		  {
 			  object[,] ret = new object[1, 1];
-			  ret[0, 0] = ADXExcelError.Value;
+			  ret[0, 0] = ADXExcelError.xlErrValue;
 			  return ret;
 		  }
 
@@ -481,14 +481,14 @@ namespace TALibProExcel
 				  {
 					  for (int j = 0; j < ret.GetLength(1); j++)
 					  {
-						  ret[i, j] = ADXExcelError.NA;
+						  ret[i, j] = ADXExcelError.xlErrNA;
 					  }
 				  }
 				  for (int i = outNBElement + nbComputedValues; i < expectedEndElement; i++)
 				  {
 					  for (int j = 0; j < ret.GetLength(1); j++)
 					  {
-						  ret[i, j] = ADXExcelError.NA;
+						  ret[i, j] = ADXExcelError.xlErrNA;
 					  }
 				  }
 				  if (nbComputedValues == 0)
@@ -507,7 +507,7 @@ namespace TALibProExcel
 					  {
 						  for (int j = 0; j < ret.GetLength(1); j++)
 						  {
-							  ret[i, j] = ADXExcelError.NA;
+							  ret[i, j] = ADXExcelError.xlErrNA;
 						  }
 					  }
 				  }
@@ -534,7 +534,7 @@ namespace TALibProExcel
 
 			  // error happened somewhere, return VALUE!
 			  object[,] array = new object[1, 1];
-			  array[0, 0] = ADXExcelError.Value;
+			  array[0, 0] = ADXExcelError.xlErrValue;
 
 			  Locks.ReleaseByUDF();
 			  return array;
@@ -592,14 +592,14 @@ namespace TALibProExcel
 				  {
 					  for (int j = 0; j < ret.GetLength(1); j++)
 					  {
-						  ret[i, j] = ADXExcelError.NA;
+						  ret[i, j] = ADXExcelError.xlErrNA;
 					  }
 				  }
 				  for (int i = outNBElement + nbComputedValues; i < expectedEndElement; i++)
 				  {
 					  for (int j = 0; j < ret.GetLength(1); j++)
 					  {
-						  ret[i, j] = ADXExcelError.NA;
+						  ret[i, j] = ADXExcelError.xlErrNA;
 					  }
 				  }
 				  if (nbComputedValues == 0)
@@ -618,7 +618,7 @@ namespace TALibProExcel
 					  {
 						  for (int j = 0; j < ret.GetLength(1); j++)
 						  {
-							  ret[i, j] = ADXExcelError.NA;
+							  ret[i, j] = ADXExcelError.xlErrNA;
 						  }
 					  }
 				  }
@@ -645,7 +645,7 @@ namespace TALibProExcel
 
 			  // error happened somewhere, return VALUE!
 			  object[,] array = new object[1, 1];
-			  array[0, 0] = ADXExcelError.Value;
+			  array[0, 0] = ADXExcelError.xlErrValue;
 
 			  Locks.ReleaseByUDF();
 			  return array;
@@ -668,7 +668,7 @@ namespace TALibProExcel
 		  if (!Utilities.ConvertParamToInt(TimePeriod, 14, out timePeriod))
 		  {
 			  object[,] ret = new object[1, 1];
-			  ret[0, 0] = ADXExcelError.Value;
+			  ret[0, 0] = ADXExcelError.xlErrValue;
 			  return ret;
 		  }
 
@@ -715,14 +715,14 @@ namespace TALibProExcel
 				  {
 					  for (int j = 0; j < ret.GetLength(1); j++)
 					  {
-						  ret[i, j] = ADXExcelError.NA;
+						  ret[i, j] = ADXExcelError.xlErrNA;
 					  }
 				  }
 				  for (int i = outNBElement + nbComputedValues; i < expectedEndElement; i++)
 				  {
 					  for (int j = 0; j < ret.GetLength(1); j++)
 					  {
-						  ret[i, j] = ADXExcelError.NA;
+						  ret[i, j] = ADXExcelError.xlErrNA;
 					  }
 				  }
 				  if (nbComputedValues == 0)
@@ -741,7 +741,7 @@ namespace TALibProExcel
 					  {
 						  for (int j = 0; j < ret.GetLength(1); j++)
 						  {
-							  ret[i, j] = ADXExcelError.NA;
+							  ret[i, j] = ADXExcelError.xlErrNA;
 						  }
 					  }
 				  }
@@ -768,7 +768,7 @@ namespace TALibProExcel
 
 			  // error happened somewhere, return VALUE!
 			  object[,] array = new object[1, 1];
-			  array[0, 0] = ADXExcelError.Value;
+			  array[0, 0] = ADXExcelError.xlErrValue;
 
 			  Locks.ReleaseByUDF();
 			  return array;
@@ -790,7 +790,7 @@ namespace TALibProExcel
 		  if (!Utilities.ConvertParamToInt(TimePeriod, 14, out timePeriod))
 		  {
 			  object[,] ret = new object[1, 1];
-			  ret[0, 0] = ADXExcelError.Value;
+			  ret[0, 0] = ADXExcelError.xlErrValue;
 			  return ret;
 		  }
 
@@ -830,14 +830,14 @@ namespace TALibProExcel
 				  {
 					  for (int j = 0; j < ret.GetLength(1); j++)
 					  {
-						  ret[i, j] = ADXExcelError.NA;
+						  ret[i, j] = ADXExcelError.xlErrNA;
 					  }
 				  }
 				  for (int i = outNBElement + nbComputedValues; i < expectedEndElement; i++)
 				  {
 					  for (int j = 0; j < ret.GetLength(1); j++)
 					  {
-						  ret[i, j] = ADXExcelError.NA;
+						  ret[i, j] = ADXExcelError.xlErrNA;
 					  }
 				  }
 				  if (nbComputedValues == 0)
@@ -856,7 +856,7 @@ namespace TALibProExcel
 					  {
 						  for (int j = 0; j < ret.GetLength(1); j++)
 						  {
-							  ret[i, j] = ADXExcelError.NA;
+							  ret[i, j] = ADXExcelError.xlErrNA;
 						  }
 					  }
 				  }
@@ -883,7 +883,7 @@ namespace TALibProExcel
 
 			  // error happened somewhere, return VALUE!
 			  object[,] array = new object[1, 1];
-			  array[0, 0] = ADXExcelError.Value;
+			  array[0, 0] = ADXExcelError.xlErrValue;
 
 			  Locks.ReleaseByUDF();
 			  return array;
@@ -906,7 +906,7 @@ namespace TALibProExcel
 		  if (!Utilities.ConvertParamToInt(TimePeriod, 14, out timePeriod))
 		  {
 			  object[,] ret = new object[1, 1];
-			  ret[0, 0] = ADXExcelError.Value;
+			  ret[0, 0] = ADXExcelError.xlErrValue;
 			  return ret;
 		  }
 
@@ -949,14 +949,14 @@ namespace TALibProExcel
 				  {
 					  for (int j = 0; j < ret.GetLength(1); j++)
 					  {
-						  ret[i, j] = ADXExcelError.NA;
+						  ret[i, j] = ADXExcelError.xlErrNA;
 					  }
 				  }
 				  for (int i = outNBElement + nbComputedValues; i < expectedEndElement; i++)
 				  {
 					  for (int j = 0; j < ret.GetLength(1); j++)
 					  {
-						  ret[i, j] = ADXExcelError.NA;
+						  ret[i, j] = ADXExcelError.xlErrNA;
 					  }
 				  }
 				  if (nbComputedValues == 0)
@@ -975,7 +975,7 @@ namespace TALibProExcel
 					  {
 						  for (int j = 0; j < ret.GetLength(1); j++)
 						  {
-							  ret[i, j] = ADXExcelError.NA;
+							  ret[i, j] = ADXExcelError.xlErrNA;
 						  }
 					  }
 				  }
@@ -1002,7 +1002,7 @@ namespace TALibProExcel
 
 			  // error happened somewhere, return VALUE!
 			  object[,] array = new object[1, 1];
-			  array[0, 0] = ADXExcelError.Value;
+			  array[0, 0] = ADXExcelError.xlErrValue;
 
 			  Locks.ReleaseByUDF();
 			  return array;
@@ -1024,7 +1024,7 @@ namespace TALibProExcel
 		  if (!Utilities.ConvertParamToInt(TimePeriod, 30, out timePeriod))
 		  {
 			  object[,] ret = new object[1, 1];
-			  ret[0, 0] = ADXExcelError.Value;
+			  ret[0, 0] = ADXExcelError.xlErrValue;
 			  return ret;
 		  }
 
@@ -1064,14 +1064,14 @@ namespace TALibProExcel
 				  {
 					  for (int j = 0; j < ret.GetLength(1); j++)
 					  {
-						  ret[i, j] = ADXExcelError.NA;
+						  ret[i, j] = ADXExcelError.xlErrNA;
 					  }
 				  }
 				  for (int i = outNBElement + nbComputedValues; i < expectedEndElement; i++)
 				  {
 					  for (int j = 0; j < ret.GetLength(1); j++)
 					  {
-						  ret[i, j] = ADXExcelError.NA;
+						  ret[i, j] = ADXExcelError.xlErrNA;
 					  }
 				  }
 				  if (nbComputedValues == 0)
@@ -1090,7 +1090,7 @@ namespace TALibProExcel
 					  {
 						  for (int j = 0; j < ret.GetLength(1); j++)
 						  {
-							  ret[i, j] = ADXExcelError.NA;
+							  ret[i, j] = ADXExcelError.xlErrNA;
 						  }
 					  }
 				  }
@@ -1117,7 +1117,7 @@ namespace TALibProExcel
 
 			  // error happened somewhere, return VALUE!
 			  object[,] array = new object[1, 1];
-			  array[0, 0] = ADXExcelError.Value;
+			  array[0, 0] = ADXExcelError.xlErrValue;
 
 			  Locks.ReleaseByUDF();
 			  return array;
@@ -1140,7 +1140,7 @@ namespace TALibProExcel
 		  if (!Utilities.ConvertParamToInt(TimePeriod, 30, out timePeriod))
 		  {
 			  object[,] ret = new object[1, 1];
-			  ret[0, 0] = ADXExcelError.Value;
+			  ret[0, 0] = ADXExcelError.xlErrValue;
 			  return ret;
 		  }
 
@@ -1180,14 +1180,14 @@ namespace TALibProExcel
 				  {
 					  for (int j = 0; j < ret.GetLength(1); j++)
 					  {
-						  ret[i, j] = ADXExcelError.NA;
+						  ret[i, j] = ADXExcelError.xlErrNA;
 					  }
 				  }
 				  for (int i = outNBElement + nbComputedValues; i < expectedEndElement; i++)
 				  {
 					  for (int j = 0; j < ret.GetLength(1); j++)
 					  {
-						  ret[i, j] = ADXExcelError.NA;
+						  ret[i, j] = ADXExcelError.xlErrNA;
 					  }
 				  }
 				  if (nbComputedValues == 0)
@@ -1208,7 +1208,7 @@ namespace TALibProExcel
 					  {
 						  for (int j = 0; j < ret.GetLength(1); j++)
 						  {
-							  ret[i, j] = ADXExcelError.NA;
+							  ret[i, j] = ADXExcelError.xlErrNA;
 						  }
 					  }
 				  }
@@ -1237,7 +1237,7 @@ namespace TALibProExcel
 
 			  // error happened somewhere, return VALUE!
 			  object[,] array = new object[1, 1];
-			  array[0, 0] = ADXExcelError.Value;
+			  array[0, 0] = ADXExcelError.xlErrValue;
 
 			  Locks.ReleaseByUDF();
 			  return array;

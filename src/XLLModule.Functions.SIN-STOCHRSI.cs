@@ -44,14 +44,14 @@ namespace TALibProExcel {
                         // cells for the lookback period.
                         for (int j = 0; j < outbegIdx; j++) {
                             for (int k = 0; k < outputData.GetLength(1); k++) {
-                                outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                outputData[j, k] = ADXExcelError.xlErrNA;
                             }
                         }
                         // Because actualNumElements equals outnbElement minus outbegIdx, this loop
                         // starts at outnbElement and runs zero times with the current arithmetic.
                         for (int j = outbegIdx + actualNumElements; j < outnbElement; j++) {
                             for (int k = 0; k < outputData.GetLength(1); k++) {
-                                outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                outputData[j, k] = ADXExcelError.xlErrNA;
                             }
                         }
                         // When the lookback covers every row, the array is already all #N/A and
@@ -73,7 +73,7 @@ namespace TALibProExcel {
                         if (notUsedNbElement1 != actualNumElements) {
                             for (int j = outbegIdx + notUsedNbElement1; j < outbegIdx + actualNumElements; j++) {
                                 for (int k = 0; k < outputData.GetLength(1); k++) {
-                                    outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                    outputData[j, k] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -103,7 +103,7 @@ namespace TALibProExcel {
                     // This single-cell #VALUE! result covers both a failed CalculateIO and a false
                     // retCode from the core routine.
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     Locks.ReleaseByUDF();
                     return error;
                 } catch {
@@ -136,12 +136,12 @@ namespace TALibProExcel {
                         int actualNumElements = outnbElement - outbegIdx;
                         for (int j = 0; j < outbegIdx; j++) {
                             for (int k = 0; k < outputData.GetLength(1); k++) {
-                                outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                outputData[j, k] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int j = outbegIdx + actualNumElements; j < outnbElement; j++) {
                             for (int k = 0; k < outputData.GetLength(1); k++) {
-                                outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                outputData[j, k] = ADXExcelError.xlErrNA;
                             }
                         }
                         // When there are no computed rows, the core call is skipped and the
@@ -158,7 +158,7 @@ namespace TALibProExcel {
                         if (notUsedNbElement1 != actualNumElements) {
                             for (int j = outbegIdx + notUsedNbElement1; j < outbegIdx + actualNumElements; j++) {
                                 for (int k = 0; k < outputData.GetLength(1); k++) {
-                                    outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                    outputData[j, k] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -179,7 +179,7 @@ namespace TALibProExcel {
                         }
                     }
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     Locks.ReleaseByUDF();
                     return error;
                 } catch {
@@ -210,12 +210,12 @@ namespace TALibProExcel {
                         int actualNumElements = outnbElement - outbegIdx;
                         for (int j = 0; j < outbegIdx; j++) {
                             for (int k = 0; k < outputData.GetLength(1); k++) {
-                                outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                outputData[j, k] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int j = outbegIdx + actualNumElements; j < outnbElement; j++) {
                             for (int k = 0; k < outputData.GetLength(1); k++) {
-                                outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                outputData[j, k] = ADXExcelError.xlErrNA;
                             }
                         }
                         // Returns early without calling the core when the whole output lies inside
@@ -232,7 +232,7 @@ namespace TALibProExcel {
                         if (notUsedNbElement1 != actualNumElements) {
                             for (int j = outbegIdx + notUsedNbElement1; j < outbegIdx + actualNumElements; j++) {
                                 for (int k = 0; k < outputData.GetLength(1); k++) {
-                                    outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                    outputData[j, k] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -251,7 +251,7 @@ namespace TALibProExcel {
                         }
                     }
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     Locks.ReleaseByUDF();
                     return error;
                 } catch {
@@ -271,7 +271,7 @@ namespace TALibProExcel {
                 // arrays untouched.
                 if (!Utilities.ConvertParamToInt(TimePeriod, 30, out optInTimePeriod)) {
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     return error;
                 }
                 bool topToBottom = XLLModule.CalculationOrderTopToBottom;
@@ -294,12 +294,12 @@ namespace TALibProExcel {
                         int actualNumElements = outnbElement - outbegIdx;
                         for (int j = 0; j < outbegIdx; j++) {
                             for (int k = 0; k < outputData.GetLength(1); k++) {
-                                outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                outputData[j, k] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int j = outbegIdx + actualNumElements; j < outnbElement; j++) {
                             for (int k = 0; k < outputData.GetLength(1); k++) {
-                                outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                outputData[j, k] = ADXExcelError.xlErrNA;
                             }
                         }
                         if (actualNumElements == 0) {
@@ -315,7 +315,7 @@ namespace TALibProExcel {
                         if (notUsedNbElement1 != actualNumElements) {
                             for (int j = outbegIdx + notUsedNbElement1; j < outbegIdx + actualNumElements; j++) {
                                 for (int k = 0; k < outputData.GetLength(1); k++) {
-                                    outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                    outputData[j, k] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -337,7 +337,7 @@ namespace TALibProExcel {
                         }
                     }
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     Locks.ReleaseByUDF();
                     return error;
                 } catch {
@@ -368,12 +368,12 @@ namespace TALibProExcel {
                         int actualNumElements = outnbElement - outbegIdx;
                         for (int j = 0; j < outbegIdx; j++) {
                             for (int k = 0; k < outputData.GetLength(1); k++) {
-                                outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                outputData[j, k] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int j = outbegIdx + actualNumElements; j < outnbElement; j++) {
                             for (int k = 0; k < outputData.GetLength(1); k++) {
-                                outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                outputData[j, k] = ADXExcelError.xlErrNA;
                             }
                         }
                         // Skips the core call when no row can be computed.
@@ -389,7 +389,7 @@ namespace TALibProExcel {
                         if (notUsedNbElement1 != actualNumElements) {
                             for (int j = outbegIdx + notUsedNbElement1; j < outbegIdx + actualNumElements; j++) {
                                 for (int k = 0; k < outputData.GetLength(1); k++) {
-                                    outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                    outputData[j, k] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -408,7 +408,7 @@ namespace TALibProExcel {
                         }
                     }
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     Locks.ReleaseByUDF();
                     return error;
                 } catch {
@@ -425,14 +425,14 @@ namespace TALibProExcel {
                 // Each failed conversion returns #VALUE! before any shared state is touched.
                 if (!Utilities.ConvertParamToInt(TimePeriod, 5, out optInTimePeriod)) {
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     return error;
                 }
                 double optInNbDev;
                 // NbDev is converted as a double, unlike the integer period.
                 if (!Utilities.ConvertParamToDouble(NbDev, 1.0E+0, out optInNbDev)) {
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     return error;
                 }
                 bool topToBottom = XLLModule.CalculationOrderTopToBottom;
@@ -454,12 +454,12 @@ namespace TALibProExcel {
                         int actualNumElements = outnbElement - outbegIdx;
                         for (int j = 0; j < outbegIdx; j++) {
                             for (int k = 0; k < outputData.GetLength(1); k++) {
-                                outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                outputData[j, k] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int j = outbegIdx + actualNumElements; j < outnbElement; j++) {
                             for (int k = 0; k < outputData.GetLength(1); k++) {
-                                outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                outputData[j, k] = ADXExcelError.xlErrNA;
                             }
                         }
                         if (actualNumElements == 0) {
@@ -475,7 +475,7 @@ namespace TALibProExcel {
                         if (notUsedNbElement1 != actualNumElements) {
                             for (int j = outbegIdx + notUsedNbElement1; j < outbegIdx + actualNumElements; j++) {
                                 for (int k = 0; k < outputData.GetLength(1); k++) {
-                                    outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                    outputData[j, k] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -495,7 +495,7 @@ namespace TALibProExcel {
                         }
                     }
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     Locks.ReleaseByUDF();
                     return error;
                 } catch {
@@ -512,13 +512,13 @@ namespace TALibProExcel {
                 int optInFastK_Period;
                 if (!Utilities.ConvertParamToInt(FastK_Period, 5, out optInFastK_Period)) {
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     return error;
                 }
                 int optInSlowK_Period;
                 if (!Utilities.ConvertParamToInt(SlowK_Period, 3, out optInSlowK_Period)) {
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     return error;
                 }
                 int optInSlowK_MAType;
@@ -526,19 +526,19 @@ namespace TALibProExcel {
                 // unconvertible value gives #VALUE!.
                 if (!Utilities.ConvertMATypeToInt(SlowK_MAType, 0, out optInSlowK_MAType)) {
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     return error;
                 }
                 int optInSlowD_Period;
                 if (!Utilities.ConvertParamToInt(SlowD_Period, 3, out optInSlowD_Period)) {
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     return error;
                 }
                 int optInSlowD_MAType;
                 if (!Utilities.ConvertMATypeToInt(SlowD_MAType, 0, out optInSlowD_MAType)) {
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     return error;
                 }
                 // All three ranges are reversed together so that rows at the same index still
@@ -569,12 +569,12 @@ namespace TALibProExcel {
                         int actualNumElements = outnbElement - outbegIdx;
                         for (int j = 0; j < outbegIdx; j++) {
                             for (int k = 0; k < outputData.GetLength(1); k++) {
-                                outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                outputData[j, k] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int j = outbegIdx + actualNumElements; j < outnbElement; j++) {
                             for (int k = 0; k < outputData.GetLength(1); k++) {
-                                outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                outputData[j, k] = ADXExcelError.xlErrNA;
                             }
                         }
                         // When no row can be computed, the result is returned as an all-#N/A array
@@ -591,7 +591,7 @@ namespace TALibProExcel {
                         if (notUsedNbElement1 != actualNumElements) {
                             for (int j = outbegIdx + notUsedNbElement1; j < outbegIdx + actualNumElements; j++) {
                                 for (int k = 0; k < outputData.GetLength(1); k++) {
-                                    outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                    outputData[j, k] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -612,7 +612,7 @@ namespace TALibProExcel {
                         }
                     }
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     Locks.ReleaseByUDF();
                     return error;
                 } catch {
@@ -628,19 +628,19 @@ namespace TALibProExcel {
                 int optInFastK_Period;
                 if (!Utilities.ConvertParamToInt(FastK_Period, 5, out optInFastK_Period)) {
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     return error;
                 }
                 int optInFastD_Period;
                 if (!Utilities.ConvertParamToInt(FastD_Period, 3, out optInFastD_Period)) {
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     return error;
                 }
                 int optInFastD_MAType;
                 if (!Utilities.ConvertMATypeToInt(FastD_MAType, 0, out optInFastD_MAType)) {
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     return error;
                 }
                 // The three ranges are reversed together to keep the rows aligned.
@@ -666,12 +666,12 @@ namespace TALibProExcel {
                         int actualNumElements = outnbElement - outbegIdx;
                         for (int j = 0; j < outbegIdx; j++) {
                             for (int k = 0; k < outputData.GetLength(1); k++) {
-                                outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                outputData[j, k] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int j = outbegIdx + actualNumElements; j < outnbElement; j++) {
                             for (int k = 0; k < outputData.GetLength(1); k++) {
-                                outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                outputData[j, k] = ADXExcelError.xlErrNA;
                             }
                         }
                         // Returns the all-#N/A two-column array without calling the core.
@@ -687,7 +687,7 @@ namespace TALibProExcel {
                         if (notUsedNbElement1 != actualNumElements) {
                             for (int j = outbegIdx + notUsedNbElement1; j < outbegIdx + actualNumElements; j++) {
                                 for (int k = 0; k < outputData.GetLength(1); k++) {
-                                    outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                    outputData[j, k] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -707,7 +707,7 @@ namespace TALibProExcel {
                         }
                     }
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     Locks.ReleaseByUDF();
                     return error;
                 } catch {
@@ -724,25 +724,25 @@ namespace TALibProExcel {
                 int optInTimePeriod;
                 if (!Utilities.ConvertParamToInt(TimePeriod, 14, out optInTimePeriod)) {
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     return error;
                 }
                 int optInFastK_Period;
                 if (!Utilities.ConvertParamToInt(FastK_Period, 5, out optInFastK_Period)) {
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     return error;
                 }
                 int optInFastD_Period;
                 if (!Utilities.ConvertParamToInt(FastD_Period, 3, out optInFastD_Period)) {
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     return error;
                 }
                 int optInFastD_MAType;
                 if (!Utilities.ConvertMATypeToInt(FastD_MAType, 0, out optInFastD_MAType)) {
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     return error;
                 }
                 // Only one range to reverse, even though two columns come out.
@@ -768,12 +768,12 @@ namespace TALibProExcel {
                         int actualNumElements = outnbElement - outbegIdx;
                         for (int j = 0; j < outbegIdx; j++) {
                             for (int k = 0; k < outputData.GetLength(1); k++) {
-                                outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                outputData[j, k] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int j = outbegIdx + actualNumElements; j < outnbElement; j++) {
                             for (int k = 0; k < outputData.GetLength(1); k++) {
-                                outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                outputData[j, k] = ADXExcelError.xlErrNA;
                             }
                         }
                         if (actualNumElements == 0) {
@@ -789,7 +789,7 @@ namespace TALibProExcel {
                         if (notUsedNbElement1 != actualNumElements) {
                             for (int j = outbegIdx + notUsedNbElement1; j < outbegIdx + actualNumElements; j++) {
                                 for (int k = 0; k < outputData.GetLength(1); k++) {
-                                    outputData[j, k] = ADXExcelError.ExcelErrorNA;
+                                    outputData[j, k] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -810,7 +810,7 @@ namespace TALibProExcel {
                         }
                     }
                     object[,] error = new object[1, 1];
-                    error[0, 0] = ADXExcelError.ExcelErrorValue;
+                    error[0, 0] = ADXExcelError.xlErrValue;
                     Locks.ReleaseByUDF();
                     return error;
                 } catch {

@@ -60,14 +60,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < arrayRange.GetLength(1); j++)
                             {
-                                arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                arrayRange[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = offset + resultCount; i < rowCount; i++)
                         {
                             for (int j = 0; j < arrayRange.GetLength(1); j++)
                             {
-                                arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                arrayRange[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // When offset covers every row there is nothing to compute. The array is
@@ -91,7 +91,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < arrayRange.GetLength(1); j++)
                                 {
-                                    arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                    arrayRange[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -123,7 +123,7 @@ namespace TALibProExcel
                     }
                     // Errors are returned as a 1×1 array, not as a full-height array.
                     object[,] errorResult = new object[1, 1];
-                    errorResult[0, 0] = ADXExcelError.ExcelErrorValue;
+                    errorResult[0, 0] = ADXExcelError.xlErrValue;
                     Locks.ReleaseByUDF();
                     return errorResult;
                 }
@@ -149,7 +149,7 @@ namespace TALibProExcel
                 if (!Utilities.ConvertParamToInt(TimePeriod, 30, out timePeriod))
                 {
                     object[,] invalidParameter = new object[1, 1];
-                    invalidParameter[0, 0] = ADXExcelError.ExcelErrorValue;
+                    invalidParameter[0, 0] = ADXExcelError.xlErrValue;
                     return invalidParameter;
                 }
                 // Reverses the input in place when the sheet is bottom to top, as in TA_SUB.
@@ -181,14 +181,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < arrayRange.GetLength(1); j++)
                             {
-                                arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                arrayRange[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = offset + resultCount; i < rowCount; i++)
                         {
                             for (int j = 0; j < arrayRange.GetLength(1); j++)
                             {
-                                arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                arrayRange[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // The period leaves no room for any result, so the all-#N/A array is
@@ -210,7 +210,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < arrayRange.GetLength(1); j++)
                                 {
-                                    arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                    arrayRange[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -235,7 +235,7 @@ namespace TALibProExcel
                     }
                     // Reached when CalculateIO rejects the inputs or the core reports failure.
                     object[,] errorResult = new object[1, 1];
-                    errorResult[0, 0] = ADXExcelError.ExcelErrorValue;
+                    errorResult[0, 0] = ADXExcelError.xlErrValue;
                     Locks.ReleaseByUDF();
                     return errorResult;
                 }
@@ -257,7 +257,7 @@ namespace TALibProExcel
                 if (!Utilities.ConvertParamToInt(TimePeriod, 5, out timePeriod))
                 {
                     object[,] invalidParameter = new object[1, 1];
-                    invalidParameter[0, 0] = ADXExcelError.ExcelErrorValue;
+                    invalidParameter[0, 0] = ADXExcelError.xlErrValue;
                     return invalidParameter;
                 }
                 double vFactor;
@@ -265,7 +265,7 @@ namespace TALibProExcel
                 if (!Utilities.ConvertParamToDouble(VFactor, 0.7, out vFactor))
                 {
                     object[,] invalidFactor = new object[1, 1];
-                    invalidFactor[0, 0] = ADXExcelError.ExcelErrorValue;
+                    invalidFactor[0, 0] = ADXExcelError.xlErrValue;
                     return invalidFactor;
                 }
                 // Reverses the input in place for bottom-to-top sheets.
@@ -295,14 +295,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < arrayRange.GetLength(1); j++)
                             {
-                                arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                arrayRange[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = offset + resultCount; i < rowCount; i++)
                         {
                             for (int j = 0; j < arrayRange.GetLength(1); j++)
                             {
-                                arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                arrayRange[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // No room for any result, so only #N/A rows are returned.
@@ -323,7 +323,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < arrayRange.GetLength(1); j++)
                                 {
-                                    arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                    arrayRange[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -348,7 +348,7 @@ namespace TALibProExcel
                     }
                     // Covers both input rejection and core failure.
                     object[,] errorResult = new object[1, 1];
-                    errorResult[0, 0] = ADXExcelError.ExcelErrorValue;
+                    errorResult[0, 0] = ADXExcelError.xlErrValue;
                     Locks.ReleaseByUDF();
                     return errorResult;
                 }
@@ -392,14 +392,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < arrayRange.GetLength(1); j++)
                             {
-                                arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                arrayRange[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = offset + resultCount; i < rowCount; i++)
                         {
                             for (int j = 0; j < arrayRange.GetLength(1); j++)
                             {
-                                arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                arrayRange[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // No rows to compute, so the all-#N/A array is returned.
@@ -419,7 +419,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < arrayRange.GetLength(1); j++)
                                 {
-                                    arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                    arrayRange[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -444,7 +444,7 @@ namespace TALibProExcel
                     }
                     // Covers both input rejection and core failure.
                     object[,] errorResult = new object[1, 1];
-                    errorResult[0, 0] = ADXExcelError.ExcelErrorValue;
+                    errorResult[0, 0] = ADXExcelError.xlErrValue;
                     Locks.ReleaseByUDF();
                     return errorResult;
                 }
@@ -487,14 +487,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < arrayRange.GetLength(1); j++)
                             {
-                                arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                arrayRange[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = offset + resultCount; i < rowCount; i++)
                         {
                             for (int j = 0; j < arrayRange.GetLength(1); j++)
                             {
-                                arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                arrayRange[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // No rows to compute, so the all-#N/A array is returned.
@@ -514,7 +514,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < arrayRange.GetLength(1); j++)
                                 {
-                                    arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                    arrayRange[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -539,7 +539,7 @@ namespace TALibProExcel
                     }
                     // Covers both input rejection and core failure.
                     object[,] errorResult = new object[1, 1];
-                    errorResult[0, 0] = ADXExcelError.ExcelErrorValue;
+                    errorResult[0, 0] = ADXExcelError.xlErrValue;
                     Locks.ReleaseByUDF();
                     return errorResult;
                 }
@@ -562,7 +562,7 @@ namespace TALibProExcel
                 if (!Utilities.ConvertParamToInt(TimePeriod, 30, out timePeriod))
                 {
                     object[,] invalidParameter = new object[1, 1];
-                    invalidParameter[0, 0] = ADXExcelError.ExcelErrorValue;
+                    invalidParameter[0, 0] = ADXExcelError.xlErrValue;
                     return invalidParameter;
                 }
                 // Reverses the input in place for bottom-to-top sheets.
@@ -592,14 +592,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < arrayRange.GetLength(1); j++)
                             {
-                                arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                arrayRange[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = offset + resultCount; i < rowCount; i++)
                         {
                             for (int j = 0; j < arrayRange.GetLength(1); j++)
                             {
-                                arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                arrayRange[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // The period consumes every row, so only #N/A rows are returned.
@@ -619,7 +619,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < arrayRange.GetLength(1); j++)
                                 {
-                                    arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                    arrayRange[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -644,7 +644,7 @@ namespace TALibProExcel
                     }
                     // Covers both input rejection and core failure.
                     object[,] errorResult = new object[1, 1];
-                    errorResult[0, 0] = ADXExcelError.ExcelErrorValue;
+                    errorResult[0, 0] = ADXExcelError.xlErrValue;
                     Locks.ReleaseByUDF();
                     return errorResult;
                 }
@@ -692,14 +692,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < arrayRange.GetLength(1); j++)
                             {
-                                arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                arrayRange[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = offset + resultCount; i < rowCount; i++)
                         {
                             for (int j = 0; j < arrayRange.GetLength(1); j++)
                             {
-                                arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                arrayRange[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // No rows to compute, so the all-#N/A array is returned.
@@ -720,7 +720,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < arrayRange.GetLength(1); j++)
                                 {
-                                    arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                    arrayRange[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -746,7 +746,7 @@ namespace TALibProExcel
                     }
                     // Covers both input rejection and core failure.
                     object[,] errorResult = new object[1, 1];
-                    errorResult[0, 0] = ADXExcelError.ExcelErrorValue;
+                    errorResult[0, 0] = ADXExcelError.xlErrValue;
                     Locks.ReleaseByUDF();
                     return errorResult;
                 }
@@ -768,7 +768,7 @@ namespace TALibProExcel
                 if (!Utilities.ConvertParamToInt(TimePeriod, 30, out timePeriod))
                 {
                     object[,] invalidParameter = new object[1, 1];
-                    invalidParameter[0, 0] = ADXExcelError.ExcelErrorValue;
+                    invalidParameter[0, 0] = ADXExcelError.xlErrValue;
                     return invalidParameter;
                 }
                 // Reverses the input in place for bottom-to-top sheets.
@@ -797,14 +797,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < arrayRange.GetLength(1); j++)
                             {
-                                arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                arrayRange[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = offset + resultCount; i < rowCount; i++)
                         {
                             for (int j = 0; j < arrayRange.GetLength(1); j++)
                             {
-                                arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                arrayRange[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // The period consumes every row, so only #N/A rows are returned.
@@ -824,7 +824,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < arrayRange.GetLength(1); j++)
                                 {
-                                    arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                    arrayRange[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -849,7 +849,7 @@ namespace TALibProExcel
                     }
                     // Covers both input rejection and core failure.
                     object[,] errorResult = new object[1, 1];
-                    errorResult[0, 0] = ADXExcelError.ExcelErrorValue;
+                    errorResult[0, 0] = ADXExcelError.xlErrValue;
                     Locks.ReleaseByUDF();
                     return errorResult;
                 }
@@ -871,7 +871,7 @@ namespace TALibProExcel
                 if (!Utilities.ConvertParamToInt(TimePeriod, 30, out timePeriod))
                 {
                     object[,] invalidParameter = new object[1, 1];
-                    invalidParameter[0, 0] = ADXExcelError.ExcelErrorValue;
+                    invalidParameter[0, 0] = ADXExcelError.xlErrValue;
                     return invalidParameter;
                 }
                 // Reverses the input in place for bottom-to-top sheets.
@@ -900,14 +900,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < arrayRange.GetLength(1); j++)
                             {
-                                arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                arrayRange[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = offset + resultCount; i < rowCount; i++)
                         {
                             for (int j = 0; j < arrayRange.GetLength(1); j++)
                             {
-                                arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                arrayRange[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // The period consumes every row, so only #N/A rows are returned.
@@ -927,7 +927,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < arrayRange.GetLength(1); j++)
                                 {
-                                    arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                    arrayRange[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -952,7 +952,7 @@ namespace TALibProExcel
                     }
                     // Covers both input rejection and core failure.
                     object[,] errorResult = new object[1, 1];
-                    errorResult[0, 0] = ADXExcelError.ExcelErrorValue;
+                    errorResult[0, 0] = ADXExcelError.xlErrValue;
                     Locks.ReleaseByUDF();
                     return errorResult;
                 }
@@ -975,7 +975,7 @@ namespace TALibProExcel
                 if (!Utilities.ConvertParamToInt(TimePeriod, 14, out timePeriod))
                 {
                     object[,] invalidParameter = new object[1, 1];
-                    invalidParameter[0, 0] = ADXExcelError.ExcelErrorValue;
+                    invalidParameter[0, 0] = ADXExcelError.xlErrValue;
                     return invalidParameter;
                 }
                 // Reverses the input in place for bottom-to-top sheets.
@@ -1004,14 +1004,14 @@ namespace TALibProExcel
                         {
                             for (int j = 0; j < arrayRange.GetLength(1); j++)
                             {
-                                arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                arrayRange[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         for (int i = offset + resultCount; i < rowCount; i++)
                         {
                             for (int j = 0; j < arrayRange.GetLength(1); j++)
                             {
-                                arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                arrayRange[i, j] = ADXExcelError.xlErrNA;
                             }
                         }
                         // The period consumes every row, so only #N/A rows are returned.
@@ -1031,7 +1031,7 @@ namespace TALibProExcel
                             {
                                 for (int j = 0; j < arrayRange.GetLength(1); j++)
                                 {
-                                    arrayRange[i, j] = ADXExcelError.ExcelErrorNA;
+                                    arrayRange[i, j] = ADXExcelError.xlErrNA;
                                 }
                             }
                         }
@@ -1056,7 +1056,7 @@ namespace TALibProExcel
                     }
                     // Covers both input rejection and core failure.
                     object[,] errorResult = new object[1, 1];
-                    errorResult[0, 0] = ADXExcelError.ExcelErrorValue;
+                    errorResult[0, 0] = ADXExcelError.xlErrValue;
                     Locks.ReleaseByUDF();
                     return errorResult;
                 }

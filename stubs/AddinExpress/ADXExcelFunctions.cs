@@ -50,22 +50,11 @@ namespace AddinExpress.MSO
     }
 
     /// <summary>
-    /// Error values in the spreadsheet's own codes: #N/A is 2042, #VALUE! is 2015. The add-in's
-    /// files name them in several ways.
+    /// Error values in the spreadsheet's own codes: #N/A is 2042, #VALUE! is 2015.
     /// </summary>
     public enum ADXExcelError
     {
         xlErrNA = 2042,
-        xlErrorNA = 2042,
-        ExcelErrorNA = 2042,
-        ADXE_NA = 2042,
-        ADXErrNA = 2042,
-        NA = 2042,
         xlErrValue = 2015,
-        xlErrorValue = 2015,
-        ExcelErrorValue = 2015,
-        ADXE_VALUE = 2015,
-        ADXErrValue = 2015,
-        Value = 2015,
     }
 }

@@ -216,7 +216,7 @@ namespace ExcelHost
         private static string Text(object cell)
         {
             if (cell is ADXExcelError)
-                return (int)cell == 2042 ? "#N/A" : "#VALUE!";
+                return (ADXExcelError)cell == ADXExcelError.xlErrNA ? "#N/A" : "#VALUE!";
             if (cell is double)
                 return ((double)cell).ToString("G10", CultureInfo.InvariantCulture);
             return Convert.ToString(cell, CultureInfo.InvariantCulture);
