@@ -74,11 +74,11 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           int lookBack = TAPInternal.TAPCore.AccbandsLookback(inTimePeriod);
         int nbArray = 3;
         int numCols = 3;
-        int outBegIdx;
-        int outNbElements;
+        int startIdx;
+        int endIdx;
         int inUsePeriod;
         int inArrayLen;
-        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out outBegIdx, out inArrayLen, out outNbElements, out inUsePeriod, new object[][] { HighRange, LowRange, CloseRange });
+        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { HighRange, LowRange, CloseRange });
         if (retValue)
         {
           object[,] outArray = new object[inArrayLen, numCols];
@@ -106,7 +106,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           int outBegIdx2 = 0, outNbElements2 = 0;
 
-          bool tempRetValue = TAPInternal.TAPCore.Accbands(outBegIdx, outNbElements, inUsePeriod, inTimePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { HighRange, LowRange, CloseRange });
+          bool tempRetValue = TAPInternal.TAPCore.Accbands(startIdx, endIdx, inUsePeriod, inTimePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { HighRange, LowRange, CloseRange });
 
           if (outNbElements2 != missingDataInTheBeginning)
           {
@@ -163,11 +163,11 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           int lookBack = TAPInternal.TAPCore.AcosLookback();
         int nbArray = 1;
         int numCols = 1;
-        int outBegIdx;
-        int outNbElements;
+        int startIdx;
+        int endIdx;
         int inUsePeriod;
         int inArrayLen;
-        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out outBegIdx, out inArrayLen, out outNbElements, out inUsePeriod, new object[][] { InputRange });
+        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { InputRange });
         if (retValue)
         {
           object[,] outArray = new object[inArrayLen, numCols];
@@ -195,7 +195,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           int outBegIdx2 = 0, outNbElements2 = 0;
 
-          bool tempRetValue = TAPInternal.TAPCore.Acos(outBegIdx, outNbElements, inUsePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { InputRange });
+          bool tempRetValue = TAPInternal.TAPCore.Acos(startIdx, endIdx, inUsePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { InputRange });
 
           if (outNbElements2 != missingDataInTheBeginning)
           {
@@ -255,11 +255,11 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           int lookBack = TAPInternal.TAPCore.AdLookback();
         int nbArray = 4;
         int numCols = 1;
-        int outBegIdx;
-        int outNbElements;
+        int startIdx;
+        int endIdx;
         int inUsePeriod;
         int inArrayLen;
-        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out outBegIdx, out inArrayLen, out outNbElements, out inUsePeriod, new object[][] { HighRange, LowRange, CloseRange, VolumeRange });
+        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { HighRange, LowRange, CloseRange, VolumeRange });
         if (retValue)
         {
           object[,] outArray = new object[inArrayLen, numCols];
@@ -287,7 +287,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           int outBegIdx2 = 0, outNbElements2 = 0;
 
-          bool tempRetValue = TAPInternal.TAPCore.Ad(outBegIdx, outNbElements, inUsePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { HighRange, LowRange, CloseRange, VolumeRange });
+          bool tempRetValue = TAPInternal.TAPCore.Ad(startIdx, endIdx, inUsePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { HighRange, LowRange, CloseRange, VolumeRange });
 
           if (outNbElements2 != missingDataInTheBeginning)
           {
@@ -345,11 +345,11 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           int lookBack = TAPInternal.TAPCore.AddLookback();
         int nbArray = 2;
         int numCols = 1;
-        int outBegIdx;
-        int outNbElements;
+        int startIdx;
+        int endIdx;
         int inUsePeriod;
         int inArrayLen;
-        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out outBegIdx, out inArrayLen, out outNbElements, out inUsePeriod, new object[][] { InputRange1, InputRange2 });
+        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { InputRange1, InputRange2 });
         if (retValue)
         {
           object[,] outArray = new object[inArrayLen, numCols];
@@ -377,7 +377,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           int outBegIdx2 = 0, outNbElements2 = 0;
 
-          bool tempRetValue = TAPInternal.TAPCore.Add(outBegIdx, outNbElements, inUsePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { InputRange1, InputRange2 });
+          bool tempRetValue = TAPInternal.TAPCore.Add(startIdx, endIdx, inUsePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { InputRange1, InputRange2 });
 
           if (outNbElements2 != missingDataInTheBeginning)
           {
@@ -453,11 +453,11 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           int lookBack = TAPInternal.TAPCore.AdOscLookback(inFastPeriod, inSlowPeriod);
         int nbArray = 4;
         int numCols = 1;
-        int outBegIdx;
-        int outNbElements;
+        int startIdx;
+        int endIdx;
         int inUsePeriod;
         int inArrayLen;
-        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out outBegIdx, out inArrayLen, out outNbElements, out inUsePeriod, new object[][] { HighRange, LowRange, CloseRange, VolumeRange });
+        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { HighRange, LowRange, CloseRange, VolumeRange });
         if (retValue)
         {
           object[,] outArray = new object[inArrayLen, numCols];
@@ -485,7 +485,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           int outBegIdx2 = 0, outNbElements2 = 0;
 
-          bool tempRetValue = TAPInternal.TAPCore.AdOsc(outBegIdx, outNbElements, inUsePeriod, inFastPeriod, inSlowPeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { HighRange, LowRange, CloseRange, VolumeRange });
+          bool tempRetValue = TAPInternal.TAPCore.AdOsc(startIdx, endIdx, inUsePeriod, inFastPeriod, inSlowPeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { HighRange, LowRange, CloseRange, VolumeRange });
 
           if (outNbElements2 != missingDataInTheBeginning)
           {
@@ -552,11 +552,11 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           int lookBack = TAPInternal.TAPCore.AdxLookback(inTimePeriod);
         int nbArray = 3;
         int numCols = 1;
-        int outBegIdx;
-        int outNbElements;
+        int startIdx;
+        int endIdx;
         int inUsePeriod;
         int inArrayLen;
-        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out outBegIdx, out inArrayLen, out outNbElements, out inUsePeriod, new object[][] { HighRange, LowRange, CloseRange });
+        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { HighRange, LowRange, CloseRange });
         if (retValue)
         {
           object[,] outArray = new object[inArrayLen, numCols];
@@ -584,7 +584,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           int outBegIdx2 = 0, outNbElements2 = 0;
 
-          bool tempRetValue = TAPInternal.TAPCore.Adx(outBegIdx, outNbElements, inUsePeriod, inTimePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { HighRange, LowRange, CloseRange });
+          bool tempRetValue = TAPInternal.TAPCore.Adx(startIdx, endIdx, inUsePeriod, inTimePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { HighRange, LowRange, CloseRange });
 
           if (outNbElements2 != missingDataInTheBeginning)
           {
@@ -651,11 +651,11 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           int lookBack = TAPInternal.TAPCore.AdxrLookback(inTimePeriod);
         int nbArray = 3;
         int numCols = 1;
-        int outBegIdx;
-        int outNbElements;
+        int startIdx;
+        int endIdx;
         int inUsePeriod;
         int inArrayLen;
-        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out outBegIdx, out inArrayLen, out outNbElements, out inUsePeriod, new object[][] { HighRange, LowRange, CloseRange });
+        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { HighRange, LowRange, CloseRange });
         if (retValue)
         {
           object[,] outArray = new object[inArrayLen, numCols];
@@ -683,7 +683,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           int outBegIdx2 = 0, outNbElements2 = 0;
 
-          bool tempRetValue = TAPInternal.TAPCore.Adxr(outBegIdx, outNbElements, inUsePeriod, inTimePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { HighRange, LowRange, CloseRange });
+          bool tempRetValue = TAPInternal.TAPCore.Adxr(startIdx, endIdx, inUsePeriod, inTimePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { HighRange, LowRange, CloseRange });
 
           if (outNbElements2 != missingDataInTheBeginning)
           {
@@ -764,11 +764,11 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           int lookBack = TAPInternal.TAPCore.ApoLookback(inFastPeriod, inSlowPeriod, inME_Type);
         int nbArray = 1;
         int numCols = 1;
-        int outBegIdx;
-        int outNbElements;
+        int startIdx;
+        int endIdx;
         int inUsePeriod;
         int inArrayLen;
-        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out outBegIdx, out inArrayLen, out outNbElements, out inUsePeriod, new object[][] { InputRange });
+        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { InputRange });
         if (retValue)
         {
           object[,] outArray = new object[inArrayLen, numCols];
@@ -796,7 +796,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           int outBegIdx2 = 0, outNbElements2 = 0;
 
-          bool tempRetValue = TAPInternal.TAPCore.Apo(outBegIdx, outNbElements, inUsePeriod, inFastPeriod, inSlowPeriod, inME_Type, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { InputRange });
+          bool tempRetValue = TAPInternal.TAPCore.Apo(startIdx, endIdx, inUsePeriod, inFastPeriod, inSlowPeriod, inME_Type, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { InputRange });
 
           if (outNbElements2 != missingDataInTheBeginning)
           {
@@ -862,11 +862,11 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
           int lookBack = TAPInternal.TAPCore.AroonLookback(inTimePeriod);
         int nbArray = 2;
         int numCols = 2;
-        int outBegIdx;
-        int outNbElements;
+        int startIdx;
+        int endIdx;
         int inUsePeriod;
         int inArrayLen;
-        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out outBegIdx, out inArrayLen, out outNbElements, out inUsePeriod, new object[][] { HighRange, LowRange });
+        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { HighRange, LowRange });
         if (retValue)
         {
           object[,] outArray = new object[inArrayLen, numCols];
@@ -894,7 +894,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           int outBegIdx2 = 0, outNbElements2 = 0;
 
-          bool tempRetValue = TAPInternal.TAPCore.Aroon(outBegIdx, outNbElements, inUsePeriod, inTimePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { HighRange, LowRange });
+          bool tempRetValue = TAPInternal.TAPCore.Aroon(startIdx, endIdx, inUsePeriod, inTimePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { HighRange, LowRange });
 
           if (outNbElements2 != missingDataInTheBeginning)
           {

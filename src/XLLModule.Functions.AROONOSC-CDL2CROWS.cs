@@ -50,12 +50,12 @@ namespace TALibProExcel
                     int oneOutput = 1;
                     int lBeg;
                     int lEnd;
-                    int outBeg;
+                    int endIdx;
                     int outEnd;
                     // The input arrays go here in the same order as in the core call below.
-                    // CalculateIO sets lBeg, lEnd, outBeg and outEnd from them and the lookback. A
+                    // CalculateIO sets lBeg, lEnd, endIdx and outEnd from them and the lookback. A
                     // false result ends in a single #VALUE! cell.
-                    bool CalcOk = Utilities.CalculateIO(numInputs, lookBack, out lBeg, out lEnd, out outBeg, out outEnd, new object[][] { HighRange, LowRange });
+                    bool CalcOk = Utilities.CalculateIO(numInputs, lookBack, out lBeg, out lEnd, out endIdx, out outEnd, new object[][] { HighRange, LowRange });
                     if (CalcOk)
                     {
                         // The array has one row per counted input row and one column for the
@@ -94,7 +94,7 @@ namespace TALibProExcel
                         int retOutBeg = 0;                        
                         // The core writes its results straight into output. High comes before low,
                         // matching the order given to CalculateIO.
-                        bool RetCode = TAPCore.AroonOsc(lBeg, outBeg, outEnd, lTimePeriod, output,
+                        bool RetCode = TAPCore.AroonOsc(lBeg, endIdx, outEnd, lTimePeriod, output,
                             ref retGain, ref retOutBeg, new object[][] { HighRange, LowRange });
                         // When retOutBeg is smaller than lenOut, the rows from outEnd + retOutBeg
                         // up to lEnd are set back to #N/A so they never come back as empty cells.
@@ -176,9 +176,9 @@ namespace TALibProExcel
                     int oneOutput = 1;
                     int lBeg;
                     int lEnd;
-                    int outBeg;
+                    int endIdx;
                     int outEnd;
-                    bool CalcOk = Utilities.CalculateIO(numInputs, lookBack, out lBeg, out lEnd, out outBeg, out outEnd, new object[][] { InputRange });
+                    bool CalcOk = Utilities.CalculateIO(numInputs, lookBack, out lBeg, out lEnd, out endIdx, out outEnd, new object[][] { InputRange });
                     if (CalcOk)
                     {
                         // The array has one row per counted input row and one column. Unset cells
@@ -208,7 +208,7 @@ namespace TALibProExcel
                         }
                         int retGain = 0;
                         int retOutBeg = 0;                        
-                        bool RetCode = TAPCore.Asin(lBeg, outBeg, outEnd, output,
+                        bool RetCode = TAPCore.Asin(lBeg, endIdx, outEnd, output,
                             ref retGain, ref retOutBeg, new object[][] { InputRange });
                         // Rows from outEnd + retOutBeg up to lEnd are reset to #N/A when retOutBeg
                         // is smaller than lenOut.
@@ -272,9 +272,9 @@ namespace TALibProExcel
                     int oneOutput = 1;
                     int lBeg;
                     int lEnd;
-                    int outBeg;
+                    int endIdx;
                     int outEnd;
-                    bool CalcOk = Utilities.CalculateIO(numInputs, lookBack, out lBeg, out lEnd, out outBeg, out outEnd, new object[][] { InputRange });
+                    bool CalcOk = Utilities.CalculateIO(numInputs, lookBack, out lBeg, out lEnd, out endIdx, out outEnd, new object[][] { InputRange });
                     if (CalcOk)
                     {
                         object[,] output = new object[lEnd, oneOutput];
@@ -300,7 +300,7 @@ namespace TALibProExcel
                         }
                         int retGain = 0;
                         int retOutBeg = 0;                        
-                        bool RetCode = TAPCore.Atan(lBeg, outBeg, outEnd, output,
+                        bool RetCode = TAPCore.Atan(lBeg, endIdx, outEnd, output,
                             ref retGain, ref retOutBeg, new object[][] { InputRange });
                         if (retOutBeg != lenOut)
                         {
@@ -375,10 +375,10 @@ namespace TALibProExcel
                     int oneOutput = 1;
                     int lBeg;
                     int lEnd;
-                    int outBeg;
+                    int endIdx;
                     int outEnd;
                     // High, low and close must keep this order here and in the core call below.
-                    bool CalcOk = Utilities.CalculateIO(numInputs, lookBack, out lBeg, out lEnd, out outBeg, out outEnd, new object[][] { HighRange, LowRange, CloseRange });
+                    bool CalcOk = Utilities.CalculateIO(numInputs, lookBack, out lBeg, out lEnd, out endIdx, out outEnd, new object[][] { HighRange, LowRange, CloseRange });
                     if (CalcOk)
                     {
                         // The array has one column and one row per counted input row.
@@ -405,7 +405,7 @@ namespace TALibProExcel
                         }
                         int retGain = 0;
                         int retOutBeg = 0;                        
-                        bool RetCode = TAPCore.Atr(lBeg, outBeg, outEnd, lTimePeriod, output,
+                        bool RetCode = TAPCore.Atr(lBeg, endIdx, outEnd, lTimePeriod, output,
                             ref retGain, ref retOutBeg, new object[][] { HighRange, LowRange, CloseRange });
                         // Rows that the core leaves beyond retOutBeg are reset to #N/A.
                         if (retOutBeg != lenOut)
@@ -473,11 +473,11 @@ namespace TALibProExcel
                     int oneOutput = 1;
                     int lBeg;
                     int lEnd;
-                    int outBeg;
+                    int endIdx;
                     int outEnd;
                     // Open, high, low and close are passed in this order, both here and to the
                     // core.
-                    bool CalcOk = Utilities.CalculateIO(numInputs, lookBack, out lBeg, out lEnd, out outBeg, out outEnd, new object[][] { OpenRange, HighRange, LowRange, CloseRange });
+                    bool CalcOk = Utilities.CalculateIO(numInputs, lookBack, out lBeg, out lEnd, out endIdx, out outEnd, new object[][] { OpenRange, HighRange, LowRange, CloseRange });
                     if (CalcOk)
                     {
                         object[,] output = new object[lEnd, oneOutput];
@@ -503,7 +503,7 @@ namespace TALibProExcel
                         }
                         int retGain = 0;
                         int retOutBeg = 0;                        
-                        bool RetCode = TAPCore.AvgPrice(lBeg, outBeg, outEnd, output,
+                        bool RetCode = TAPCore.AvgPrice(lBeg, endIdx, outEnd, output,
                             ref retGain, ref retOutBeg, new object[][] { OpenRange, HighRange, LowRange, CloseRange });
                         if (retOutBeg != lenOut)
                         {
@@ -603,9 +603,9 @@ namespace TALibProExcel
                     int numOutputs = 3;
                     int lBeg;
                     int lEnd;
-                    int outBeg;
+                    int endIdx;
                     int outEnd;
-                    bool CalcOk = Utilities.CalculateIO(numInputs, lookBack, out lBeg, out lEnd, out outBeg, out outEnd, new object[][] { InputRange });
+                    bool CalcOk = Utilities.CalculateIO(numInputs, lookBack, out lBeg, out lEnd, out endIdx, out outEnd, new object[][] { InputRange });
                     if (CalcOk)
                     {
                         // There are three result columns per row. The padding loops use
@@ -633,7 +633,7 @@ namespace TALibProExcel
                         }
                         int retGain = 0;
                         int retOutBeg = 0;                        
-                        bool RetCode = TAPCore.Bbands(lBeg, outBeg, outEnd, lTimePeriod,
+                        bool RetCode = TAPCore.Bbands(lBeg, endIdx, outEnd, lTimePeriod,
                             dNbDevUp, dNbDevDn, lMAType, output,
                             ref retGain, ref retOutBeg, new object[][] { InputRange });
                         // The reset covers all three columns of each affected row, so the columns
@@ -711,10 +711,10 @@ namespace TALibProExcel
                     int oneOutput = 1;
                     int lBeg;
                     int lEnd;
-                    int outBeg;
+                    int endIdx;
                     int outEnd;
                     // The two ranges keep the same order here as in the core call below.
-                    bool CalcOk = Utilities.CalculateIO(numInputs, lookBack, out lBeg, out lEnd, out outBeg, out outEnd, new object[][] { InputRange1, InputRange2 });
+                    bool CalcOk = Utilities.CalculateIO(numInputs, lookBack, out lBeg, out lEnd, out endIdx, out outEnd, new object[][] { InputRange1, InputRange2 });
                     if (CalcOk)
                     {
                         // The array has one result column and one row per counted input row.
@@ -741,7 +741,7 @@ namespace TALibProExcel
                         }
                         int retGain = 0;
                         int retOutBeg = 0;                        
-                        bool RetCode = TAPCore.Beta(lBeg, outBeg, outEnd, lTimePeriod, output,
+                        bool RetCode = TAPCore.Beta(lBeg, endIdx, outEnd, lTimePeriod, output,
                             ref retGain, ref retOutBeg, new object[][] { InputRange1, InputRange2 });
                         // Any rows beyond retOutBeg are reset to #N/A.
                         if (retOutBeg != lenOut)
@@ -808,10 +808,10 @@ namespace TALibProExcel
                     int oneOutput = 1;
                     int lBeg;
                     int lEnd;
-                    int outBeg;
+                    int endIdx;
                     int outEnd;
                     // The four ranges are passed in the same order as in the core call below.
-                    bool CalcOk = Utilities.CalculateIO(numInputs, lookBack, out lBeg, out lEnd, out outBeg, out outEnd, new object[][] { OpenRange, HighRange, LowRange, CloseRange });
+                    bool CalcOk = Utilities.CalculateIO(numInputs, lookBack, out lBeg, out lEnd, out endIdx, out outEnd, new object[][] { OpenRange, HighRange, LowRange, CloseRange });
                     if (CalcOk)
                     {
                         object[,] output = new object[lEnd, oneOutput];
@@ -837,7 +837,7 @@ namespace TALibProExcel
                         }
                         int retGain = 0;
                         int retOutBeg = 0;                        
-                        bool RetCode = TAPCore.Bop(lBeg, outBeg, outEnd, output,
+                        bool RetCode = TAPCore.Bop(lBeg, endIdx, outEnd, output,
                             ref retGain, ref retOutBeg, new object[][] { OpenRange, HighRange, LowRange, CloseRange });
                         if (retOutBeg != lenOut)
                         {
@@ -911,10 +911,10 @@ namespace TALibProExcel
                     int oneOutput = 1;
                     int lBeg;
                     int lEnd;
-                    int outBeg;
+                    int endIdx;
                     int outEnd;
                     // High, low and close keep the same order here and in the core call.
-                    bool CalcOk = Utilities.CalculateIO(numInputs, lookBack, out lBeg, out lEnd, out outBeg, out outEnd, new object[][] { HighRange, LowRange, CloseRange });
+                    bool CalcOk = Utilities.CalculateIO(numInputs, lookBack, out lBeg, out lEnd, out endIdx, out outEnd, new object[][] { HighRange, LowRange, CloseRange });
                     if (CalcOk)
                     {
                         object[,] output = new object[lEnd, oneOutput];
@@ -940,7 +940,7 @@ namespace TALibProExcel
                         }
                         int retGain = 0;
                         int retOutBeg = 0;                        
-                        bool RetCode = TAPCore.Cci(lBeg, outBeg, outEnd, lTimePeriod, output,
+                        bool RetCode = TAPCore.Cci(lBeg, endIdx, outEnd, lTimePeriod, output,
                             ref retGain, ref retOutBeg, new object[][] { HighRange, LowRange, CloseRange });
                         // Rows the core leaves beyond retOutBeg are reset to #N/A.
                         if (retOutBeg != lenOut)
@@ -1011,10 +1011,10 @@ namespace TALibProExcel
                     int oneOutput = 1;
                     int lBeg;
                     int lEnd;
-                    int outBeg;
+                    int endIdx;
                     int outEnd;
                     // The ranges keep the same order here as in the core call below.
-                    bool CalcOk = Utilities.CalculateIO(numInputs, lookBack, out lBeg, out lEnd, out outBeg, out outEnd, new object[][] { OpenRange, HighRange, LowRange, CloseRange });
+                    bool CalcOk = Utilities.CalculateIO(numInputs, lookBack, out lBeg, out lEnd, out endIdx, out outEnd, new object[][] { OpenRange, HighRange, LowRange, CloseRange });
                     if (CalcOk)
                     {
                         object[,] output = new object[lEnd, oneOutput];
@@ -1040,7 +1040,7 @@ namespace TALibProExcel
                         }
                         int retGain = 0;
                         int retOutBeg = 0;                        
-                        bool RetCode = TAPCore.Cdl2Crows(lBeg, outBeg, outEnd, output,
+                        bool RetCode = TAPCore.Cdl2Crows(lBeg, endIdx, outEnd, output,
                             ref retGain, ref retOutBeg, new object[][] { OpenRange, HighRange, LowRange, CloseRange });
                         // Rows from outEnd + retOutBeg up to lEnd are reset to #N/A.
                         if (retOutBeg != lenOut)

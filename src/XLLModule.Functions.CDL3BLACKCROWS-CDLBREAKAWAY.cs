@@ -44,25 +44,25 @@ namespace TALibProExcel
           int numCols = 4;
           // Used as the output's second dimension, so the result is one column wide.
           int numRows = 1;
-          int startIdx, endIdx, outExistRows, outRowsShift;
+          int startIdx, rowCount, endIdx, outRowsShift;
           
-          // On success, endIdx becomes the output row count and outRowsShift the number of leading
+          // On success, rowCount becomes the output row count and outRowsShift the number of leading
           // rows that get #N/A.
           bool retResult = Utilities.CalculateIO(numCols, lookback, out startIdx, 
-            out endIdx, out outExistRows, out outRowsShift, OpenRange, HighRange, 
+            out rowCount, out endIdx, out outRowsShift, OpenRange, HighRange, 
             LowRange, CloseRange);
           if (retResult)
           {
-            // Example: endIdx 10 and outRowsShift 2 give outShift 8. Rows 0 and 1 get #N/A, and
+            // Example: rowCount 10 and outRowsShift 2 give outShift 8. Rows 0 and 1 get #N/A, and
             // rows 2 through 9 are left for the core.
-            object[,] retArr = new object[endIdx, numRows];
-            int outShift = endIdx - outRowsShift;
+            object[,] retArr = new object[rowCount, numRows];
+            int outShift = rowCount - outRowsShift;
 
             for (int i = 0; i < outRowsShift; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
                 retArr[i, j] = ADXExcelError.xlErrNA;
 
-            for (int i = outRowsShift + outShift; i < endIdx; i++)
+            for (int i = outRowsShift + outShift; i < rowCount; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
                 retArr[i, j] = ADXExcelError.xlErrNA;
 
@@ -79,7 +79,7 @@ namespace TALibProExcel
 
             // Results land in retArr itself. The code below treats rows from outRowsShift +
             // outNbElement onward as not written.
-            bool retCode = TAPInternal.TAPCore.Cdl3BlackCrows(startIdx, outExistRows, outRowsShift, retArr, ref outBeginIdx, ref outNbElement, OpenRange, HighRange, LowRange, CloseRange);
+            bool retCode = TAPInternal.TAPCore.Cdl3BlackCrows(startIdx, endIdx, outRowsShift, retArr, ref outBeginIdx, ref outNbElement, OpenRange, HighRange, LowRange, CloseRange);
             
             // Rows the core did not write would otherwise reach Excel as empty cells. Example:
             // outShift 8 and outNbElement 6 mark rows 8 and 9 as #N/A. If outNbElement is larger
@@ -95,15 +95,15 @@ namespace TALibProExcel
             // #VALUE! cell below is returned.
             if (retCode)
             {
-              // Restores the sheet's row order to match the inputs reversed above. Only endIdx / 2
-              // swaps are made: with endIdx 5, rows 0 and 4 and rows 1 and 3 swap, and row 2 stays
+              // Restores the sheet's row order to match the inputs reversed above. Only rowCount / 2
+              // swaps are made: with rowCount 5, rows 0 and 4 and rows 1 and 3 swap, and row 2 stays
               // put.
               if (!topToBottom)
                 for (int j = 0; j < numRows; j++)
-                  for (int i = 0; i < endIdx / 2; i++)
+                  for (int i = 0; i < rowCount / 2; i++)
                   {
-                    object temp = retArr[endIdx - i - 1, j];
-                    retArr[endIdx - i - 1, j] = retArr[i, j];
+                    object temp = retArr[rowCount - i - 1, j];
+                    retArr[rowCount - i - 1, j] = retArr[i, j];
                     retArr[i, j] = temp;
                   }
 
@@ -150,21 +150,21 @@ namespace TALibProExcel
 
           int numCols = 4;
           int numRows = 1;
-          int startIdx, endIdx, outExistRows, outRowsShift;
+          int startIdx, rowCount, endIdx, outRowsShift;
           
           bool retResult = Utilities.CalculateIO(numCols, lookback, out startIdx, 
-            out endIdx, out outExistRows, out outRowsShift, OpenRange, HighRange, 
+            out rowCount, out endIdx, out outRowsShift, OpenRange, HighRange, 
             LowRange, CloseRange);
           if (retResult)
           {
-            object[,] retArr = new object[endIdx, numRows];
-            int outShift = endIdx - outRowsShift;
+            object[,] retArr = new object[rowCount, numRows];
+            int outShift = rowCount - outRowsShift;
 
             for (int i = 0; i < outRowsShift; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
                 retArr[i, j] = ADXExcelError.xlErrNA;
 
-            for (int i = outRowsShift + outShift; i < endIdx; i++)
+            for (int i = outRowsShift + outShift; i < rowCount; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
                 retArr[i, j] = ADXExcelError.xlErrNA;
 
@@ -177,7 +177,7 @@ namespace TALibProExcel
             int outBeginIdx = 0;
             int outNbElement = 0;
 
-            bool retCode = TAPInternal.TAPCore.Cdl3Inside(startIdx, outExistRows, outRowsShift, retArr, ref outBeginIdx, ref outNbElement, OpenRange, HighRange, LowRange, CloseRange);
+            bool retCode = TAPInternal.TAPCore.Cdl3Inside(startIdx, endIdx, outRowsShift, retArr, ref outBeginIdx, ref outNbElement, OpenRange, HighRange, LowRange, CloseRange);
             
             // Rows the core did not write become #N/A instead of empty cells.
             if (outNbElement != outShift)
@@ -191,10 +191,10 @@ namespace TALibProExcel
             {
               if (!topToBottom)
                 for (int j = 0; j < numRows; j++)
-                  for (int i = 0; i < endIdx / 2; i++)
+                  for (int i = 0; i < rowCount / 2; i++)
                   {
-                    object temp = retArr[endIdx - i - 1, j];
-                    retArr[endIdx - i - 1, j] = retArr[i, j];
+                    object temp = retArr[rowCount - i - 1, j];
+                    retArr[rowCount - i - 1, j] = retArr[i, j];
                     retArr[i, j] = temp;
                   }
 
@@ -239,21 +239,21 @@ namespace TALibProExcel
 
           int numCols = 4;
           int numRows = 1;
-          int startIdx, endIdx, outExistRows, outRowsShift;
+          int startIdx, rowCount, endIdx, outRowsShift;
           
           bool retResult = Utilities.CalculateIO(numCols, lookback, out startIdx, 
-            out endIdx, out outExistRows, out outRowsShift, OpenRange, HighRange, 
+            out rowCount, out endIdx, out outRowsShift, OpenRange, HighRange, 
             LowRange, CloseRange);
           if (retResult)
           {
-            object[,] retArr = new object[endIdx, numRows];
-            int outShift = endIdx - outRowsShift;
+            object[,] retArr = new object[rowCount, numRows];
+            int outShift = rowCount - outRowsShift;
 
             for (int i = 0; i < outRowsShift; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
                 retArr[i, j] = ADXExcelError.xlErrNA;
 
-            for (int i = outRowsShift + outShift; i < endIdx; i++)
+            for (int i = outRowsShift + outShift; i < rowCount; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
                 retArr[i, j] = ADXExcelError.xlErrNA;
 
@@ -266,7 +266,7 @@ namespace TALibProExcel
             int outBeginIdx = 0;
             int outNbElement = 0;
 
-            bool retCode = TAPInternal.TAPCore.Cdl3LineStrike(startIdx, outExistRows, outRowsShift, retArr, ref outBeginIdx, ref outNbElement, OpenRange, HighRange, LowRange, CloseRange);
+            bool retCode = TAPInternal.TAPCore.Cdl3LineStrike(startIdx, endIdx, outRowsShift, retArr, ref outBeginIdx, ref outNbElement, OpenRange, HighRange, LowRange, CloseRange);
             
             // Rows the core did not write become #N/A instead of empty cells.
             if (outNbElement != outShift)
@@ -280,10 +280,10 @@ namespace TALibProExcel
             {
               if (!topToBottom)
                 for (int j = 0; j < numRows; j++)
-                  for (int i = 0; i < endIdx / 2; i++)
+                  for (int i = 0; i < rowCount / 2; i++)
                   {
-                    object temp = retArr[endIdx - i - 1, j];
-                    retArr[endIdx - i - 1, j] = retArr[i, j];
+                    object temp = retArr[rowCount - i - 1, j];
+                    retArr[rowCount - i - 1, j] = retArr[i, j];
                     retArr[i, j] = temp;
                   }
 
@@ -328,21 +328,21 @@ namespace TALibProExcel
 
           int numCols = 4;
           int numRows = 1;
-          int startIdx, endIdx, outExistRows, outRowsShift;
+          int startIdx, rowCount, endIdx, outRowsShift;
           
           bool retResult = Utilities.CalculateIO(numCols, lookback, out startIdx, 
-            out endIdx, out outExistRows, out outRowsShift, OpenRange, HighRange, 
+            out rowCount, out endIdx, out outRowsShift, OpenRange, HighRange, 
             LowRange, CloseRange);
           if (retResult)
           {
-            object[,] retArr = new object[endIdx, numRows];
-            int outShift = endIdx - outRowsShift;
+            object[,] retArr = new object[rowCount, numRows];
+            int outShift = rowCount - outRowsShift;
 
             for (int i = 0; i < outRowsShift; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
                 retArr[i, j] = ADXExcelError.xlErrNA;
 
-            for (int i = outRowsShift + outShift; i < endIdx; i++)
+            for (int i = outRowsShift + outShift; i < rowCount; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
                 retArr[i, j] = ADXExcelError.xlErrNA;
 
@@ -355,7 +355,7 @@ namespace TALibProExcel
             int outBeginIdx = 0;
             int outNbElement = 0;
 
-            bool retCode = TAPInternal.TAPCore.Cdl3Outside(startIdx, outExistRows, outRowsShift, retArr, ref outBeginIdx, ref outNbElement, OpenRange, HighRange, LowRange, CloseRange);
+            bool retCode = TAPInternal.TAPCore.Cdl3Outside(startIdx, endIdx, outRowsShift, retArr, ref outBeginIdx, ref outNbElement, OpenRange, HighRange, LowRange, CloseRange);
             
             // Rows the core did not write become #N/A instead of empty cells.
             if (outNbElement != outShift)
@@ -369,10 +369,10 @@ namespace TALibProExcel
             {
               if (!topToBottom)
                 for (int j = 0; j < numRows; j++)
-                  for (int i = 0; i < endIdx / 2; i++)
+                  for (int i = 0; i < rowCount / 2; i++)
                   {
-                    object temp = retArr[endIdx - i - 1, j];
-                    retArr[endIdx - i - 1, j] = retArr[i, j];
+                    object temp = retArr[rowCount - i - 1, j];
+                    retArr[rowCount - i - 1, j] = retArr[i, j];
                     retArr[i, j] = temp;
                   }
 
@@ -417,21 +417,21 @@ namespace TALibProExcel
 
           int numCols = 4;
           int numRows = 1;
-          int startIdx, endIdx, outExistRows, outRowsShift;
+          int startIdx, rowCount, endIdx, outRowsShift;
           
           bool retResult = Utilities.CalculateIO(numCols, lookback, out startIdx, 
-            out endIdx, out outExistRows, out outRowsShift, OpenRange, HighRange, 
+            out rowCount, out endIdx, out outRowsShift, OpenRange, HighRange, 
             LowRange, CloseRange);
           if (retResult)
           {
-            object[,] retArr = new object[endIdx, numRows];
-            int outShift = endIdx - outRowsShift;
+            object[,] retArr = new object[rowCount, numRows];
+            int outShift = rowCount - outRowsShift;
 
             for (int i = 0; i < outRowsShift; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
                 retArr[i, j] = ADXExcelError.xlErrNA;
 
-            for (int i = outRowsShift + outShift; i < endIdx; i++)
+            for (int i = outRowsShift + outShift; i < rowCount; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
                 retArr[i, j] = ADXExcelError.xlErrNA;
 
@@ -444,7 +444,7 @@ namespace TALibProExcel
             int outBeginIdx = 0;
             int outNbElement = 0;
 
-            bool retCode = TAPInternal.TAPCore.Cdl3StarsInSouth(startIdx, outExistRows, outRowsShift, retArr, ref outBeginIdx, ref outNbElement, OpenRange, HighRange, LowRange, CloseRange);
+            bool retCode = TAPInternal.TAPCore.Cdl3StarsInSouth(startIdx, endIdx, outRowsShift, retArr, ref outBeginIdx, ref outNbElement, OpenRange, HighRange, LowRange, CloseRange);
             
             // Rows the core did not write become #N/A instead of empty cells.
             if (outNbElement != outShift)
@@ -458,10 +458,10 @@ namespace TALibProExcel
             {
               if (!topToBottom)
                 for (int j = 0; j < numRows; j++)
-                  for (int i = 0; i < endIdx / 2; i++)
+                  for (int i = 0; i < rowCount / 2; i++)
                   {
-                    object temp = retArr[endIdx - i - 1, j];
-                    retArr[endIdx - i - 1, j] = retArr[i, j];
+                    object temp = retArr[rowCount - i - 1, j];
+                    retArr[rowCount - i - 1, j] = retArr[i, j];
                     retArr[i, j] = temp;
                   }
 
@@ -506,21 +506,21 @@ namespace TALibProExcel
 
           int numCols = 4;
           int numRows = 1;
-          int startIdx, endIdx, outExistRows, outRowsShift;
+          int startIdx, rowCount, endIdx, outRowsShift;
           
           bool retResult = Utilities.CalculateIO(numCols, lookback, out startIdx, 
-            out endIdx, out outExistRows, out outRowsShift, OpenRange, HighRange, 
+            out rowCount, out endIdx, out outRowsShift, OpenRange, HighRange, 
             LowRange, CloseRange);
           if (retResult)
           {
-            object[,] retArr = new object[endIdx, numRows];
-            int outShift = endIdx - outRowsShift;
+            object[,] retArr = new object[rowCount, numRows];
+            int outShift = rowCount - outRowsShift;
 
             for (int i = 0; i < outRowsShift; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
                 retArr[i, j] = ADXExcelError.xlErrNA;
 
-            for (int i = outRowsShift + outShift; i < endIdx; i++)
+            for (int i = outRowsShift + outShift; i < rowCount; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
                 retArr[i, j] = ADXExcelError.xlErrNA;
 
@@ -533,7 +533,7 @@ namespace TALibProExcel
             int outBeginIdx = 0;
             int outNbElement = 0;
 
-            bool retCode = TAPInternal.TAPCore.Cdl3WhiteSoldiers(startIdx, outExistRows, outRowsShift, retArr, ref outBeginIdx, ref outNbElement, OpenRange, HighRange, LowRange, CloseRange);
+            bool retCode = TAPInternal.TAPCore.Cdl3WhiteSoldiers(startIdx, endIdx, outRowsShift, retArr, ref outBeginIdx, ref outNbElement, OpenRange, HighRange, LowRange, CloseRange);
             
             // Rows the core did not write become #N/A instead of empty cells.
             if (outNbElement != outShift)
@@ -547,10 +547,10 @@ namespace TALibProExcel
             {
               if (!topToBottom)
                 for (int j = 0; j < numRows; j++)
-                  for (int i = 0; i < endIdx / 2; i++)
+                  for (int i = 0; i < rowCount / 2; i++)
                   {
-                    object temp = retArr[endIdx - i - 1, j];
-                    retArr[endIdx - i - 1, j] = retArr[i, j];
+                    object temp = retArr[rowCount - i - 1, j];
+                    retArr[rowCount - i - 1, j] = retArr[i, j];
                     retArr[i, j] = temp;
                   }
 
@@ -610,21 +610,21 @@ namespace TALibProExcel
 
           int numCols = 4;
           int numRows = 1;
-          int startIdx, endIdx, outExistRows, outRowsShift;
+          int startIdx, rowCount, endIdx, outRowsShift;
           
           bool retResult = Utilities.CalculateIO(numCols, lookback, out startIdx, 
-            out endIdx, out outExistRows, out outRowsShift, OpenRange, HighRange, 
+            out rowCount, out endIdx, out outRowsShift, OpenRange, HighRange, 
             LowRange, CloseRange);
           if (retResult)
           {
-            object[,] retArr = new object[endIdx, numRows];
-            int outShift = endIdx - outRowsShift;
+            object[,] retArr = new object[rowCount, numRows];
+            int outShift = rowCount - outRowsShift;
 
             for (int i = 0; i < outRowsShift; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
                 retArr[i, j] = ADXExcelError.xlErrNA;
 
-            for (int i = outRowsShift + outShift; i < endIdx; i++)
+            for (int i = outRowsShift + outShift; i < rowCount; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
                 retArr[i, j] = ADXExcelError.xlErrNA;
 
@@ -639,7 +639,7 @@ namespace TALibProExcel
 
             // Passes the same p_Penetration the lookback used, so the #N/A prefix and the core's
             // output agree.
-            bool retCode = TAPInternal.TAPCore.CdlAbandonedBaby(startIdx, outExistRows, outRowsShift, p_Penetration, retArr, ref outBeginIdx, ref outNbElement, OpenRange, HighRange, LowRange, CloseRange);
+            bool retCode = TAPInternal.TAPCore.CdlAbandonedBaby(startIdx, endIdx, outRowsShift, p_Penetration, retArr, ref outBeginIdx, ref outNbElement, OpenRange, HighRange, LowRange, CloseRange);
             
             // Rows the core did not write become #N/A instead of empty cells.
             if (outNbElement != outShift)
@@ -653,10 +653,10 @@ namespace TALibProExcel
             {
               if (!topToBottom)
                 for (int j = 0; j < numRows; j++)
-                  for (int i = 0; i < endIdx / 2; i++)
+                  for (int i = 0; i < rowCount / 2; i++)
                   {
-                    object temp = retArr[endIdx - i - 1, j];
-                    retArr[endIdx - i - 1, j] = retArr[i, j];
+                    object temp = retArr[rowCount - i - 1, j];
+                    retArr[rowCount - i - 1, j] = retArr[i, j];
                     retArr[i, j] = temp;
                   }
 
@@ -702,21 +702,21 @@ namespace TALibProExcel
 
           int numCols = 4;
           int numRows = 1;
-          int startIdx, endIdx, outExistRows, outRowsShift;
+          int startIdx, rowCount, endIdx, outRowsShift;
           
           bool retResult = Utilities.CalculateIO(numCols, lookback, out startIdx, 
-            out endIdx, out outExistRows, out outRowsShift, OpenRange, HighRange, 
+            out rowCount, out endIdx, out outRowsShift, OpenRange, HighRange, 
             LowRange, CloseRange);
           if (retResult)
           {
-            object[,] retArr = new object[endIdx, numRows];
-            int outShift = endIdx - outRowsShift;
+            object[,] retArr = new object[rowCount, numRows];
+            int outShift = rowCount - outRowsShift;
 
             for (int i = 0; i < outRowsShift; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
                 retArr[i, j] = ADXExcelError.xlErrNA;
 
-            for (int i = outRowsShift + outShift; i < endIdx; i++)
+            for (int i = outRowsShift + outShift; i < rowCount; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
                 retArr[i, j] = ADXExcelError.xlErrNA;
 
@@ -729,7 +729,7 @@ namespace TALibProExcel
             int outBeginIdx = 0;
             int outNbElement = 0;
 
-            bool retCode = TAPInternal.TAPCore.CdlAdvanceBlock(startIdx, outExistRows, outRowsShift, retArr, ref outBeginIdx, ref outNbElement, OpenRange, HighRange, LowRange, CloseRange);
+            bool retCode = TAPInternal.TAPCore.CdlAdvanceBlock(startIdx, endIdx, outRowsShift, retArr, ref outBeginIdx, ref outNbElement, OpenRange, HighRange, LowRange, CloseRange);
             
             // Rows the core did not write become #N/A instead of empty cells.
             if (outNbElement != outShift)
@@ -743,10 +743,10 @@ namespace TALibProExcel
             {
               if (!topToBottom)
                 for (int j = 0; j < numRows; j++)
-                  for (int i = 0; i < endIdx / 2; i++)
+                  for (int i = 0; i < rowCount / 2; i++)
                   {
-                    object temp = retArr[endIdx - i - 1, j];
-                    retArr[endIdx - i - 1, j] = retArr[i, j];
+                    object temp = retArr[rowCount - i - 1, j];
+                    retArr[rowCount - i - 1, j] = retArr[i, j];
                     retArr[i, j] = temp;
                   }
 
@@ -792,21 +792,21 @@ namespace TALibProExcel
 
           int numCols = 4;
           int numRows = 1;
-          int startIdx, endIdx, outExistRows, outRowsShift;
+          int startIdx, rowCount, endIdx, outRowsShift;
           
           bool retResult = Utilities.CalculateIO(numCols, lookback, out startIdx, 
-            out endIdx, out outExistRows, out outRowsShift, OpenRange, HighRange, 
+            out rowCount, out endIdx, out outRowsShift, OpenRange, HighRange, 
             LowRange, CloseRange);
           if (retResult)
           {
-            object[,] retArr = new object[endIdx, numRows];
-            int outShift = endIdx - outRowsShift;
+            object[,] retArr = new object[rowCount, numRows];
+            int outShift = rowCount - outRowsShift;
 
             for (int i = 0; i < outRowsShift; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
                 retArr[i, j] = ADXExcelError.xlErrNA;
 
-            for (int i = outRowsShift + outShift; i < endIdx; i++)
+            for (int i = outRowsShift + outShift; i < rowCount; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
                 retArr[i, j] = ADXExcelError.xlErrNA;
 
@@ -819,7 +819,7 @@ namespace TALibProExcel
             int outBeginIdx = 0;
             int outNbElement = 0;
 
-            bool retCode = TAPInternal.TAPCore.CdlBeltHold(startIdx, outExistRows, outRowsShift, retArr, ref outBeginIdx, ref outNbElement, OpenRange, HighRange, LowRange, CloseRange);
+            bool retCode = TAPInternal.TAPCore.CdlBeltHold(startIdx, endIdx, outRowsShift, retArr, ref outBeginIdx, ref outNbElement, OpenRange, HighRange, LowRange, CloseRange);
             
             // Rows the core did not write become #N/A instead of empty cells.
             if (outNbElement != outShift)
@@ -833,10 +833,10 @@ namespace TALibProExcel
             {
               if (!topToBottom)
                 for (int j = 0; j < numRows; j++)
-                  for (int i = 0; i < endIdx / 2; i++)
+                  for (int i = 0; i < rowCount / 2; i++)
                   {
-                    object temp = retArr[endIdx - i - 1, j];
-                    retArr[endIdx - i - 1, j] = retArr[i, j];
+                    object temp = retArr[rowCount - i - 1, j];
+                    retArr[rowCount - i - 1, j] = retArr[i, j];
                     retArr[i, j] = temp;
                   }
 
@@ -882,21 +882,21 @@ namespace TALibProExcel
 
           int numCols = 4;
           int numRows = 1;
-          int startIdx, endIdx, outExistRows, outRowsShift;
+          int startIdx, rowCount, endIdx, outRowsShift;
           
           bool retResult = Utilities.CalculateIO(numCols, lookback, out startIdx, 
-            out endIdx, out outExistRows, out outRowsShift, OpenRange, HighRange, 
+            out rowCount, out endIdx, out outRowsShift, OpenRange, HighRange, 
             LowRange, CloseRange);
           if (retResult)
           {
-            object[,] retArr = new object[endIdx, numRows];
-            int outShift = endIdx - outRowsShift;
+            object[,] retArr = new object[rowCount, numRows];
+            int outShift = rowCount - outRowsShift;
 
             for (int i = 0; i < outRowsShift; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
                 retArr[i, j] = ADXExcelError.xlErrNA;
 
-            for (int i = outRowsShift + outShift; i < endIdx; i++)
+            for (int i = outRowsShift + outShift; i < rowCount; i++)
               for (int j = 0; j < retArr.GetLength(1); j++)
                 retArr[i, j] = ADXExcelError.xlErrNA;
 
@@ -909,7 +909,7 @@ namespace TALibProExcel
             int outBeginIdx = 0;
             int outNbElement = 0;
 
-            bool retCode = TAPInternal.TAPCore.CdlBreakaway(startIdx, outExistRows, outRowsShift, retArr, ref outBeginIdx, ref outNbElement, OpenRange, HighRange, LowRange, CloseRange);
+            bool retCode = TAPInternal.TAPCore.CdlBreakaway(startIdx, endIdx, outRowsShift, retArr, ref outBeginIdx, ref outNbElement, OpenRange, HighRange, LowRange, CloseRange);
             
             // Rows the core did not write become #N/A instead of empty cells.
             if (outNbElement != outShift)
@@ -923,10 +923,10 @@ namespace TALibProExcel
             {
               if (!topToBottom)
                 for (int j = 0; j < numRows; j++)
-                  for (int i = 0; i < endIdx / 2; i++)
+                  for (int i = 0; i < rowCount / 2; i++)
                   {
-                    object temp = retArr[endIdx - i - 1, j];
-                    retArr[endIdx - i - 1, j] = retArr[i, j];
+                    object temp = retArr[rowCount - i - 1, j];
+                    retArr[rowCount - i - 1, j] = retArr[i, j];
                     retArr[i, j] = temp;
                   }
 

@@ -29,11 +29,11 @@ namespace TALibProExcel {
           // outCols is the width of the returned array, and every fill and swap loop below runs
           // over it.
           int minSize = 4, outCols = 1;
-          int startIdx, numElements, outBegIdx, outNBElement;
+          int startIdx, numElements, endIdx, outNBElement;
 
           // When CalculateIO rejects the inputs, control drops to the single-cell #VALUE! result
           // at the end.
-          if (Utilities.CalculateIO(minSize, lookback, out startIdx, out numElements, out outBegIdx, out outNBElement, OpenRange, HighRange, LowRange, CloseRange)) {
+          if (Utilities.CalculateIO(minSize, lookback, out startIdx, out numElements, out endIdx, out outNBElement, OpenRange, HighRange, LowRange, CloseRange)) {
             object[,] outValue = new object[numElements, outCols];  
 
             // The top outNBElement rows stay #N/A and the core gets the outRangeEnd rows after
@@ -61,7 +61,7 @@ namespace TALibProExcel {
             int outBegIdxOut = 0, outNBElementOut = 0;
             // The core call receives outNBElement as well as startIdx, and it writes straight into
             // outValue.
-            bool success = TAPInternal.TAPCore.CdlClosingMarubozu(startIdx, outBegIdx, outNBElement, outValue, ref outBegIdxOut, ref outNBElementOut,
+            bool success = TAPInternal.TAPCore.CdlClosingMarubozu(startIdx, endIdx, outNBElement, outValue, ref outBegIdxOut, ref outNBElementOut,
               OpenRange, HighRange, LowRange, CloseRange);
 
             // If the core reports fewer rows than expected, the rows after its last one are set to
@@ -121,9 +121,9 @@ namespace TALibProExcel {
         try {
           int lookback = TAPInternal.TAPCore.CdlConcealBabysWallLookback();
           int minSize = 4, outCols = 1;
-          int startIdx, numElements, outBegIdx, outNBElement;
+          int startIdx, numElements, endIdx, outNBElement;
 
-          if (Utilities.CalculateIO(minSize, lookback, out startIdx, out numElements, out outBegIdx, out outNBElement, OpenRange, HighRange, LowRange, CloseRange)) {
+          if (Utilities.CalculateIO(minSize, lookback, out startIdx, out numElements, out endIdx, out outNBElement, OpenRange, HighRange, LowRange, CloseRange)) {
             object[,] outValue = new object[numElements, outCols];  
 
             int outRangeEnd = numElements - outNBElement;  
@@ -144,7 +144,7 @@ namespace TALibProExcel {
             }
 
             int outBegIdxOut = 0, outNBElementOut = 0;
-            bool success = TAPInternal.TAPCore.CdlConcealBabysWall(startIdx, outBegIdx, outNBElement, outValue, ref outBegIdxOut, ref outNBElementOut,
+            bool success = TAPInternal.TAPCore.CdlConcealBabysWall(startIdx, endIdx, outNBElement, outValue, ref outBegIdxOut, ref outNBElementOut,
               OpenRange, HighRange, LowRange, CloseRange);
 
             // Rows the core did not write are padded with #N/A.
@@ -196,9 +196,9 @@ namespace TALibProExcel {
         try {
           int lookback = TAPInternal.TAPCore.CdlCounterAttackLookback();
           int minSize = 4, outCols = 1;
-          int startIdx, numElements, outBegIdx, outNBElement;
+          int startIdx, numElements, endIdx, outNBElement;
 
-          if (Utilities.CalculateIO(minSize, lookback, out startIdx, out numElements, out outBegIdx, out outNBElement, OpenRange, HighRange, LowRange, CloseRange)) {
+          if (Utilities.CalculateIO(minSize, lookback, out startIdx, out numElements, out endIdx, out outNBElement, OpenRange, HighRange, LowRange, CloseRange)) {
             object[,] outValue = new object[numElements, outCols];  
 
             int outRangeEnd = numElements - outNBElement;  
@@ -219,7 +219,7 @@ namespace TALibProExcel {
             }
 
             int outBegIdxOut = 0, outNBElementOut = 0;
-            bool success = TAPInternal.TAPCore.CdlCounterAttack(startIdx, outBegIdx, outNBElement, outValue, ref outBegIdxOut, ref outNBElementOut,
+            bool success = TAPInternal.TAPCore.CdlCounterAttack(startIdx, endIdx, outNBElement, outValue, ref outBegIdxOut, ref outNBElementOut,
               OpenRange, HighRange, LowRange, CloseRange);
 
             // Rows the core did not write are padded with #N/A.
@@ -287,9 +287,9 @@ namespace TALibProExcel {
           // the same value.
           int lookback = TAPInternal.TAPCore.CdlDarkCloudCoverLookback((double)Penetration);
           int minSize = 4, outCols = 1;
-          int startIdx, numElements, outBegIdx, outNBElement;
+          int startIdx, numElements, endIdx, outNBElement;
 
-          if (Utilities.CalculateIO(minSize, lookback, out startIdx, out numElements, out outBegIdx, out outNBElement, OpenRange, HighRange, LowRange, CloseRange)) {
+          if (Utilities.CalculateIO(minSize, lookback, out startIdx, out numElements, out endIdx, out outNBElement, OpenRange, HighRange, LowRange, CloseRange)) {
             object[,] outValue = new object[numElements, outCols];  
 
             int outRangeEnd = numElements - outNBElement;  
@@ -311,7 +311,7 @@ namespace TALibProExcel {
             }
 
             int outBegIdxOut = 0, outNBElementOut = 0;
-            bool success = TAPInternal.TAPCore.CdlDarkCloudCover(startIdx, outBegIdx, outNBElement, (double)Penetration, outValue, ref outBegIdxOut, ref outNBElementOut,
+            bool success = TAPInternal.TAPCore.CdlDarkCloudCover(startIdx, endIdx, outNBElement, (double)Penetration, outValue, ref outBegIdxOut, ref outNBElementOut,
               OpenRange, HighRange, LowRange, CloseRange);
 
             if (outNBElementOut != outRangeEnd){
@@ -362,9 +362,9 @@ namespace TALibProExcel {
         try {
           int lookback = TAPInternal.TAPCore.CdlDojiLookback();
           int minSize = 4, outCols = 1;
-          int startIdx, numElements, outBegIdx, outNBElement;
+          int startIdx, numElements, endIdx, outNBElement;
 
-          if (Utilities.CalculateIO(minSize, lookback, out startIdx, out numElements, out outBegIdx, out outNBElement, OpenRange, HighRange, LowRange, CloseRange)) {
+          if (Utilities.CalculateIO(minSize, lookback, out startIdx, out numElements, out endIdx, out outNBElement, OpenRange, HighRange, LowRange, CloseRange)) {
             object[,] outValue = new object[numElements, outCols];  
 
             int outRangeEnd = numElements - outNBElement;  
@@ -385,7 +385,7 @@ namespace TALibProExcel {
             }
 
             int outBegIdxOut = 0, outNBElementOut = 0;
-            bool success = TAPInternal.TAPCore.CdlDoji(startIdx, outBegIdx, outNBElement, outValue, ref outBegIdxOut, ref outNBElementOut,
+            bool success = TAPInternal.TAPCore.CdlDoji(startIdx, endIdx, outNBElement, outValue, ref outBegIdxOut, ref outNBElementOut,
               OpenRange, HighRange, LowRange, CloseRange);
 
             // Rows the core did not write are padded with #N/A.
@@ -437,9 +437,9 @@ namespace TALibProExcel {
         try {
           int lookback = TAPInternal.TAPCore.CdlDojiStarLookback();
           int minSize = 4, outCols = 1;
-          int startIdx, numElements, outBegIdx, outNBElement;
+          int startIdx, numElements, endIdx, outNBElement;
 
-          if (Utilities.CalculateIO(minSize, lookback, out startIdx, out numElements, out outBegIdx, out outNBElement, OpenRange, HighRange, LowRange, CloseRange)) {
+          if (Utilities.CalculateIO(minSize, lookback, out startIdx, out numElements, out endIdx, out outNBElement, OpenRange, HighRange, LowRange, CloseRange)) {
             object[,] outValue = new object[numElements, outCols];  
 
             int outRangeEnd = numElements - outNBElement;  
@@ -460,7 +460,7 @@ namespace TALibProExcel {
             }
 
             int outBegIdxOut = 0, outNBElementOut = 0;
-            bool success = TAPInternal.TAPCore.CdlDojiStar(startIdx, outBegIdx, outNBElement, outValue, ref outBegIdxOut, ref outNBElementOut,
+            bool success = TAPInternal.TAPCore.CdlDojiStar(startIdx, endIdx, outNBElement, outValue, ref outBegIdxOut, ref outNBElementOut,
               OpenRange, HighRange, LowRange, CloseRange);
 
             // Rows the core did not write are padded with #N/A.
@@ -512,9 +512,9 @@ namespace TALibProExcel {
         try {
           int lookback = TAPInternal.TAPCore.CdlDragonflyDojiLookback();
           int minSize = 4, outCols = 1;
-          int startIdx, numElements, outBegIdx, outNBElement;
+          int startIdx, numElements, endIdx, outNBElement;
 
-          if (Utilities.CalculateIO(minSize, lookback, out startIdx, out numElements, out outBegIdx, out outNBElement, OpenRange, HighRange, LowRange, CloseRange)) {
+          if (Utilities.CalculateIO(minSize, lookback, out startIdx, out numElements, out endIdx, out outNBElement, OpenRange, HighRange, LowRange, CloseRange)) {
             object[,] outValue = new object[numElements, outCols];  
 
             int outRangeEnd = numElements - outNBElement;  
@@ -535,7 +535,7 @@ namespace TALibProExcel {
             }
 
             int outBegIdxOut = 0, outNBElementOut = 0;
-            bool success = TAPInternal.TAPCore.CdlDragonflyDoji(startIdx, outBegIdx, outNBElement, outValue, ref outBegIdxOut, ref outNBElementOut,
+            bool success = TAPInternal.TAPCore.CdlDragonflyDoji(startIdx, endIdx, outNBElement, outValue, ref outBegIdxOut, ref outNBElementOut,
               OpenRange, HighRange, LowRange, CloseRange);
 
             // Rows the core did not write are padded with #N/A.
@@ -587,9 +587,9 @@ namespace TALibProExcel {
         try {
           int lookback = TAPInternal.TAPCore.CdlEngulfingLookback();
           int minSize = 4, outCols = 1;
-          int startIdx, numElements, outBegIdx, outNBElement;
+          int startIdx, numElements, endIdx, outNBElement;
 
-          if (Utilities.CalculateIO(minSize, lookback, out startIdx, out numElements, out outBegIdx, out outNBElement, OpenRange, HighRange, LowRange, CloseRange)) {
+          if (Utilities.CalculateIO(minSize, lookback, out startIdx, out numElements, out endIdx, out outNBElement, OpenRange, HighRange, LowRange, CloseRange)) {
             object[,] outValue = new object[numElements, outCols];  
 
             int outRangeEnd = numElements - outNBElement;  
@@ -610,7 +610,7 @@ namespace TALibProExcel {
             }
 
             int outBegIdxOut = 0, outNBElementOut = 0;
-            bool success = TAPInternal.TAPCore.CdlEngulfing(startIdx, outBegIdx, outNBElement, outValue, ref outBegIdxOut, ref outNBElementOut,
+            bool success = TAPInternal.TAPCore.CdlEngulfing(startIdx, endIdx, outNBElement, outValue, ref outBegIdxOut, ref outNBElementOut,
               OpenRange, HighRange, LowRange, CloseRange);
 
             // Rows the core did not write are padded with #N/A.
@@ -676,9 +676,9 @@ namespace TALibProExcel {
           // the same value.
           int lookback = TAPInternal.TAPCore.CdlEveningDojiStarLookback((double)Penetration);
           int minSize = 4, outCols = 1;
-          int startIdx, numElements, outBegIdx, outNBElement;
+          int startIdx, numElements, endIdx, outNBElement;
 
-          if (Utilities.CalculateIO(minSize, lookback, out startIdx, out numElements, out outBegIdx, out outNBElement, OpenRange, HighRange, LowRange, CloseRange)) {
+          if (Utilities.CalculateIO(minSize, lookback, out startIdx, out numElements, out endIdx, out outNBElement, OpenRange, HighRange, LowRange, CloseRange)) {
             object[,] outValue = new object[numElements, outCols];  
 
             int outRangeEnd = numElements - outNBElement;  
@@ -700,7 +700,7 @@ namespace TALibProExcel {
             }
 
             int outBegIdxOut = 0, outNBElementOut = 0;
-            bool success = TAPInternal.TAPCore.CdlEveningDojiStar(startIdx, outBegIdx, outNBElement, (double)Penetration, outValue, ref outBegIdxOut, ref outNBElementOut,
+            bool success = TAPInternal.TAPCore.CdlEveningDojiStar(startIdx, endIdx, outNBElement, (double)Penetration, outValue, ref outBegIdxOut, ref outNBElementOut,
               OpenRange, HighRange, LowRange, CloseRange);
 
             // Rows the core did not write are padded with #N/A.

@@ -44,12 +44,12 @@ namespace TALibProExcel
 					const int InputArrayCount = 4;
 					const int OutputArrayCount = 1;
 					int inputElementsCount;
-					int lastValidInputElementIndex;
-					int outputElementsCount;
+					int startIdx;
+					int endIdx;
 					int outputOffsetElementsCount;
 					// A false result skips straight to the single #VALUE! cell at the end of the
 					// try block, with no result column built.
-					if (Utilities.CalculateIO(InputArrayCount, Lookback, out lastValidInputElementIndex, out inputElementsCount, out outputElementsCount, out outputOffsetElementsCount, OpenRange, HighRange, LowRange, CloseRange))
+					if (Utilities.CalculateIO(InputArrayCount, Lookback, out startIdx, out inputElementsCount, out endIdx, out outputOffsetElementsCount, OpenRange, HighRange, LowRange, CloseRange))
 					{
 
 						object[,] outputArray = new object[inputElementsCount, OutputArrayCount];
@@ -81,7 +81,7 @@ namespace TALibProExcel
 
 						int tempBeg = 0;
 						int tempCount = 0;
-						bool finResult = TAPInternal.TAPCore.CdlEveningStar(lastValidInputElementIndex, outputElementsCount, outputOffsetElementsCount, lPenetration, outputArray, ref tempBeg, ref tempCount, OpenRange, HighRange, LowRange, CloseRange);
+						bool finResult = TAPInternal.TAPCore.CdlEveningStar(startIdx, endIdx, outputOffsetElementsCount, lPenetration, outputArray, ref tempBeg, ref tempCount, OpenRange, HighRange, LowRange, CloseRange);
 						if (tempCount != goodOutputElements)
 						{
 
@@ -159,10 +159,10 @@ namespace TALibProExcel
 					const int InputArrayCount = 4;
 					const int OutputArrayCount = 1;
 					int inputElementsCount;
-					int lastValidInputElementIndex;
-					int outputElementsCount;
+					int startIdx;
+					int endIdx;
 					int outputOffsetElementsCount;
-					if (Utilities.CalculateIO(InputArrayCount, Lookback, out lastValidInputElementIndex, out inputElementsCount, out outputElementsCount, out outputOffsetElementsCount, OpenRange, HighRange, LowRange, CloseRange))
+					if (Utilities.CalculateIO(InputArrayCount, Lookback, out startIdx, out inputElementsCount, out endIdx, out outputOffsetElementsCount, OpenRange, HighRange, LowRange, CloseRange))
 					{
 
 						object[,] outputArray = new object[inputElementsCount, OutputArrayCount];
@@ -191,7 +191,7 @@ namespace TALibProExcel
 
 						int tempBeg = 0;
 						int tempCount = 0;
-						bool finResult = TAPInternal.TAPCore.CdlGapSideSideWhite(lastValidInputElementIndex, outputElementsCount, outputOffsetElementsCount, outputArray, ref tempBeg, ref tempCount, OpenRange, HighRange, LowRange, CloseRange);
+						bool finResult = TAPInternal.TAPCore.CdlGapSideSideWhite(startIdx, endIdx, outputOffsetElementsCount, outputArray, ref tempBeg, ref tempCount, OpenRange, HighRange, LowRange, CloseRange);
 						if (tempCount != goodOutputElements)
 						{
 
@@ -255,10 +255,10 @@ namespace TALibProExcel
 					const int InputArrayCount = 4;
 					const int OutputArrayCount = 1;
 					int inputElementsCount;
-					int lastValidInputElementIndex;
-					int outputElementsCount;
+					int startIdx;
+					int endIdx;
 					int outputOffsetElementsCount;
-					if (Utilities.CalculateIO(InputArrayCount, Lookback, out lastValidInputElementIndex, out inputElementsCount, out outputElementsCount, out outputOffsetElementsCount, OpenRange, HighRange, LowRange, CloseRange))
+					if (Utilities.CalculateIO(InputArrayCount, Lookback, out startIdx, out inputElementsCount, out endIdx, out outputOffsetElementsCount, OpenRange, HighRange, LowRange, CloseRange))
 					{
 
 						object[,] outputArray = new object[inputElementsCount, OutputArrayCount];
@@ -285,7 +285,7 @@ namespace TALibProExcel
 
 						int tempBeg = 0;
 						int tempCount = 0;
-						bool finResult = TAPInternal.TAPCore.CdlGravestoneDoji(lastValidInputElementIndex, outputElementsCount, outputOffsetElementsCount, outputArray, ref tempBeg, ref tempCount, OpenRange, HighRange, LowRange, CloseRange);
+						bool finResult = TAPInternal.TAPCore.CdlGravestoneDoji(startIdx, endIdx, outputOffsetElementsCount, outputArray, ref tempBeg, ref tempCount, OpenRange, HighRange, LowRange, CloseRange);
 						if (tempCount != goodOutputElements)
 						{
 
@@ -348,10 +348,10 @@ namespace TALibProExcel
 					const int InputArrayCount = 4;
 					const int OutputArrayCount = 1;
 					int inputElementsCount;
-					int lastValidInputElementIndex;
-					int outputElementsCount;
+					int startIdx;
+					int endIdx;
 					int outputOffsetElementsCount;
-					if (Utilities.CalculateIO(InputArrayCount, Lookback, out lastValidInputElementIndex, out inputElementsCount, out outputElementsCount, out outputOffsetElementsCount, OpenRange, HighRange, LowRange, CloseRange))
+					if (Utilities.CalculateIO(InputArrayCount, Lookback, out startIdx, out inputElementsCount, out endIdx, out outputOffsetElementsCount, OpenRange, HighRange, LowRange, CloseRange))
 					{
 
 						object[,] outputArray = new object[inputElementsCount, OutputArrayCount];
@@ -378,7 +378,7 @@ namespace TALibProExcel
 
 						int tempBeg = 0;
 						int tempCount = 0;
-						bool finResult = TAPInternal.TAPCore.CdlHammer(lastValidInputElementIndex, outputElementsCount, outputOffsetElementsCount, outputArray, ref tempBeg, ref tempCount, OpenRange, HighRange, LowRange, CloseRange);
+						bool finResult = TAPInternal.TAPCore.CdlHammer(startIdx, endIdx, outputOffsetElementsCount, outputArray, ref tempBeg, ref tempCount, OpenRange, HighRange, LowRange, CloseRange);
 						if (tempCount != goodOutputElements)
 						{
 
@@ -441,10 +441,10 @@ namespace TALibProExcel
 					const int InputArrayCount = 4;
 					const int OutputArrayCount = 1;
 					int inputElementsCount;
-					int lastValidInputElementIndex;
-					int outputElementsCount;
+					int startIdx;
+					int endIdx;
 					int outputOffsetElementsCount;
-					if (Utilities.CalculateIO(InputArrayCount, Lookback, out lastValidInputElementIndex, out inputElementsCount, out outputElementsCount, out outputOffsetElementsCount, OpenRange, HighRange, LowRange, CloseRange))
+					if (Utilities.CalculateIO(InputArrayCount, Lookback, out startIdx, out inputElementsCount, out endIdx, out outputOffsetElementsCount, OpenRange, HighRange, LowRange, CloseRange))
 					{
 
 						object[,] outputArray = new object[inputElementsCount, OutputArrayCount];
@@ -471,7 +471,7 @@ namespace TALibProExcel
 
 						int tempBeg = 0;
 						int tempCount = 0;
-						bool finResult = TAPInternal.TAPCore.CdlHangingMan(lastValidInputElementIndex, outputElementsCount, outputOffsetElementsCount, outputArray, ref tempBeg, ref tempCount, OpenRange, HighRange, LowRange, CloseRange);
+						bool finResult = TAPInternal.TAPCore.CdlHangingMan(startIdx, endIdx, outputOffsetElementsCount, outputArray, ref tempBeg, ref tempCount, OpenRange, HighRange, LowRange, CloseRange);
 						if (tempCount != goodOutputElements)
 						{
 
@@ -534,10 +534,10 @@ namespace TALibProExcel
 					const int InputArrayCount = 4;
 					const int OutputArrayCount = 1;
 					int inputElementsCount;
-					int lastValidInputElementIndex;
-					int outputElementsCount;
+					int startIdx;
+					int endIdx;
 					int outputOffsetElementsCount;
-					if (Utilities.CalculateIO(InputArrayCount, Lookback, out lastValidInputElementIndex, out inputElementsCount, out outputElementsCount, out outputOffsetElementsCount, OpenRange, HighRange, LowRange, CloseRange))
+					if (Utilities.CalculateIO(InputArrayCount, Lookback, out startIdx, out inputElementsCount, out endIdx, out outputOffsetElementsCount, OpenRange, HighRange, LowRange, CloseRange))
 					{
 
 						object[,] outputArray = new object[inputElementsCount, OutputArrayCount];
@@ -564,7 +564,7 @@ namespace TALibProExcel
 
 						int tempBeg = 0;
 						int tempCount = 0;
-						bool finResult = TAPInternal.TAPCore.CdlHarami(lastValidInputElementIndex, outputElementsCount, outputOffsetElementsCount, outputArray, ref tempBeg, ref tempCount, OpenRange, HighRange, LowRange, CloseRange);
+						bool finResult = TAPInternal.TAPCore.CdlHarami(startIdx, endIdx, outputOffsetElementsCount, outputArray, ref tempBeg, ref tempCount, OpenRange, HighRange, LowRange, CloseRange);
 						if (tempCount != goodOutputElements)
 						{
 
@@ -627,10 +627,10 @@ namespace TALibProExcel
 					const int InputArrayCount = 4;
 					const int OutputArrayCount = 1;
 					int inputElementsCount;
-					int lastValidInputElementIndex;
-					int outputElementsCount;
+					int startIdx;
+					int endIdx;
 					int outputOffsetElementsCount;
-					if (Utilities.CalculateIO(InputArrayCount, Lookback, out lastValidInputElementIndex, out inputElementsCount, out outputElementsCount, out outputOffsetElementsCount, OpenRange, HighRange, LowRange, CloseRange))
+					if (Utilities.CalculateIO(InputArrayCount, Lookback, out startIdx, out inputElementsCount, out endIdx, out outputOffsetElementsCount, OpenRange, HighRange, LowRange, CloseRange))
 					{
 
 						object[,] outputArray = new object[inputElementsCount, OutputArrayCount];
@@ -657,7 +657,7 @@ namespace TALibProExcel
 
 						int tempBeg = 0;
 						int tempCount = 0;
-						bool finResult = TAPInternal.TAPCore.CdlHaramiCross(lastValidInputElementIndex, outputElementsCount, outputOffsetElementsCount, outputArray, ref tempBeg, ref tempCount, OpenRange, HighRange, LowRange, CloseRange);
+						bool finResult = TAPInternal.TAPCore.CdlHaramiCross(startIdx, endIdx, outputOffsetElementsCount, outputArray, ref tempBeg, ref tempCount, OpenRange, HighRange, LowRange, CloseRange);
 						if (tempCount != goodOutputElements)
 						{
 
@@ -720,10 +720,10 @@ namespace TALibProExcel
 					const int InputArrayCount = 4;
 					const int OutputArrayCount = 1;
 					int inputElementsCount;
-					int lastValidInputElementIndex;
-					int outputElementsCount;
+					int startIdx;
+					int endIdx;
 					int outputOffsetElementsCount;
-					if (Utilities.CalculateIO(InputArrayCount, Lookback, out lastValidInputElementIndex, out inputElementsCount, out outputElementsCount, out outputOffsetElementsCount, OpenRange, HighRange, LowRange, CloseRange))
+					if (Utilities.CalculateIO(InputArrayCount, Lookback, out startIdx, out inputElementsCount, out endIdx, out outputOffsetElementsCount, OpenRange, HighRange, LowRange, CloseRange))
 					{
 
 						object[,] outputArray = new object[inputElementsCount, OutputArrayCount];
@@ -750,7 +750,7 @@ namespace TALibProExcel
 
 						int tempBeg = 0;
 						int tempCount = 0;
-						bool finResult = TAPInternal.TAPCore.CdlHignWave(lastValidInputElementIndex, outputElementsCount, outputOffsetElementsCount, outputArray, ref tempBeg, ref tempCount, OpenRange, HighRange, LowRange, CloseRange);
+						bool finResult = TAPInternal.TAPCore.CdlHignWave(startIdx, endIdx, outputOffsetElementsCount, outputArray, ref tempBeg, ref tempCount, OpenRange, HighRange, LowRange, CloseRange);
 						if (tempCount != goodOutputElements)
 						{
 
@@ -813,10 +813,10 @@ namespace TALibProExcel
 					const int InputArrayCount = 4;
 					const int OutputArrayCount = 1;
 					int inputElementsCount;
-					int lastValidInputElementIndex;
-					int outputElementsCount;
+					int startIdx;
+					int endIdx;
 					int outputOffsetElementsCount;
-					if (Utilities.CalculateIO(InputArrayCount, Lookback, out lastValidInputElementIndex, out inputElementsCount, out outputElementsCount, out outputOffsetElementsCount, OpenRange, HighRange, LowRange, CloseRange))
+					if (Utilities.CalculateIO(InputArrayCount, Lookback, out startIdx, out inputElementsCount, out endIdx, out outputOffsetElementsCount, OpenRange, HighRange, LowRange, CloseRange))
 					{
 
 						object[,] outputArray = new object[inputElementsCount, OutputArrayCount];
@@ -843,7 +843,7 @@ namespace TALibProExcel
 
 						int tempBeg = 0;
 						int tempCount = 0;
-						bool finResult = TAPInternal.TAPCore.CdlHikkake(lastValidInputElementIndex, outputElementsCount, outputOffsetElementsCount, outputArray, ref tempBeg, ref tempCount, OpenRange, HighRange, LowRange, CloseRange);
+						bool finResult = TAPInternal.TAPCore.CdlHikkake(startIdx, endIdx, outputOffsetElementsCount, outputArray, ref tempBeg, ref tempCount, OpenRange, HighRange, LowRange, CloseRange);
 						if (tempCount != goodOutputElements)
 						{
 
@@ -906,10 +906,10 @@ namespace TALibProExcel
 					const int InputArrayCount = 4;
 					const int OutputArrayCount = 1;
 					int inputElementsCount;
-					int lastValidInputElementIndex;
-					int outputElementsCount;
+					int startIdx;
+					int endIdx;
 					int outputOffsetElementsCount;
-					if (Utilities.CalculateIO(InputArrayCount, Lookback, out lastValidInputElementIndex, out inputElementsCount, out outputElementsCount, out outputOffsetElementsCount, OpenRange, HighRange, LowRange, CloseRange))
+					if (Utilities.CalculateIO(InputArrayCount, Lookback, out startIdx, out inputElementsCount, out endIdx, out outputOffsetElementsCount, OpenRange, HighRange, LowRange, CloseRange))
 					{
 
 						object[,] outputArray = new object[inputElementsCount, OutputArrayCount];
@@ -936,7 +936,7 @@ namespace TALibProExcel
 
 						int tempBeg = 0;
 						int tempCount = 0;
-						bool finResult = TAPInternal.TAPCore.CdlHikkakeMod(lastValidInputElementIndex, outputElementsCount, outputOffsetElementsCount, outputArray, ref tempBeg, ref tempCount, OpenRange, HighRange, LowRange, CloseRange);
+						bool finResult = TAPInternal.TAPCore.CdlHikkakeMod(startIdx, endIdx, outputOffsetElementsCount, outputArray, ref tempBeg, ref tempCount, OpenRange, HighRange, LowRange, CloseRange);
 						if (tempCount != goodOutputElements)
 						{
 

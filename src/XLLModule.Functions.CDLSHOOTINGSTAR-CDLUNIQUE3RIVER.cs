@@ -55,11 +55,11 @@ namespace TALibProExcel
                 int numberInputs = 4;
                 int OutputColumns = 1;
 
-                int inBeg, inEnd, outNb, outBeg;
+                int inBeg, inEnd, endIdx, outBeg;
                 // Fills in the input span, the count of values to compute and the first output
                 // row. A false result means the ranges cannot be analysed, and the call ends with
                 // #VALUE!.
-                bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out outNb, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
+                bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
 
                 if (AnalysisRange)
                 {
@@ -97,7 +97,7 @@ namespace TALibProExcel
                         int outBegTAPI = 0;
                         int outNbTAPI = 0;
                         //call TAPI function
-                        bool RetCode = TAPInternal.TAPCore.CdlShootingStar(inBeg, outNb, outBeg, Output, ref outBegTAPI, ref outNbTAPI, OpenRange, HighRange, LowRange, CloseRange);
+                        bool RetCode = TAPInternal.TAPCore.CdlShootingStar(inBeg, endIdx, outBeg, Output, ref outBegTAPI, ref outNbTAPI, OpenRange, HighRange, LowRange, CloseRange);
 
                         //pad any missing TAPI allocations because we might be calculating fewer values with the
                         //DLL than what we have translated
@@ -199,9 +199,9 @@ namespace TALibProExcel
                     int numberInputs = 4;
                     int OutputColumns = 1;
 
-                    int inBeg, inEnd, outNb, outBeg;
+                    int inBeg, inEnd, endIdx, outBeg;
                     // A false result here skips the calculation and returns #VALUE!.
-                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out outNb, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
+                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
 
                     if (AnalysisRange)
                     {
@@ -233,7 +233,7 @@ namespace TALibProExcel
                             int outBegTAPI = 0;
                             int outNbTAPI = 0;
                             //call TAPI function
-                            bool RetCode = TAPInternal.TAPCore.CdlShortLine(inBeg, outNb, outBeg, Output, ref outBegTAPI, ref outNbTAPI, OpenRange, HighRange, LowRange, CloseRange);
+                            bool RetCode = TAPInternal.TAPCore.CdlShortLine(inBeg, endIdx, outBeg, Output, ref outBegTAPI, ref outNbTAPI, OpenRange, HighRange, LowRange, CloseRange);
 
                             //pad any missing TAPI allocations because we might be calculating fewer values with the
                             //DLL than what we have translated
@@ -324,8 +324,8 @@ namespace TALibProExcel
                     int numberInputs = 4;
                     int OutputColumns = 1;
 
-                    int inBeg, inEnd, outNb, outBeg;
-                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out outNb, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
+                    int inBeg, inEnd, endIdx, outBeg;
+                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
 
                     if (AnalysisRange)
                     {
@@ -357,7 +357,7 @@ namespace TALibProExcel
                             int outBegTAPI = 0;
                             int outNbTAPI = 0;
                             //call TAPI function
-                            bool RetCode = TAPInternal.TAPCore.CdlSpinningTop(inBeg, outNb, outBeg, Output, ref outBegTAPI, ref outNbTAPI, OpenRange, HighRange, LowRange, CloseRange);
+                            bool RetCode = TAPInternal.TAPCore.CdlSpinningTop(inBeg, endIdx, outBeg, Output, ref outBegTAPI, ref outNbTAPI, OpenRange, HighRange, LowRange, CloseRange);
 
                             //pad any missing TAPI allocations because we might be calculating fewer values with the
                             //DLL than what we have translated
@@ -447,8 +447,8 @@ namespace TALibProExcel
                     int numberInputs = 4;
                     int OutputColumns = 1;
 
-                    int inBeg, inEnd, outNb, outBeg;
-                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out outNb, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
+                    int inBeg, inEnd, endIdx, outBeg;
+                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
 
                     if (AnalysisRange)
                     {
@@ -480,7 +480,7 @@ namespace TALibProExcel
                             int outBegTAPI = 0;
                             int outNbTAPI = 0;
                             //call TAPI function
-                            bool RetCode = TAPInternal.TAPCore.CdlStalledPattern(inBeg, outNb, outBeg, Output, ref outBegTAPI, ref outNbTAPI, OpenRange, HighRange, LowRange, CloseRange);
+                            bool RetCode = TAPInternal.TAPCore.CdlStalledPattern(inBeg, endIdx, outBeg, Output, ref outBegTAPI, ref outNbTAPI, OpenRange, HighRange, LowRange, CloseRange);
 
                             //pad any missing TAPI allocations because we might be calculating fewer values with the
                             //DLL than what we have translated
@@ -571,8 +571,8 @@ namespace TALibProExcel
                     int numberInputs = 4;
                     int OutputColumns = 1;
 
-                    int inBeg, inEnd, outNb, outBeg;
-                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out outNb, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
+                    int inBeg, inEnd, endIdx, outBeg;
+                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
 
                     if (AnalysisRange)
                     {
@@ -604,7 +604,7 @@ namespace TALibProExcel
                             int outBegTAPI = 0;
                             int outNbTAPI = 0;
                             //call TAPI function
-                            bool RetCode = TAPInternal.TAPCore.CdlStickSandwhich(inBeg, outNb, outBeg, Output, ref outBegTAPI, ref outNbTAPI, OpenRange, HighRange, LowRange, CloseRange);
+                            bool RetCode = TAPInternal.TAPCore.CdlStickSandwhich(inBeg, endIdx, outBeg, Output, ref outBegTAPI, ref outNbTAPI, OpenRange, HighRange, LowRange, CloseRange);
 
                             //pad any missing TAPI allocations because we might be calculating fewer values with the
                             //DLL than what we have translated
@@ -693,8 +693,8 @@ namespace TALibProExcel
                     int numberInputs = 4;
                     int OutputColumns = 1;
 
-                    int inBeg, inEnd, outNb, outBeg;
-                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out outNb, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
+                    int inBeg, inEnd, endIdx, outBeg;
+                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
 
                     if (AnalysisRange)
                     {
@@ -726,7 +726,7 @@ namespace TALibProExcel
                             int outBegTAPI = 0;
                             int outNbTAPI = 0;
                             //call TAPI function
-                            bool RetCode = TAPInternal.TAPCore.CdlTakuri(inBeg, outNb, outBeg, Output, ref outBegTAPI, ref outNbTAPI, OpenRange, HighRange, LowRange, CloseRange);
+                            bool RetCode = TAPInternal.TAPCore.CdlTakuri(inBeg, endIdx, outBeg, Output, ref outBegTAPI, ref outNbTAPI, OpenRange, HighRange, LowRange, CloseRange);
 
                             //pad any missing TAPI allocations because we might be calculating fewer values with the
                             //DLL than what we have translated
@@ -815,8 +815,8 @@ namespace TALibProExcel
                     int numberInputs = 4;
                     int OutputColumns = 1;
 
-                    int inBeg, inEnd, outNb, outBeg;
-                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out outNb, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
+                    int inBeg, inEnd, endIdx, outBeg;
+                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
 
                     if (AnalysisRange)
                     {
@@ -848,7 +848,7 @@ namespace TALibProExcel
                             int outBegTAPI = 0;
                             int outNbTAPI = 0;
                             //call TAPI function
-                            bool RetCode = TAPInternal.TAPCore.CdlTasukiGap(inBeg, outNb, outBeg, Output, ref outBegTAPI, ref outNbTAPI, OpenRange, HighRange, LowRange, CloseRange);
+                            bool RetCode = TAPInternal.TAPCore.CdlTasukiGap(inBeg, endIdx, outBeg, Output, ref outBegTAPI, ref outNbTAPI, OpenRange, HighRange, LowRange, CloseRange);
 
                             //pad any missing TAPI allocations because we might be calculating fewer values with the
                             //DLL than what we have translated
@@ -937,8 +937,8 @@ namespace TALibProExcel
                     int numberInputs = 4;
                     int OutputColumns = 1;
 
-                    int inBeg, inEnd, outNb, outBeg;
-                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out outNb, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
+                    int inBeg, inEnd, endIdx, outBeg;
+                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
 
                     if (AnalysisRange)
                     {
@@ -970,7 +970,7 @@ namespace TALibProExcel
                             int outBegTAPI = 0;
                             int outNbTAPI = 0;
                             //call TAPI function
-                            bool RetCode = TAPInternal.TAPCore.CdlThrusting(inBeg, outNb, outBeg, Output, ref outBegTAPI, ref outNbTAPI, OpenRange, HighRange, LowRange, CloseRange);
+                            bool RetCode = TAPInternal.TAPCore.CdlThrusting(inBeg, endIdx, outBeg, Output, ref outBegTAPI, ref outNbTAPI, OpenRange, HighRange, LowRange, CloseRange);
 
                             //pad any missing TAPI allocations because we might be calculating fewer values with the
                             //DLL than what we have translated
@@ -1059,8 +1059,8 @@ namespace TALibProExcel
                     int numberInputs = 4;
                     int OutputColumns = 1;
 
-                    int inBeg, inEnd, outNb, outBeg;
-                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out outNb, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
+                    int inBeg, inEnd, endIdx, outBeg;
+                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
 
                     if (AnalysisRange)
                     {
@@ -1092,7 +1092,7 @@ namespace TALibProExcel
                             int outBegTAPI = 0;
                             int outNbTAPI = 0;
                             //call TAPI function
-                            bool RetCode = TAPInternal.TAPCore.CdlTristar(inBeg, outNb, outBeg, Output, ref outBegTAPI, ref outNbTAPI, OpenRange, HighRange, LowRange, CloseRange);
+                            bool RetCode = TAPInternal.TAPCore.CdlTristar(inBeg, endIdx, outBeg, Output, ref outBegTAPI, ref outNbTAPI, OpenRange, HighRange, LowRange, CloseRange);
 
                             //pad any missing TAPI allocations because we might be calculating fewer values with the
                             //DLL than what we have translated
@@ -1181,8 +1181,8 @@ namespace TALibProExcel
                     int numberInputs = 4;
                     int OutputColumns = 1;
 
-                    int inBeg, inEnd, outNb, outBeg;
-                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out outNb, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
+                    int inBeg, inEnd, endIdx, outBeg;
+                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
 
                     if (AnalysisRange)
                     {
@@ -1214,7 +1214,7 @@ namespace TALibProExcel
                             int outBegTAPI = 0;
                             int outNbTAPI = 0;
                             //call TAPI function
-                            bool RetCode = TAPInternal.TAPCore.CdlUnique3River(inBeg, outNb, outBeg, Output, ref outBegTAPI, ref outNbTAPI, OpenRange, HighRange, LowRange, CloseRange);
+                            bool RetCode = TAPInternal.TAPCore.CdlUnique3River(inBeg, endIdx, outBeg, Output, ref outBegTAPI, ref outNbTAPI, OpenRange, HighRange, LowRange, CloseRange);
 
                             //pad any missing TAPI allocations because we might be calculating fewer values with the
                             //DLL than what we have translated

@@ -41,7 +41,7 @@ namespace TALibProExcel
 					bool isInputOk;
 					object [,] result;
 					
-					int outBegIdx, outNbElement, outBegIdx_padding, outNbElement_padding;
+					int startIdx, outNbElement, endIdx, outNbElement_padding;
 
 					Boolean boolRes;
 
@@ -50,7 +50,7 @@ namespace TALibProExcel
 
 					// CalculateIO sizes the output from the inputs and the lookback. When it
 					// reports false, no array is built and the method returns #VALUE!.
-					isInputOk = Utilities.CalculateIO( numInputs, lookback, out outBegIdx, out outNbElement, out outBegIdx_padding,
+					isInputOk = Utilities.CalculateIO( numInputs, lookback, out startIdx, out outNbElement, out endIdx,
 						out outNbElement_padding, OpenRange, HighRange, LowRange, CloseRange );
 
 					if (isInputOk)
@@ -77,7 +77,7 @@ namespace TALibProExcel
 
 						// The core writes straight into result, starting after the padding rows.
 						// It reports how many rows it wrote in nbElement_temp.
-						boolRes = TAPInternal.TAPCore.CdlUpsideGap2Crows(outBegIdx, outBegIdx_padding, outNbElement_padding, result, ref begIdx_temp, ref nbElement_temp, OpenRange, HighRange, LowRange, CloseRange);
+						boolRes = TAPInternal.TAPCore.CdlUpsideGap2Crows(startIdx, endIdx, outNbElement_padding, result, ref begIdx_temp, ref nbElement_temp, OpenRange, HighRange, LowRange, CloseRange);
 						/* If the returned count differs from our chosen valrange, fill the remaining cells with #N/A */
 						if (nbElement_temp != valrange)
 						{
@@ -153,14 +153,14 @@ namespace TALibProExcel
 					bool isInputOk;
 					object [,] result;
 					
-					int outBegIdx, outNbElement, outBegIdx_padding, outNbElement_padding;
+					int startIdx, outNbElement, endIdx, outNbElement_padding;
 
 					Boolean boolRes;
 
 					/* Determine the TA-Lib lookback, for each inputs. */ 
 					int lookback = TAPInternal.TAPCore.CdlXSideGap3MethodsLookback();
 
-					isInputOk = Utilities.CalculateIO( numInputs, lookback, out outBegIdx, out outNbElement, out outBegIdx_padding,
+					isInputOk = Utilities.CalculateIO( numInputs, lookback, out startIdx, out outNbElement, out endIdx,
 						out outNbElement_padding, OpenRange, HighRange, LowRange, CloseRange );
 
 					if (isInputOk)
@@ -180,9 +180,9 @@ namespace TALibProExcel
 
 						int nbElement_temp = 0, begIdx_temp = 0;
 
-						// Rows from outBegIdx_padding onward are written by the core. The
+						// Rows from outNbElement_padding onward are written by the core. The
 						// shortfall fill below covers any rows it did not reach.
-						boolRes = TAPInternal.TAPCore.CdlXSideGap3Methods(outBegIdx, outBegIdx_padding, outNbElement_padding, result, ref begIdx_temp, ref nbElement_temp, OpenRange, HighRange, LowRange, CloseRange);
+						boolRes = TAPInternal.TAPCore.CdlXSideGap3Methods(startIdx, endIdx, outNbElement_padding, result, ref begIdx_temp, ref nbElement_temp, OpenRange, HighRange, LowRange, CloseRange);
 						/* If the returned count differs from our chosen valrange, fill the remaining cells with #N/A */
 						if (nbElement_temp != valrange)
 						{
@@ -248,14 +248,14 @@ namespace TALibProExcel
 					bool isInputOk;
 					object [,] result;
 					
-					int outBegIdx, outNbElement, outBegIdx_padding, outNbElement_padding;
+					int startIdx, outNbElement, endIdx, outNbElement_padding;
 
 					Boolean boolRes;
 
 					/* Determine the TA-Lib lookback, for each inputs. */ 
 					int lookback = TAPInternal.TAPCore.CeilLookback();
 
-					isInputOk = Utilities.CalculateIO( numInputs, lookback, out outBegIdx, out outNbElement, out outBegIdx_padding,
+					isInputOk = Utilities.CalculateIO( numInputs, lookback, out startIdx, out outNbElement, out endIdx,
 						out outNbElement_padding, InputRange );
 
 					if (isInputOk)
@@ -277,7 +277,7 @@ namespace TALibProExcel
 
 						// The output rows line up one to one with the input after the padding
 						// rows.
-						boolRes = TAPInternal.TAPCore.Ceil(outBegIdx, outBegIdx_padding, outNbElement_padding, result, ref begIdx_temp, ref nbElement_temp, InputRange);
+						boolRes = TAPInternal.TAPCore.Ceil(startIdx, endIdx, outNbElement_padding, result, ref begIdx_temp, ref nbElement_temp, InputRange);
 						/* If the returned count differs from our chosen valrange, fill the remaining cells with #N/A */
 						if (nbElement_temp != valrange)
 						{
@@ -339,14 +339,14 @@ namespace TALibProExcel
 					bool isInputOk;
 					object [,] result;
 					
-					int outBegIdx, outNbElement, outBegIdx_padding, outNbElement_padding;
+					int startIdx, outNbElement, endIdx, outNbElement_padding;
 
 					Boolean boolRes;
 
 					/* Determine the TA-Lib lookback, for each inputs. */ 
 					int lookback = TAPInternal.TAPCore.CmoLookback( optInTimePeriod );
 
-					isInputOk = Utilities.CalculateIO( numInputs, lookback, out outBegIdx, out outNbElement, out outBegIdx_padding,
+					isInputOk = Utilities.CalculateIO( numInputs, lookback, out startIdx, out outNbElement, out endIdx,
 						out outNbElement_padding, InputRange );
 
 					if (isInputOk)
@@ -368,7 +368,7 @@ namespace TALibProExcel
 
 						// This uses the period that was converted above. It must match the one
 						// passed to CmoLookback.
-						boolRes = TAPInternal.TAPCore.Cmo(outBegIdx, outBegIdx_padding, outNbElement_padding, optInTimePeriod, result, ref begIdx_temp, ref nbElement_temp, InputRange);
+						boolRes = TAPInternal.TAPCore.Cmo(startIdx, endIdx, outNbElement_padding, optInTimePeriod, result, ref begIdx_temp, ref nbElement_temp, InputRange);
 						/* If the returned count differs from our chosen valrange, fill the remaining cells with #N/A */
 						if (nbElement_temp != valrange)
 						{
@@ -433,14 +433,14 @@ namespace TALibProExcel
 					bool isInputOk;
 					object [,] result;
 					
-					int outBegIdx, outNbElement, outBegIdx_padding, outNbElement_padding;
+					int startIdx, outNbElement, endIdx, outNbElement_padding;
 
 					Boolean boolRes;
 
 					/* Determine the TA-Lib lookback, for each inputs. */ 
 					int lookback = TAPInternal.TAPCore.CorrelLookback( optInTimePeriod );
 
-					isInputOk = Utilities.CalculateIO( numInputs, lookback, out outBegIdx, out outNbElement, out outBegIdx_padding,
+					isInputOk = Utilities.CalculateIO( numInputs, lookback, out startIdx, out outNbElement, out endIdx,
 						out outNbElement_padding, InputRange1, InputRange2 );
 
 					if (isInputOk)
@@ -462,7 +462,7 @@ namespace TALibProExcel
 
 						// This reads both series at the same positions. CalculateIO above sized
 						// the output from both of them.
-						boolRes = TAPInternal.TAPCore.Correl(outBegIdx, outBegIdx_padding, outNbElement_padding, optInTimePeriod, result, ref begIdx_temp, ref nbElement_temp, InputRange1, InputRange2);
+						boolRes = TAPInternal.TAPCore.Correl(startIdx, endIdx, outNbElement_padding, optInTimePeriod, result, ref begIdx_temp, ref nbElement_temp, InputRange1, InputRange2);
 						/* If the returned count differs from our chosen valrange, fill the remaining cells with #N/A */
 						if (nbElement_temp != valrange)
 						{
@@ -521,14 +521,14 @@ namespace TALibProExcel
 					bool isInputOk;
 					object [,] result;
 					
-					int outBegIdx, outNbElement, outBegIdx_padding, outNbElement_padding;
+					int startIdx, outNbElement, endIdx, outNbElement_padding;
 
 					Boolean boolRes;
 
 					/* Determine the TA-Lib lookback, for each inputs. */ 
 					int lookback = TAPInternal.TAPCore.CosLookback();
 
-					isInputOk = Utilities.CalculateIO( numInputs, lookback, out outBegIdx, out outNbElement, out outBegIdx_padding,
+					isInputOk = Utilities.CalculateIO( numInputs, lookback, out startIdx, out outNbElement, out endIdx,
 						out outNbElement_padding, InputRange );
 
 					if (isInputOk)
@@ -549,7 +549,7 @@ namespace TALibProExcel
 						int nbElement_temp = 0, begIdx_temp = 0;
 
 						// The result is flipped back only when this call succeeds.
-						boolRes = TAPInternal.TAPCore.Cos(outBegIdx, outBegIdx_padding, outNbElement_padding, result, ref begIdx_temp, ref nbElement_temp, InputRange);
+						boolRes = TAPInternal.TAPCore.Cos(startIdx, endIdx, outNbElement_padding, result, ref begIdx_temp, ref nbElement_temp, InputRange);
 						/* If the returned count differs from our chosen valrange, fill the remaining cells with #N/A */
 						if (nbElement_temp != valrange)
 						{
@@ -608,14 +608,14 @@ namespace TALibProExcel
 					bool isInputOk;
 					object [,] result;
 					
-					int outBegIdx, outNbElement, outBegIdx_padding, outNbElement_padding;
+					int startIdx, outNbElement, endIdx, outNbElement_padding;
 
 					Boolean boolRes;
 
 					/* Determine the TA-Lib lookback, for each inputs. */ 
 					int lookback = TAPInternal.TAPCore.CoshLookback();
 
-					isInputOk = Utilities.CalculateIO( numInputs, lookback, out outBegIdx, out outNbElement, out outBegIdx_padding,
+					isInputOk = Utilities.CalculateIO( numInputs, lookback, out startIdx, out outNbElement, out endIdx,
 						out outNbElement_padding, InputRange );
 
 					if (isInputOk)
@@ -637,7 +637,7 @@ namespace TALibProExcel
 
 						// On failure, whatever the core wrote is discarded and #VALUE! is
 						// returned.
-						boolRes = TAPInternal.TAPCore.Cosh(outBegIdx, outBegIdx_padding, outNbElement_padding, result, ref begIdx_temp, ref nbElement_temp, InputRange);
+						boolRes = TAPInternal.TAPCore.Cosh(startIdx, endIdx, outNbElement_padding, result, ref begIdx_temp, ref nbElement_temp, InputRange);
 						/* If the returned count differs from our chosen valrange, fill the remaining cells with #N/A */
 						if (nbElement_temp != valrange)
 						{
@@ -699,14 +699,14 @@ namespace TALibProExcel
 					bool isInputOk;
 					object [,] result;
 					
-					int outBegIdx, outNbElement, outBegIdx_padding, outNbElement_padding;
+					int startIdx, outNbElement, endIdx, outNbElement_padding;
 
 					Boolean boolRes;
 
 					/* Determine the TA-Lib lookback, for each inputs. */ 
 					int lookback = TAPInternal.TAPCore.DemaLookback( optInTimePeriod );
 
-					isInputOk = Utilities.CalculateIO( numInputs, lookback, out outBegIdx, out outNbElement, out outBegIdx_padding,
+					isInputOk = Utilities.CalculateIO( numInputs, lookback, out startIdx, out outNbElement, out endIdx,
 						out outNbElement_padding, InputRange );
 
 					if (isInputOk)
@@ -728,7 +728,7 @@ namespace TALibProExcel
 
 						// This writes into result after the padding rows, using the same period as
 						// the lookback.
-						boolRes = TAPInternal.TAPCore.Dema(outBegIdx, outBegIdx_padding, outNbElement_padding, optInTimePeriod, result, ref begIdx_temp, ref nbElement_temp, InputRange);
+						boolRes = TAPInternal.TAPCore.Dema(startIdx, endIdx, outNbElement_padding, optInTimePeriod, result, ref begIdx_temp, ref nbElement_temp, InputRange);
 						/* If the returned count differs from our chosen valrange, fill the remaining cells with #N/A */
 						if (nbElement_temp != valrange)
 						{
@@ -788,14 +788,14 @@ namespace TALibProExcel
 					bool isInputOk;
 					object [,] result;
 					
-					int outBegIdx, outNbElement, outBegIdx_padding, outNbElement_padding;
+					int startIdx, outNbElement, endIdx, outNbElement_padding;
 
 					Boolean boolRes;
 
 					/* Determine the TA-Lib lookback, for each inputs. */ 
 					int lookback = TAPInternal.TAPCore.DivLookback();
 
-					isInputOk = Utilities.CalculateIO( numInputs, lookback, out outBegIdx, out outNbElement, out outBegIdx_padding,
+					isInputOk = Utilities.CalculateIO( numInputs, lookback, out startIdx, out outNbElement, out endIdx,
 						out outNbElement_padding, InputRange1, InputRange2 );
 
 					if (isInputOk)
@@ -816,7 +816,7 @@ namespace TALibProExcel
 						int nbElement_temp = 0, begIdx_temp = 0;
 
 						// The elements of both ranges are combined pairwise at the same index.
-						boolRes = TAPInternal.TAPCore.Div(outBegIdx, outBegIdx_padding, outNbElement_padding, result, ref begIdx_temp, ref nbElement_temp, InputRange1, InputRange2);
+						boolRes = TAPInternal.TAPCore.Div(startIdx, endIdx, outNbElement_padding, result, ref begIdx_temp, ref nbElement_temp, InputRange1, InputRange2);
 						/* If the returned count differs from our chosen valrange, fill the remaining cells with #N/A */
 						if (nbElement_temp != valrange)
 						{
@@ -882,14 +882,14 @@ namespace TALibProExcel
 					bool isInputOk;
 					object [,] result;
 					
-					int outBegIdx, outNbElement, outBegIdx_padding, outNbElement_padding;
+					int startIdx, outNbElement, endIdx, outNbElement_padding;
 
 					Boolean boolRes;
 
 					/* Determine the TA-Lib lookback, for each inputs. */ 
 					int lookback = TAPInternal.TAPCore.DxLookback( optInTimePeriod );
 
-					isInputOk = Utilities.CalculateIO( numInputs, lookback, out outBegIdx, out outNbElement, out outBegIdx_padding,
+					isInputOk = Utilities.CalculateIO( numInputs, lookback, out startIdx, out outNbElement, out endIdx,
 						out outNbElement_padding, HighRange, LowRange, CloseRange );
 
 					if (isInputOk)
@@ -911,7 +911,7 @@ namespace TALibProExcel
 
 						// Three aligned inputs produce one output column. Rows it does not fill
 						// are set to #N/A next.
-						boolRes = TAPInternal.TAPCore.Dx(outBegIdx, outBegIdx_padding, outNbElement_padding, optInTimePeriod, result, ref begIdx_temp, ref nbElement_temp, HighRange, LowRange, CloseRange);
+						boolRes = TAPInternal.TAPCore.Dx(startIdx, endIdx, outNbElement_padding, optInTimePeriod, result, ref begIdx_temp, ref nbElement_temp, HighRange, LowRange, CloseRange);
 						/* If the returned count differs from our chosen valrange, fill the remaining cells with #N/A */
 						if (nbElement_temp != valrange)
 						{

@@ -62,12 +62,12 @@ namespace TALibProExcel
 			  int lookbackSize = TAPCore.MamaLookback(fastLimit, slowLimit);
 			  int expectedBeginElement;
 			  int expectedEndElement;
-			  int outBeginIdx;
+			  int endIdx;
 			  int outNBElement;
 			  // CalculateIO takes the number of input ranges first (1 here), followed by the
 			  // ranges themselves. A false result skips the computation and yields #VALUE! rather
 			  // than a column of #N/A.
-			  bool doWork = Utilities.CalculateIO(1, lookbackSize, out expectedBeginElement, out expectedEndElement, out outBeginIdx, out outNBElement, InputRange);
+			  bool doWork = Utilities.CalculateIO(1, lookbackSize, out expectedBeginElement, out expectedEndElement, out endIdx, out outNBElement, InputRange);
 			  if (doWork)
 			  {
 				  // Grab outputs
@@ -112,7 +112,7 @@ namespace TALibProExcel
 				  // The core writes straight into ret and reports in nOutputs how many rows it
 				  // filled. The code below treats rows from outNBElement + nOutputs onward as
 				  // unwritten.
-				  bool result = TAPCore.Mama(expectedBeginElement, outBeginIdx, outNBElement, fastLimit, slowLimit, ret, ref outBegin, ref nOutputs, InputRange);
+				  bool result = TAPCore.Mama(expectedBeginElement, endIdx, outNBElement, fastLimit, slowLimit, ret, ref outBegin, ref nOutputs, InputRange);
 
 				  // The core may report fewer rows than expected, so the rows it did not reach are
 				  // set to #N/A and are not left null. Continuing the example, nOutputs 5 marks
@@ -228,10 +228,10 @@ namespace TALibProExcel
 			  int lookbackSize = TAPCore.MovingAverageVariablePeriodLookback(minPeriod, maxPeriod, maType);
 			  int expectedBeginElement;
 			  int expectedEndElement;
-			  int outBeginIdx;
+			  int endIdx;
 			  int outNBElement;
 			  // rangeDim must equal the number of ranges passed after the out parameters, here 2.
-			  bool doWork = Utilities.CalculateIO(rangeDim, lookbackSize, out expectedBeginElement, out expectedEndElement, out outBeginIdx, out outNBElement, InputRange1, InputRange2);
+			  bool doWork = Utilities.CalculateIO(rangeDim, lookbackSize, out expectedBeginElement, out expectedEndElement, out endIdx, out outNBElement, InputRange1, InputRange2);
 			  if (doWork)
 			  {
 				  // Grab outputs
@@ -265,7 +265,7 @@ namespace TALibProExcel
 
 				  int outBegin = 0;
 				  int nOutputs = 0;
-				  bool result = TAPCore.MovingAverageVariablePeriod(expectedBeginElement, outBeginIdx, outNBElement, minPeriod, maxPeriod, maType, ret, ref outBegin, ref nOutputs, InputRange1, InputRange2);
+				  bool result = TAPCore.MovingAverageVariablePeriod(expectedBeginElement, endIdx, outNBElement, minPeriod, maxPeriod, maType, ret, ref outBegin, ref nOutputs, InputRange1, InputRange2);
 
 				  // Continues the same rule: only rows from outNBElement + nOutputs up to
 				  // expectedEndElement are marked #N/A.
@@ -348,9 +348,9 @@ namespace TALibProExcel
 			  int lookbackSize = TAPCore.MaxLookback(timePeriod);
 			  int expectedBeginElement;
 			  int expectedEndElement;
-			  int outBeginIdx;
+			  int endIdx;
 			  int outNBElement;
-			  bool doWork = Utilities.CalculateIO(1, lookbackSize, out expectedBeginElement, out expectedEndElement, out outBeginIdx, out outNBElement, InputRange);
+			  bool doWork = Utilities.CalculateIO(1, lookbackSize, out expectedBeginElement, out expectedEndElement, out endIdx, out outNBElement, InputRange);
 			  if (doWork)
 			  {
 				  // Grab outputs
@@ -383,7 +383,7 @@ namespace TALibProExcel
 
 				  int outBegin = 0;
 				  int nOutputs = 0;
-				  bool result = TAPCore.Max(expectedBeginElement, outBeginIdx, outNBElement, timePeriod, ret, ref outBegin, ref nOutputs, InputRange);
+				  bool result = TAPCore.Max(expectedBeginElement, endIdx, outNBElement, timePeriod, ret, ref outBegin, ref nOutputs, InputRange);
 
 				  if (nOutputs != nbComputedValues)
 				  {
@@ -464,9 +464,9 @@ namespace TALibProExcel
 			  int lookbackSize = TAPCore.MaxIndexLookback(timePeriod);
 			  int expectedBeginElement;
 			  int expectedEndElement;
-			  int outBeginIdx;
+			  int endIdx;
 			  int outNBElement;
-			  bool doWork = Utilities.CalculateIO(1, lookbackSize, out expectedBeginElement, out expectedEndElement, out outBeginIdx, out outNBElement, InputRange);
+			  bool doWork = Utilities.CalculateIO(1, lookbackSize, out expectedBeginElement, out expectedEndElement, out endIdx, out outNBElement, InputRange);
 			  if (doWork)
 			  {
 				  // Grab outputs
@@ -499,7 +499,7 @@ namespace TALibProExcel
 
 				  int outBegin = 0;
 				  int nOutputs = 0;
-				  bool result = TAPCore.MaxIndex(expectedBeginElement, outBeginIdx, outNBElement, timePeriod, ret, ref outBegin, ref nOutputs, InputRange);
+				  bool result = TAPCore.MaxIndex(expectedBeginElement, endIdx, outNBElement, timePeriod, ret, ref outBegin, ref nOutputs, InputRange);
 
 				  if (nOutputs != nbComputedValues)
 				  {
@@ -574,10 +574,10 @@ namespace TALibProExcel
 			  int rangeDim = Convert.ToInt32(2);
 			  int expectedBeginElement;
 			  int expectedEndElement;
-			  int outBeginIdx;
+			  int endIdx;
 			  int outNBElement;
 			  // Two ranges are passed, matching rangeDim.
-			  bool doWork = Utilities.CalculateIO(rangeDim, lookbackSize, out expectedBeginElement, out expectedEndElement, out outBeginIdx, out outNBElement, HighRange, LowRange);
+			  bool doWork = Utilities.CalculateIO(rangeDim, lookbackSize, out expectedBeginElement, out expectedEndElement, out endIdx, out outNBElement, HighRange, LowRange);
 			  if (doWork)
 			  {
 				  // Grab outputs
@@ -610,7 +610,7 @@ namespace TALibProExcel
 
 				  int outBegin = 0;
 				  int nOutputs = 0;
-				  bool result = TAPCore.MedPrice(expectedBeginElement, outBeginIdx, outNBElement, ret, ref outBegin, ref nOutputs, HighRange, LowRange);
+				  bool result = TAPCore.MedPrice(expectedBeginElement, endIdx, outNBElement, ret, ref outBegin, ref nOutputs, HighRange, LowRange);
 
 				  if (nOutputs != nbComputedValues)
 				  {
@@ -697,10 +697,10 @@ namespace TALibProExcel
 			  int rangeDim = Convert.ToInt32(4);
 			  int expectedBeginElement;
 			  int expectedEndElement;
-			  int outBeginIdx;
+			  int endIdx;
 			  int outNBElement;
 			  // rangeDim 4 matches the four ranges passed after the out parameters.
-			  bool doWork = Utilities.CalculateIO(rangeDim, lookbackSize, out expectedBeginElement, out expectedEndElement, out outBeginIdx, out outNBElement, HighRange, LowRange, CloseRange, VolumeRange);
+			  bool doWork = Utilities.CalculateIO(rangeDim, lookbackSize, out expectedBeginElement, out expectedEndElement, out endIdx, out outNBElement, HighRange, LowRange, CloseRange, VolumeRange);
 			  if (doWork)
 			  {
 				  // Grab outputs
@@ -733,7 +733,7 @@ namespace TALibProExcel
 
 				  int outBegin = 0;
 				  int nOutputs = 0;
-				  bool result = TAPCore.Mfi(expectedBeginElement, outBeginIdx, outNBElement, timePeriod, ret, ref outBegin, ref nOutputs, HighRange, LowRange, CloseRange, VolumeRange);
+				  bool result = TAPCore.Mfi(expectedBeginElement, endIdx, outNBElement, timePeriod, ret, ref outBegin, ref nOutputs, HighRange, LowRange, CloseRange, VolumeRange);
 
 				  if (nOutputs != nbComputedValues)
 				  {
@@ -813,9 +813,9 @@ namespace TALibProExcel
 			  int lookbackSize = TAPCore.MidPointLookback(timePeriod);
 			  int expectedBeginElement;
 			  int expectedEndElement;
-			  int outBeginIdx;
+			  int endIdx;
 			  int outNBElement;
-			  bool doWork = Utilities.CalculateIO(1, lookbackSize, out expectedBeginElement, out expectedEndElement, out outBeginIdx, out outNBElement, InputRange);
+			  bool doWork = Utilities.CalculateIO(1, lookbackSize, out expectedBeginElement, out expectedEndElement, out endIdx, out outNBElement, InputRange);
 			  if (doWork)
 			  {
 				  // Grab outputs
@@ -848,7 +848,7 @@ namespace TALibProExcel
 
 				  int outBegin = 0;
 				  int nOutputs = 0;
-				  bool result = TAPCore.MidPoint(expectedBeginElement, outBeginIdx, outNBElement, timePeriod, ret, ref outBegin, ref nOutputs, InputRange);
+				  bool result = TAPCore.MidPoint(expectedBeginElement, endIdx, outNBElement, timePeriod, ret, ref outBegin, ref nOutputs, InputRange);
 
 				  if (nOutputs != nbComputedValues)
 				  {
@@ -932,9 +932,9 @@ namespace TALibProExcel
 			  int rangeDim = Convert.ToInt32(2);
 			  int expectedBeginElement;
 			  int expectedEndElement;
-			  int outBeginIdx;
+			  int endIdx;
 			  int outNBElement;
-			  bool doWork = Utilities.CalculateIO(rangeDim, lookbackSize, out expectedBeginElement, out expectedEndElement, out outBeginIdx, out outNBElement, HighRange, LowRange);
+			  bool doWork = Utilities.CalculateIO(rangeDim, lookbackSize, out expectedBeginElement, out expectedEndElement, out endIdx, out outNBElement, HighRange, LowRange);
 			  if (doWork)
 			  {
 				  // Grab outputs
@@ -967,7 +967,7 @@ namespace TALibProExcel
 
 				  int outBegin = 0;
 				  int nOutputs = 0;
-				  bool result = TAPCore.MidPrice(expectedBeginElement, outBeginIdx, outNBElement, timePeriod, ret, ref outBegin, ref nOutputs, HighRange, LowRange);
+				  bool result = TAPCore.MidPrice(expectedBeginElement, endIdx, outNBElement, timePeriod, ret, ref outBegin, ref nOutputs, HighRange, LowRange);
 
 				  if (nOutputs != nbComputedValues)
 				  {
@@ -1047,9 +1047,9 @@ namespace TALibProExcel
 			  int lookbackSize = TAPCore.MinLookback(timePeriod);
 			  int expectedBeginElement;
 			  int expectedEndElement;
-			  int outBeginIdx;
+			  int endIdx;
 			  int outNBElement;
-			  bool doWork = Utilities.CalculateIO(1, lookbackSize, out expectedBeginElement, out expectedEndElement, out outBeginIdx, out outNBElement, InputRange);
+			  bool doWork = Utilities.CalculateIO(1, lookbackSize, out expectedBeginElement, out expectedEndElement, out endIdx, out outNBElement, InputRange);
 			  if (doWork)
 			  {
 				  // Grab outputs
@@ -1082,7 +1082,7 @@ namespace TALibProExcel
 
 				  int outBegin = 0;
 				  int nOutputs = 0;
-				  bool result = TAPCore.Min(expectedBeginElement, outBeginIdx, outNBElement, timePeriod, ret, ref outBegin, ref nOutputs, InputRange);
+				  bool result = TAPCore.Min(expectedBeginElement, endIdx, outNBElement, timePeriod, ret, ref outBegin, ref nOutputs, InputRange);
 
 				  if (nOutputs != nbComputedValues)
 				  {
@@ -1163,9 +1163,9 @@ namespace TALibProExcel
 			  int lookbackSize = TAPCore.MinIndexLookback(timePeriod);
 			  int expectedBeginElement;
 			  int expectedEndElement;
-			  int outBeginIdx;
+			  int endIdx;
 			  int outNBElement;
-			  bool doWork = Utilities.CalculateIO(1, lookbackSize, out expectedBeginElement, out expectedEndElement, out outBeginIdx, out outNBElement, InputRange);
+			  bool doWork = Utilities.CalculateIO(1, lookbackSize, out expectedBeginElement, out expectedEndElement, out endIdx, out outNBElement, InputRange);
 			  if (doWork)
 			  {
 				  // Grab outputs
@@ -1198,7 +1198,7 @@ namespace TALibProExcel
 
 				  int outBegin = 0;
 				  int nOutputs = 0;
-				  bool result = TAPCore.MinIndex(expectedBeginElement, outBeginIdx, outNBElement, timePeriod, ret, ref outBegin, ref nOutputs, InputRange);
+				  bool result = TAPCore.MinIndex(expectedBeginElement, endIdx, outNBElement, timePeriod, ret, ref outBegin, ref nOutputs, InputRange);
 
 				  // Rows the core did not reach are marked #N/A, starting at outNBElement +
 				  // nOutputs.

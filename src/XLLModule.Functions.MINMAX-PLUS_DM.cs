@@ -37,26 +37,26 @@ namespace TALibProExcel
                     int inputs = 1;
                     int outputs = 2;
                     int startIdx;
+                    int rowCount;
                     int endIdx;
-                    int outBegIdx;
-                    int outNbElement;
+                    int firstOutRow;
                     // CalculateIO fills the four indices from the input lengths and the lookback.
                     // When it returns false, no array is built and execution falls through to the
                     // #VALUE! return below.
-                    if(Utilities.CalculateIO(inputs, lookback, out startIdx, out endIdx, out outBegIdx, out outNbElement, InputRange))
+                    if(Utilities.CalculateIO(inputs, lookback, out startIdx, out rowCount, out endIdx, out firstOutRow, InputRange))
                     {
-                        // endIdx is the number of output rows, so the spilled result has the same
+                        // rowCount is the number of output rows, so the spilled result has the same
                         // height as the input rows CalculateIO accepted. The outputs value gives
                         // the number of columns.
-                        object[,] retvals = new object[endIdx,outputs];
-                        // outNbElement counts the leading #N/A rows and effOutputs counts the rows
-                        // left for the core to fill. For example, endIdx 20 and outNbElement 9
+                        object[,] retvals = new object[rowCount,outputs];
+                        // firstOutRow counts the leading #N/A rows and effOutputs counts the rows
+                        // left for the core to fill. For example, rowCount 20 and firstOutRow 9
                         // give effOutputs 11, filled at rows 9 to 19.
-                        int effOutputs = endIdx - outNbElement;
+                        int effOutputs = rowCount - firstOutRow;
                         // The leading rows are set to #N/A before the core call. Only the rows
-                        // from outNbElement onward are written by the core.
-                        for(int i = 0;i < outNbElement;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
-                        for(int i = outNbElement + effOutputs;i < endIdx;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        // from firstOutRow onward are written by the core.
+                        for(int i = 0;i < firstOutRow;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        for(int i = firstOutRow + effOutputs;i < rowCount;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         // When no row is left for computed values, the all-#N/A array is returned
                         // without calling the core. The lock is released first.
                         if(effOutputs == 0) 
@@ -66,14 +66,14 @@ namespace TALibProExcel
                         }
                         int outBegIdx2 = 0;
                         int outNbElement2 = 0;
-                        // The core receives outBegIdx and outNbElement to locate its write
+                        // The core receives endIdx and firstOutRow to locate its write
                         // position in retvals. It reports through outNbElement2 how many rows it
                         // actually wrote.
-                        bool success = TAPInternal.TAPCore.MinMax(startIdx, outBegIdx, outNbElement, local_TimePeriod, retvals, ref outBegIdx2, ref outNbElement2, InputRange);
+                        bool success = TAPInternal.TAPCore.MinMax(startIdx, endIdx, firstOutRow, local_TimePeriod, retvals, ref outBegIdx2, ref outNbElement2, InputRange);
                         // If the core wrote fewer rows than expected, the unwritten tail is set to
                         // #N/A so that no cell stays null. For example, effOutputs 11 with
-                        // outNbElement2 10 turns row outNbElement+10 into #N/A.
-                        if(outNbElement2 != effOutputs) for(int i = outNbElement + outNbElement2;i < outNbElement + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        // outNbElement2 10 turns row firstOutRow+10 into #N/A.
+                        if(outNbElement2 != effOutputs) for(int i = firstOutRow + outNbElement2;i < firstOutRow + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         // On failure the partly filled retvals is discarded and the function falls
                         // through to #VALUE!.
                         if(success)
@@ -83,12 +83,12 @@ namespace TALibProExcel
                                 for(int j = 0;j < outputs;j++)
                                 {
                                     // This swaps rows from both ends toward the middle, column by
-                                    // column, to restore bottom-to-top order. With endIdx 5, i
+                                    // column, to restore bottom-to-top order. With rowCount 5, i
                                     // runs over 0 and 1, and the middle row 2 stays in place.
-                                    for(int i = 0;i < endIdx / 2;i++)
+                                    for(int i = 0;i < rowCount / 2;i++)
                                     {
-                                        object tempObject = retvals[endIdx - i - 1,j];
-                                        retvals[endIdx - i - 1,j] = retvals[i,j];
+                                        object tempObject = retvals[rowCount - i - 1,j];
+                                        retvals[rowCount - i - 1,j] = retvals[i,j];
                                         retvals[i,j] = tempObject;
                                     }
                                 }
@@ -126,17 +126,17 @@ namespace TALibProExcel
                     int inputs = 1;
                     int outputs = 2;
                     int startIdx;
+                    int rowCount;
                     int endIdx;
-                    int outBegIdx;
-                    int outNbElement;
-                    if(Utilities.CalculateIO(inputs, lookback, out startIdx, out endIdx, out outBegIdx, out outNbElement, InputRange))
+                    int firstOutRow;
+                    if(Utilities.CalculateIO(inputs, lookback, out startIdx, out rowCount, out endIdx, out firstOutRow, InputRange))
                     {
-                        object[,] retvals = new object[endIdx,outputs];
+                        object[,] retvals = new object[rowCount,outputs];
                         // effOutputs is the row count minus the leading #N/A rows. When it is
                         // zero, the core is skipped.
-                        int effOutputs = endIdx - outNbElement;
-                        for(int i = 0;i < outNbElement;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
-                        for(int i = outNbElement + effOutputs;i < endIdx;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        int effOutputs = rowCount - firstOutRow;
+                        for(int i = 0;i < firstOutRow;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        for(int i = firstOutRow + effOutputs;i < rowCount;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(effOutputs == 0) 
                         {
                             Locks.ReleaseByUDF(); 
@@ -144,22 +144,22 @@ namespace TALibProExcel
                         }
                         int outBegIdx2 = 0;
                         int outNbElement2 = 0;
-                        bool success = TAPInternal.TAPCore.MinMaxIndex(startIdx, outBegIdx, outNbElement, local_TimePeriod, retvals, ref outBegIdx2, ref outNbElement2, InputRange);
+                        bool success = TAPInternal.TAPCore.MinMaxIndex(startIdx, endIdx, firstOutRow, local_TimePeriod, retvals, ref outBegIdx2, ref outNbElement2, InputRange);
                         // Rows the core did not write are set to #N/A, so a short result never
                         // leaves null cells.
-                        if(outNbElement2 != effOutputs) for(int i = outNbElement + outNbElement2;i < outNbElement + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        if(outNbElement2 != effOutputs) for(int i = firstOutRow + outNbElement2;i < firstOutRow + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(success)
                         {
                             if(!topToBottom)
                             {
                                 for(int j = 0;j < outputs;j++)
                                 {
-                                    // This runs for endIdx / 2 swaps per column. With an odd row
+                                    // This runs for rowCount / 2 swaps per column. With an odd row
                                     // count, the middle row keeps its position.
-                                    for(int i = 0;i < endIdx / 2;i++)
+                                    for(int i = 0;i < rowCount / 2;i++)
                                     {
-                                        object tempObject = retvals[endIdx - i - 1,j];
-                                        retvals[endIdx - i - 1,j] = retvals[i,j];
+                                        object tempObject = retvals[rowCount - i - 1,j];
+                                        retvals[rowCount - i - 1,j] = retvals[i,j];
                                         retvals[i,j] = tempObject;
                                     }
                                 }
@@ -196,19 +196,19 @@ namespace TALibProExcel
                     int inputs = 3;
                     int outputs = 1;
                     int startIdx;
+                    int rowCount;
                     int endIdx;
-                    int outBegIdx;
-                    int outNbElement;
+                    int firstOutRow;
                     // All three ranges go to CalculateIO, which decides the row count used for
                     // every input and for the output.
-                    if(Utilities.CalculateIO(inputs, lookback, out startIdx, out endIdx, out outBegIdx, out outNbElement, HighRange, LowRange, CloseRange))
+                    if(Utilities.CalculateIO(inputs, lookback, out startIdx, out rowCount, out endIdx, out firstOutRow, HighRange, LowRange, CloseRange))
                     {
-                        object[,] retvals = new object[endIdx,outputs];
-                        // For example, endIdx 30 and outNbElement 14 give effOutputs 16 computed
+                        object[,] retvals = new object[rowCount,outputs];
+                        // For example, rowCount 30 and firstOutRow 14 give effOutputs 16 computed
                         // rows after 14 #N/A rows.
-                        int effOutputs = endIdx - outNbElement;
-                        for(int i = 0;i < outNbElement;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
-                        for(int i = outNbElement + effOutputs;i < endIdx;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        int effOutputs = rowCount - firstOutRow;
+                        for(int i = 0;i < firstOutRow;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        for(int i = firstOutRow + effOutputs;i < rowCount;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(effOutputs == 0) 
                         {
                             Locks.ReleaseByUDF(); 
@@ -216,20 +216,20 @@ namespace TALibProExcel
                         }
                         int outBegIdx2 = 0;
                         int outNbElement2 = 0;
-                        bool success = TAPInternal.TAPCore.MinusDI(startIdx, outBegIdx, outNbElement, local_TimePeriod, retvals, ref outBegIdx2, ref outNbElement2, HighRange, LowRange, CloseRange);
-                        // The tail padding keeps the output height equal to endIdx even when the
+                        bool success = TAPInternal.TAPCore.MinusDI(startIdx, endIdx, firstOutRow, local_TimePeriod, retvals, ref outBegIdx2, ref outNbElement2, HighRange, LowRange, CloseRange);
+                        // The tail padding keeps the output height equal to rowCount even when the
                         // core returns fewer rows.
-                        if(outNbElement2 != effOutputs) for(int i = outNbElement + outNbElement2;i < outNbElement + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        if(outNbElement2 != effOutputs) for(int i = firstOutRow + outNbElement2;i < firstOutRow + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(success)
                         {
                             if(!topToBottom)
                             {
                                 for(int j = 0;j < outputs;j++)
                                 {
-                                    for(int i = 0;i < endIdx / 2;i++)
+                                    for(int i = 0;i < rowCount / 2;i++)
                                     {
-                                        object tempObject = retvals[endIdx - i - 1,j];
-                                        retvals[endIdx - i - 1,j] = retvals[i,j];
+                                        object tempObject = retvals[rowCount - i - 1,j];
+                                        retvals[rowCount - i - 1,j] = retvals[i,j];
                                         retvals[i,j] = tempObject;
                                     }
                                 }
@@ -265,15 +265,15 @@ namespace TALibProExcel
                     int inputs = 2;
                     int outputs = 1;
                     int startIdx;
+                    int rowCount;
                     int endIdx;
-                    int outBegIdx;
-                    int outNbElement;
-                    if(Utilities.CalculateIO(inputs, lookback, out startIdx, out endIdx, out outBegIdx, out outNbElement, HighRange, LowRange))
+                    int firstOutRow;
+                    if(Utilities.CalculateIO(inputs, lookback, out startIdx, out rowCount, out endIdx, out firstOutRow, HighRange, LowRange))
                     {
-                        object[,] retvals = new object[endIdx,outputs];
-                        int effOutputs = endIdx - outNbElement;
-                        for(int i = 0;i < outNbElement;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
-                        for(int i = outNbElement + effOutputs;i < endIdx;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        object[,] retvals = new object[rowCount,outputs];
+                        int effOutputs = rowCount - firstOutRow;
+                        for(int i = 0;i < firstOutRow;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        for(int i = firstOutRow + effOutputs;i < rowCount;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(effOutputs == 0) 
                         {
                             Locks.ReleaseByUDF(); 
@@ -281,19 +281,19 @@ namespace TALibProExcel
                         }
                         int outBegIdx2 = 0;
                         int outNbElement2 = 0;
-                        bool success = TAPInternal.TAPCore.MinusDM(startIdx, outBegIdx, outNbElement, local_TimePeriod, retvals, ref outBegIdx2, ref outNbElement2, HighRange, LowRange);
+                        bool success = TAPInternal.TAPCore.MinusDM(startIdx, endIdx, firstOutRow, local_TimePeriod, retvals, ref outBegIdx2, ref outNbElement2, HighRange, LowRange);
                         // Unwritten rows after the core result are set to #N/A.
-                        if(outNbElement2 != effOutputs) for(int i = outNbElement + outNbElement2;i < outNbElement + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        if(outNbElement2 != effOutputs) for(int i = firstOutRow + outNbElement2;i < firstOutRow + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(success)
                         {
                             if(!topToBottom)
                             {
                                 for(int j = 0;j < outputs;j++)
                                 {
-                                    for(int i = 0;i < endIdx / 2;i++)
+                                    for(int i = 0;i < rowCount / 2;i++)
                                     {
-                                        object tempObject = retvals[endIdx - i - 1,j];
-                                        retvals[endIdx - i - 1,j] = retvals[i,j];
+                                        object tempObject = retvals[rowCount - i - 1,j];
+                                        retvals[rowCount - i - 1,j] = retvals[i,j];
                                         retvals[i,j] = tempObject;
                                     }
                                 }
@@ -328,17 +328,17 @@ namespace TALibProExcel
                     int inputs = 1;
                     int outputs = 1;
                     int startIdx;
+                    int rowCount;
                     int endIdx;
-                    int outBegIdx;
-                    int outNbElement;
+                    int firstOutRow;
                     // When CalculateIO returns false, the function ends with #VALUE! after
                     // releasing the lock.
-                    if(Utilities.CalculateIO(inputs, lookback, out startIdx, out endIdx, out outBegIdx, out outNbElement, InputRange))
+                    if(Utilities.CalculateIO(inputs, lookback, out startIdx, out rowCount, out endIdx, out firstOutRow, InputRange))
                     {
-                        object[,] retvals = new object[endIdx,outputs];
-                        int effOutputs = endIdx - outNbElement;
-                        for(int i = 0;i < outNbElement;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
-                        for(int i = outNbElement + effOutputs;i < endIdx;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        object[,] retvals = new object[rowCount,outputs];
+                        int effOutputs = rowCount - firstOutRow;
+                        for(int i = 0;i < firstOutRow;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        for(int i = firstOutRow + effOutputs;i < rowCount;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(effOutputs == 0) 
                         {
                             Locks.ReleaseByUDF(); 
@@ -346,19 +346,19 @@ namespace TALibProExcel
                         }
                         int outBegIdx2 = 0;
                         int outNbElement2 = 0;
-                        bool success = TAPInternal.TAPCore.Mom(startIdx, outBegIdx, outNbElement, local_TimePeriod, retvals, ref outBegIdx2, ref outNbElement2, InputRange);
+                        bool success = TAPInternal.TAPCore.Mom(startIdx, endIdx, firstOutRow, local_TimePeriod, retvals, ref outBegIdx2, ref outNbElement2, InputRange);
                         // Rows the core left unwritten become #N/A.
-                        if(outNbElement2 != effOutputs) for(int i = outNbElement + outNbElement2;i < outNbElement + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        if(outNbElement2 != effOutputs) for(int i = firstOutRow + outNbElement2;i < firstOutRow + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(success)
                         {
                             if(!topToBottom)
                             {
                                 for(int j = 0;j < outputs;j++)
                                 {
-                                    for(int i = 0;i < endIdx / 2;i++)
+                                    for(int i = 0;i < rowCount / 2;i++)
                                     {
-                                        object tempObject = retvals[endIdx - i - 1,j];
-                                        retvals[endIdx - i - 1,j] = retvals[i,j];
+                                        object tempObject = retvals[rowCount - i - 1,j];
+                                        retvals[rowCount - i - 1,j] = retvals[i,j];
                                         retvals[i,j] = tempObject;
                                     }
                                 }
@@ -393,15 +393,15 @@ namespace TALibProExcel
                     int inputs = 2;
                     int outputs = 1;
                     int startIdx;
+                    int rowCount;
                     int endIdx;
-                    int outBegIdx;
-                    int outNbElement;
-                    if(Utilities.CalculateIO(inputs, lookback, out startIdx, out endIdx, out outBegIdx, out outNbElement, InputRange1, InputRange2))
+                    int firstOutRow;
+                    if(Utilities.CalculateIO(inputs, lookback, out startIdx, out rowCount, out endIdx, out firstOutRow, InputRange1, InputRange2))
                     {
-                        object[,] retvals = new object[endIdx,outputs];
-                        int effOutputs = endIdx - outNbElement;
-                        for(int i = 0;i < outNbElement;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
-                        for(int i = outNbElement + effOutputs;i < endIdx;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        object[,] retvals = new object[rowCount,outputs];
+                        int effOutputs = rowCount - firstOutRow;
+                        for(int i = 0;i < firstOutRow;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        for(int i = firstOutRow + effOutputs;i < rowCount;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(effOutputs == 0) 
                         {
                             Locks.ReleaseByUDF(); 
@@ -411,18 +411,18 @@ namespace TALibProExcel
                         int outNbElement2 = 0;
                         // The row offsets are passed the same way as in the other functions, but
                         // no period argument is given.
-                        bool success = TAPInternal.TAPCore.Mult(startIdx, outBegIdx, outNbElement, retvals, ref outBegIdx2, ref outNbElement2, InputRange1, InputRange2);
-                        if(outNbElement2 != effOutputs) for(int i = outNbElement + outNbElement2;i < outNbElement + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        bool success = TAPInternal.TAPCore.Mult(startIdx, endIdx, firstOutRow, retvals, ref outBegIdx2, ref outNbElement2, InputRange1, InputRange2);
+                        if(outNbElement2 != effOutputs) for(int i = firstOutRow + outNbElement2;i < firstOutRow + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(success)
                         {
                             if(!topToBottom)
                             {
                                 for(int j = 0;j < outputs;j++)
                                 {
-                                    for(int i = 0;i < endIdx / 2;i++)
+                                    for(int i = 0;i < rowCount / 2;i++)
                                     {
-                                        object tempObject = retvals[endIdx - i - 1,j];
-                                        retvals[endIdx - i - 1,j] = retvals[i,j];
+                                        object tempObject = retvals[rowCount - i - 1,j];
+                                        retvals[rowCount - i - 1,j] = retvals[i,j];
                                         retvals[i,j] = tempObject;
                                     }
                                 }
@@ -459,15 +459,15 @@ namespace TALibProExcel
                     int inputs = 3;
                     int outputs = 1;
                     int startIdx;
+                    int rowCount;
                     int endIdx;
-                    int outBegIdx;
-                    int outNbElement;
-                    if(Utilities.CalculateIO(inputs, lookback, out startIdx, out endIdx, out outBegIdx, out outNbElement, HighRange, LowRange, CloseRange))
+                    int firstOutRow;
+                    if(Utilities.CalculateIO(inputs, lookback, out startIdx, out rowCount, out endIdx, out firstOutRow, HighRange, LowRange, CloseRange))
                     {
-                        object[,] retvals = new object[endIdx,outputs];
-                        int effOutputs = endIdx - outNbElement;
-                        for(int i = 0;i < outNbElement;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
-                        for(int i = outNbElement + effOutputs;i < endIdx;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        object[,] retvals = new object[rowCount,outputs];
+                        int effOutputs = rowCount - firstOutRow;
+                        for(int i = 0;i < firstOutRow;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        for(int i = firstOutRow + effOutputs;i < rowCount;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(effOutputs == 0) 
                         {
                             Locks.ReleaseByUDF(); 
@@ -475,20 +475,20 @@ namespace TALibProExcel
                         }
                         int outBegIdx2 = 0;
                         int outNbElement2 = 0;
-                        bool success = TAPInternal.TAPCore.Natr(startIdx, outBegIdx, outNbElement, local_TimePeriod, retvals, ref outBegIdx2, ref outNbElement2, HighRange, LowRange, CloseRange);
+                        bool success = TAPInternal.TAPCore.Natr(startIdx, endIdx, firstOutRow, local_TimePeriod, retvals, ref outBegIdx2, ref outNbElement2, HighRange, LowRange, CloseRange);
                         // Missing tail rows are padded with #N/A so that the returned height stays
-                        // endIdx.
-                        if(outNbElement2 != effOutputs) for(int i = outNbElement + outNbElement2;i < outNbElement + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        // rowCount.
+                        if(outNbElement2 != effOutputs) for(int i = firstOutRow + outNbElement2;i < firstOutRow + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(success)
                         {
                             if(!topToBottom)
                             {
                                 for(int j = 0;j < outputs;j++)
                                 {
-                                    for(int i = 0;i < endIdx / 2;i++)
+                                    for(int i = 0;i < rowCount / 2;i++)
                                     {
-                                        object tempObject = retvals[endIdx - i - 1,j];
-                                        retvals[endIdx - i - 1,j] = retvals[i,j];
+                                        object tempObject = retvals[rowCount - i - 1,j];
+                                        retvals[rowCount - i - 1,j] = retvals[i,j];
                                         retvals[i,j] = tempObject;
                                     }
                                 }
@@ -523,15 +523,15 @@ namespace TALibProExcel
                     int inputs = 2;
                     int outputs = 1;
                     int startIdx;
+                    int rowCount;
                     int endIdx;
-                    int outBegIdx;
-                    int outNbElement;
-                    if(Utilities.CalculateIO(inputs, lookback, out startIdx, out endIdx, out outBegIdx, out outNbElement, InputRange1, VolumeRange))
+                    int firstOutRow;
+                    if(Utilities.CalculateIO(inputs, lookback, out startIdx, out rowCount, out endIdx, out firstOutRow, InputRange1, VolumeRange))
                     {
-                        object[,] retvals = new object[endIdx,outputs];
-                        int effOutputs = endIdx - outNbElement;
-                        for(int i = 0;i < outNbElement;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
-                        for(int i = outNbElement + effOutputs;i < endIdx;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        object[,] retvals = new object[rowCount,outputs];
+                        int effOutputs = rowCount - firstOutRow;
+                        for(int i = 0;i < firstOutRow;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        for(int i = firstOutRow + effOutputs;i < rowCount;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(effOutputs == 0) 
                         {
                             Locks.ReleaseByUDF(); 
@@ -541,18 +541,18 @@ namespace TALibProExcel
                         int outNbElement2 = 0;
                         // When the sheet runs bottom to top, the core result is built in reversed
                         // row order and flipped back only on success.
-                        bool success = TAPInternal.TAPCore.Obv(startIdx, outBegIdx, outNbElement, retvals, ref outBegIdx2, ref outNbElement2, InputRange1, VolumeRange);
-                        if(outNbElement2 != effOutputs) for(int i = outNbElement + outNbElement2;i < outNbElement + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        bool success = TAPInternal.TAPCore.Obv(startIdx, endIdx, firstOutRow, retvals, ref outBegIdx2, ref outNbElement2, InputRange1, VolumeRange);
+                        if(outNbElement2 != effOutputs) for(int i = firstOutRow + outNbElement2;i < firstOutRow + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(success)
                         {
                             if(!topToBottom)
                             {
                                 for(int j = 0;j < outputs;j++)
                                 {
-                                    for(int i = 0;i < endIdx / 2;i++)
+                                    for(int i = 0;i < rowCount / 2;i++)
                                     {
-                                        object tempObject = retvals[endIdx - i - 1,j];
-                                        retvals[endIdx - i - 1,j] = retvals[i,j];
+                                        object tempObject = retvals[rowCount - i - 1,j];
+                                        retvals[rowCount - i - 1,j] = retvals[i,j];
                                         retvals[i,j] = tempObject;
                                     }
                                 }
@@ -588,15 +588,15 @@ namespace TALibProExcel
                     int inputs = 3;
                     int outputs = 1;
                     int startIdx;
+                    int rowCount;
                     int endIdx;
-                    int outBegIdx;
-                    int outNbElement;
-                    if(Utilities.CalculateIO(inputs, lookback, out startIdx, out endIdx, out outBegIdx, out outNbElement, HighRange, LowRange, CloseRange))
+                    int firstOutRow;
+                    if(Utilities.CalculateIO(inputs, lookback, out startIdx, out rowCount, out endIdx, out firstOutRow, HighRange, LowRange, CloseRange))
                     {
-                        object[,] retvals = new object[endIdx,outputs];
-                        int effOutputs = endIdx - outNbElement;
-                        for(int i = 0;i < outNbElement;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
-                        for(int i = outNbElement + effOutputs;i < endIdx;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        object[,] retvals = new object[rowCount,outputs];
+                        int effOutputs = rowCount - firstOutRow;
+                        for(int i = 0;i < firstOutRow;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        for(int i = firstOutRow + effOutputs;i < rowCount;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(effOutputs == 0) 
                         {
                             Locks.ReleaseByUDF(); 
@@ -604,19 +604,19 @@ namespace TALibProExcel
                         }
                         int outBegIdx2 = 0;
                         int outNbElement2 = 0;
-                        bool success = TAPInternal.TAPCore.PlusDI(startIdx, outBegIdx, outNbElement, local_TimePeriod, retvals, ref outBegIdx2, ref outNbElement2, HighRange, LowRange, CloseRange);
+                        bool success = TAPInternal.TAPCore.PlusDI(startIdx, endIdx, firstOutRow, local_TimePeriod, retvals, ref outBegIdx2, ref outNbElement2, HighRange, LowRange, CloseRange);
                         // The tail padding keeps every row of the result non-null.
-                        if(outNbElement2 != effOutputs) for(int i = outNbElement + outNbElement2;i < outNbElement + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        if(outNbElement2 != effOutputs) for(int i = firstOutRow + outNbElement2;i < firstOutRow + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(success)
                         {
                             if(!topToBottom)
                             {
                                 for(int j = 0;j < outputs;j++)
                                 {
-                                    for(int i = 0;i < endIdx / 2;i++)
+                                    for(int i = 0;i < rowCount / 2;i++)
                                     {
-                                        object tempObject = retvals[endIdx - i - 1,j];
-                                        retvals[endIdx - i - 1,j] = retvals[i,j];
+                                        object tempObject = retvals[rowCount - i - 1,j];
+                                        retvals[rowCount - i - 1,j] = retvals[i,j];
                                         retvals[i,j] = tempObject;
                                     }
                                 }
@@ -653,15 +653,15 @@ namespace TALibProExcel
                     int inputs = 2;
                     int outputs = 1;
                     int startIdx;
+                    int rowCount;
                     int endIdx;
-                    int outBegIdx;
-                    int outNbElement;
-                    if(Utilities.CalculateIO(inputs, lookback, out startIdx, out endIdx, out outBegIdx, out outNbElement, HighRange, LowRange))
+                    int firstOutRow;
+                    if(Utilities.CalculateIO(inputs, lookback, out startIdx, out rowCount, out endIdx, out firstOutRow, HighRange, LowRange))
                     {
-                        object[,] retvals = new object[endIdx,outputs];
-                        int effOutputs = endIdx - outNbElement;
-                        for(int i = 0;i < outNbElement;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
-                        for(int i = outNbElement + effOutputs;i < endIdx;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        object[,] retvals = new object[rowCount,outputs];
+                        int effOutputs = rowCount - firstOutRow;
+                        for(int i = 0;i < firstOutRow;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        for(int i = firstOutRow + effOutputs;i < rowCount;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(effOutputs == 0) 
                         {
                             Locks.ReleaseByUDF(); 
@@ -669,19 +669,19 @@ namespace TALibProExcel
                         }
                         int outBegIdx2 = 0;
                         int outNbElement2 = 0;
-                        bool success = TAPInternal.TAPCore.PlusDM(startIdx, outBegIdx, outNbElement, local_TimePeriod, retvals, ref outBegIdx2, ref outNbElement2, HighRange, LowRange);
+                        bool success = TAPInternal.TAPCore.PlusDM(startIdx, endIdx, firstOutRow, local_TimePeriod, retvals, ref outBegIdx2, ref outNbElement2, HighRange, LowRange);
                         // Rows past what the core wrote are set to #N/A.
-                        if(outNbElement2 != effOutputs) for(int i = outNbElement + outNbElement2;i < outNbElement + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
+                        if(outNbElement2 != effOutputs) for(int i = firstOutRow + outNbElement2;i < firstOutRow + effOutputs;i++) for(int j = 0;j < retvals.GetLength(1);j++) retvals[i,j] = ADXExcelError.xlErrNA;
                         if(success)
                         {
                             if(!topToBottom)
                             {
                                 for(int j = 0;j < outputs;j++)
                                 {
-                                    for(int i = 0;i < endIdx / 2;i++)
+                                    for(int i = 0;i < rowCount / 2;i++)
                                     {
-                                        object tempObject = retvals[endIdx - i - 1,j];
-                                        retvals[endIdx - i - 1,j] = retvals[i,j];
+                                        object tempObject = retvals[rowCount - i - 1,j];
+                                        retvals[rowCount - i - 1,j] = retvals[i,j];
                                         retvals[i,j] = tempObject;
                                     }
                                 }

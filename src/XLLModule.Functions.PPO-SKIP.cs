@@ -41,10 +41,10 @@ namespace TALibProExcel {
 					// outTColumns is the number of input ranges handed to CalculateIO, which is 1
 					// here. outCols is the width of the returned array.
 					int outTColumns = 1, outCols = 1;
-					int outBeg, outTotalRows, outRowsNeeded, outStartValidIndex;
+					int startIdx, outTotalRows, endIdx, outStartValidIndex;
 					// When CalculateIO returns false, the code skips to the single #VALUE! cell
 					// below, and no output array is built.
-					if (Utilities.CalculateIO(outTColumns, tMinBars, out outBeg, out outTotalRows, out outRowsNeeded, out outStartValidIndex, InputRange)) {
+					if (Utilities.CalculateIO(outTColumns, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
 						object[,] outMain = new object[outTotalRows, outCols];
 						// outputSize is the number of rows the core call is expected to fill. For
 						// example, 30 total rows with outStartValidIndex 25 give 5 computed rows
@@ -61,7 +61,7 @@ namespace TALibProExcel {
 						}
 
 						int outFirst = 0, outLen = 0;
-						bool Success = TAPInternal.TAPCore.Ppo(outBeg, outRowsNeeded, outStartValidIndex, IntFastPeriod, IntSlowPeriod, IntMAType, outMain, ref outFirst, ref outLen, InputRange);
+						bool Success = TAPInternal.TAPCore.Ppo(startIdx, endIdx, outStartValidIndex, IntFastPeriod, IntSlowPeriod, IntMAType, outMain, ref outFirst, ref outLen, InputRange);
 						// If the core call fills fewer rows than were reserved (outLen is less
 						// than outputSize), the rest of the valid block is set to #N/A so no cell
 						// is left as a null entry in the result array. This runs before the
@@ -110,8 +110,8 @@ namespace TALibProExcel {
 					// The lookback for this period decides how many leading rows become #N/A.
 					int tMinBars = TAPInternal.TAPCore.RocLookback(IntTimePeriod);
 					int outTColumns = 1, outCols = 1;
-					int outBeg, outTotalRows, outRowsNeeded, outStartValidIndex;
-					if (Utilities.CalculateIO(outTColumns, tMinBars, out outBeg, out outTotalRows, out outRowsNeeded, out outStartValidIndex, InputRange)) {
+					int startIdx, outTotalRows, endIdx, outStartValidIndex;
+					if (Utilities.CalculateIO(outTColumns, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
 						object[,] outMain = new object[outTotalRows, outCols];
 						int outputSize = outTotalRows - outStartValidIndex;
 						for (int i = 0; i < outStartValidIndex; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
@@ -125,7 +125,7 @@ namespace TALibProExcel {
 						int outFirst = 0, outLen = 0;
 						// outFirst is not read afterwards. Only outLen is compared against
 						// outputSize.
-						bool Success = TAPInternal.TAPCore.Roc(outBeg, outRowsNeeded, outStartValidIndex, IntTimePeriod, outMain, ref outFirst, ref outLen, InputRange);
+						bool Success = TAPInternal.TAPCore.Roc(startIdx, endIdx, outStartValidIndex, IntTimePeriod, outMain, ref outFirst, ref outLen, InputRange);
 						if (outLen != outputSize) for (int i = outStartValidIndex + outLen; i < outStartValidIndex + outputSize; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
 
 						if (Success) {
@@ -160,8 +160,8 @@ namespace TALibProExcel {
 				try {
 					int tMinBars = TAPInternal.TAPCore.RocPLookback(IntTimePeriod);
 					int outTColumns = 1, outCols = 1;
-					int outBeg, outTotalRows, outRowsNeeded, outStartValidIndex;
-					if (Utilities.CalculateIO(outTColumns, tMinBars, out outBeg, out outTotalRows, out outRowsNeeded, out outStartValidIndex, InputRange)) {
+					int startIdx, outTotalRows, endIdx, outStartValidIndex;
+					if (Utilities.CalculateIO(outTColumns, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
 						object[,] outMain = new object[outTotalRows, outCols];
 						int outputSize = outTotalRows - outStartValidIndex;
 						for (int i = 0; i < outStartValidIndex; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
@@ -175,7 +175,7 @@ namespace TALibProExcel {
 						int outFirst = 0, outLen = 0;
 						// Same contract as the other wrappers: the core writes rows starting at
 						// outStartValidIndex and reports how many in outLen.
-						bool Success = TAPInternal.TAPCore.RocP(outBeg, outRowsNeeded, outStartValidIndex, IntTimePeriod, outMain, ref outFirst, ref outLen, InputRange);
+						bool Success = TAPInternal.TAPCore.RocP(startIdx, endIdx, outStartValidIndex, IntTimePeriod, outMain, ref outFirst, ref outLen, InputRange);
 						if (outLen != outputSize) for (int i = outStartValidIndex + outLen; i < outStartValidIndex + outputSize; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
 
 						if (Success) {
@@ -210,8 +210,8 @@ namespace TALibProExcel {
 				try {
 					int tMinBars = TAPInternal.TAPCore.RocRLookback(IntTimePeriod);
 					int outTColumns = 1, outCols = 1;
-					int outBeg, outTotalRows, outRowsNeeded, outStartValidIndex;
-					if (Utilities.CalculateIO(outTColumns, tMinBars, out outBeg, out outTotalRows, out outRowsNeeded, out outStartValidIndex, InputRange)) {
+					int startIdx, outTotalRows, endIdx, outStartValidIndex;
+					if (Utilities.CalculateIO(outTColumns, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
 						object[,] outMain = new object[outTotalRows, outCols];
 						int outputSize = outTotalRows - outStartValidIndex;
 						for (int i = 0; i < outStartValidIndex; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
@@ -224,7 +224,7 @@ namespace TALibProExcel {
 
 						int outFirst = 0, outLen = 0;
 						// Rows the core does not fill are padded with #N/A just below.
-						bool Success = TAPInternal.TAPCore.RocR(outBeg, outRowsNeeded, outStartValidIndex, IntTimePeriod, outMain, ref outFirst, ref outLen, InputRange);
+						bool Success = TAPInternal.TAPCore.RocR(startIdx, endIdx, outStartValidIndex, IntTimePeriod, outMain, ref outFirst, ref outLen, InputRange);
 						if (outLen != outputSize) for (int i = outStartValidIndex + outLen; i < outStartValidIndex + outputSize; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
 
 						if (Success) {
@@ -259,8 +259,8 @@ namespace TALibProExcel {
 				try {
 					int tMinBars = TAPInternal.TAPCore.RocR100Lookback(IntTimePeriod);
 					int outTColumns = 1, outCols = 1;
-					int outBeg, outTotalRows, outRowsNeeded, outStartValidIndex;
-					if (Utilities.CalculateIO(outTColumns, tMinBars, out outBeg, out outTotalRows, out outRowsNeeded, out outStartValidIndex, InputRange)) {
+					int startIdx, outTotalRows, endIdx, outStartValidIndex;
+					if (Utilities.CalculateIO(outTColumns, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
 						object[,] outMain = new object[outTotalRows, outCols];
 						int outputSize = outTotalRows - outStartValidIndex;
 						for (int i = 0; i < outStartValidIndex; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
@@ -273,7 +273,7 @@ namespace TALibProExcel {
 
 						int outFirst = 0, outLen = 0;
 						// Same padding and flip rules as the other single-input wrappers.
-						bool Success = TAPInternal.TAPCore.RocR100(outBeg, outRowsNeeded, outStartValidIndex, IntTimePeriod, outMain, ref outFirst, ref outLen, InputRange);
+						bool Success = TAPInternal.TAPCore.RocR100(startIdx, endIdx, outStartValidIndex, IntTimePeriod, outMain, ref outFirst, ref outLen, InputRange);
 						if (outLen != outputSize) for (int i = outStartValidIndex + outLen; i < outStartValidIndex + outputSize; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
 
 						if (Success) {
@@ -308,8 +308,8 @@ namespace TALibProExcel {
 				try {
 					int tMinBars = TAPInternal.TAPCore.RsiLookback(IntTimePeriod);
 					int outTColumns = 1, outCols = 1;
-					int outBeg, outTotalRows, outRowsNeeded, outStartValidIndex;
-					if (Utilities.CalculateIO(outTColumns, tMinBars, out outBeg, out outTotalRows, out outRowsNeeded, out outStartValidIndex, InputRange)) {
+					int startIdx, outTotalRows, endIdx, outStartValidIndex;
+					if (Utilities.CalculateIO(outTColumns, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
 						object[,] outMain = new object[outTotalRows, outCols];
 						int outputSize = outTotalRows - outStartValidIndex;
 						for (int i = 0; i < outStartValidIndex; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
@@ -323,7 +323,7 @@ namespace TALibProExcel {
 						int outFirst = 0, outLen = 0;
 						// The core fills rows starting at outStartValidIndex. A shorter outLen is
 						// padded below.
-						bool Success = TAPInternal.TAPCore.Rsi(outBeg, outRowsNeeded, outStartValidIndex, IntTimePeriod, outMain, ref outFirst, ref outLen, InputRange);
+						bool Success = TAPInternal.TAPCore.Rsi(startIdx, endIdx, outStartValidIndex, IntTimePeriod, outMain, ref outFirst, ref outLen, InputRange);
 						if (outLen != outputSize) for (int i = outStartValidIndex + outLen; i < outStartValidIndex + outputSize; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
 
 						if (Success) {
@@ -369,8 +369,8 @@ namespace TALibProExcel {
 					// outTColumns is 2 because two input ranges, high and low, go into
 					// CalculateIO, while the result is still a single column.
 					int outTColumns = 2, outCols = 1;
-					int outBeg, outTotalRows, outRowsNeeded, outStartValidIndex;
-					if (Utilities.CalculateIO(outTColumns, tMinBars, out outBeg, out outTotalRows, out outRowsNeeded, out outStartValidIndex, HighRange, LowRange)) {
+					int startIdx, outTotalRows, endIdx, outStartValidIndex;
+					if (Utilities.CalculateIO(outTColumns, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, HighRange, LowRange)) {
 						object[,] outMain = new object[outTotalRows, outCols];
 						int outputSize = outTotalRows - outStartValidIndex;
 						for (int i = 0; i < outStartValidIndex; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
@@ -384,7 +384,7 @@ namespace TALibProExcel {
 						int outFirst = 0, outLen = 0;
 						// The ranges are passed high first, then low, matching the order given to
 						// CalculateIO.
-						bool Success = TAPInternal.TAPCore.Sar(outBeg, outRowsNeeded, outStartValidIndex, IntAcceleration, IntMaximum, outMain, ref outFirst, ref outLen, HighRange, LowRange);
+						bool Success = TAPInternal.TAPCore.Sar(startIdx, endIdx, outStartValidIndex, IntAcceleration, IntMaximum, outMain, ref outFirst, ref outLen, HighRange, LowRange);
 						if (outLen != outputSize) for (int i = outStartValidIndex + outLen; i < outStartValidIndex + outputSize; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
 
 						if (Success) {
@@ -448,8 +448,8 @@ namespace TALibProExcel {
 					int tMinBars = TAPInternal.TAPCore.SarExtLookback(IntStartValue, IntOffsetOnReverse, IntAccelerationInitLong, IntAccelerationLong, IntAccelerationMaxLong, IntAccelerationInitShort, IntAccelerationShort, IntAccelerationMaxShort);
 					// Two input ranges are sized together and one output column is returned.
 					int outTColumns = 2, outCols = 1;
-					int outBeg, outTotalRows, outRowsNeeded, outStartValidIndex;
-					if (Utilities.CalculateIO(outTColumns, tMinBars, out outBeg, out outTotalRows, out outRowsNeeded, out outStartValidIndex, HighRange, LowRange)) {
+					int startIdx, outTotalRows, endIdx, outStartValidIndex;
+					if (Utilities.CalculateIO(outTColumns, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, HighRange, LowRange)) {
 						object[,] outMain = new object[outTotalRows, outCols];
 						int outputSize = outTotalRows - outStartValidIndex;
 						for (int i = 0; i < outStartValidIndex; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
@@ -463,7 +463,7 @@ namespace TALibProExcel {
 						int outFirst = 0, outLen = 0;
 						// The argument order must match the parameter order of SarExt: start,
 						// offset, the three long values, then the three short values.
-						bool Success = TAPInternal.TAPCore.SarExt(outBeg, outRowsNeeded, outStartValidIndex, IntStartValue, IntOffsetOnReverse, IntAccelerationInitLong, IntAccelerationLong, IntAccelerationMaxLong, IntAccelerationInitShort, IntAccelerationShort, IntAccelerationMaxShort, outMain, ref outFirst, ref outLen, HighRange, LowRange);
+						bool Success = TAPInternal.TAPCore.SarExt(startIdx, endIdx, outStartValidIndex, IntStartValue, IntOffsetOnReverse, IntAccelerationInitLong, IntAccelerationLong, IntAccelerationMaxLong, IntAccelerationInitShort, IntAccelerationShort, IntAccelerationMaxShort, outMain, ref outFirst, ref outLen, HighRange, LowRange);
 						if (outLen != outputSize) for (int i = outStartValidIndex + outLen; i < outStartValidIndex + outputSize; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
 
 						if (Success) {
@@ -501,8 +501,8 @@ namespace TALibProExcel {
 					// used elsewhere, so the leading #N/A count follows whatever it returns.
 					int tMinBars = TAPInternal.TAPCore.SkipLookback(IntValueToSkip);
 					int outTColumns = 1, outCols = 1;
-					int outBeg, outTotalRows, outRowsNeeded, outStartValidIndex;
-					if (Utilities.CalculateIO(outTColumns, tMinBars, out outBeg, out outTotalRows, out outRowsNeeded, out outStartValidIndex, InputRange)) {
+					int startIdx, outTotalRows, endIdx, outStartValidIndex;
+					if (Utilities.CalculateIO(outTColumns, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
 						object[,] outMain = new object[outTotalRows, outCols];
 						int outputSize = outTotalRows - outStartValidIndex;
 						for (int i = 0; i < outStartValidIndex; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
@@ -516,7 +516,7 @@ namespace TALibProExcel {
 						int outFirst = 0, outLen = 0;
 						// Same contract as the other wrappers. A shorter outLen is padded with
 						// #N/A, and the result is flipped for newest-first sheets.
-						bool Success = TAPInternal.TAPCore.Skip(outBeg, outRowsNeeded, outStartValidIndex, IntValueToSkip, outMain, ref outFirst, ref outLen, InputRange);
+						bool Success = TAPInternal.TAPCore.Skip(startIdx, endIdx, outStartValidIndex, IntValueToSkip, outMain, ref outFirst, ref outLen, InputRange);
 						if (outLen != outputSize) for (int i = outStartValidIndex + outLen; i < outStartValidIndex + outputSize; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
 
 						if (Success) {

@@ -31,11 +31,11 @@ namespace TALibProExcel {
                     int numDataColumns = 1;
                     int outbegIdx;
                     int outnbElement;
-                    int lowestEndIdx;
-                    int highestBeginIdx;
+                    int startIdx;
+                    int endIdx;
                     // CalculateIO returns false when the ranges cannot produce any output. That
                     // path falls through to the #VALUE! result below, not to an array of #N/A.
-                    if (Utilities.CalculateIO(numDataRanges, lookback, out lowestEndIdx, out outnbElement, out highestBeginIdx, out outbegIdx, InputRange1, InputRange2)) {
+                    if (Utilities.CalculateIO(numDataRanges, lookback, out startIdx, out outnbElement, out endIdx, out outbegIdx, InputRange1, InputRange2)) {
                         object[,] outputData = new object[outnbElement, numDataColumns];
                         // Example: with outnbElement 10 and outbegIdx 3, there are 7 computed
                         // rows. Rows 0 to 2 are the lookback rows with no value.
@@ -66,7 +66,7 @@ namespace TALibProExcel {
                         int notUsedNbElement1 = 0;
                         // The core routine writes into outputData starting at row outbegIdx. It
                         // reports through notUsedNbElement1 how many rows it actually filled.
-                        bool retCode = TAPInternal.TAPCore.SkipIf(lowestEndIdx, highestBeginIdx, outbegIdx, outputData, ref notUsedBegIdx1, ref notUsedNbElement1, InputRange1, InputRange2);
+                        bool retCode = TAPInternal.TAPCore.SkipIf(startIdx, endIdx, outbegIdx, outputData, ref notUsedBegIdx1, ref notUsedNbElement1, InputRange1, InputRange2);
                         // If the core filled fewer rows than expected, the tail rows from
                         // outbegIdx plus the filled count up to the end are set to #N/A. This
                         // keeps null cells out of the result.
@@ -128,10 +128,10 @@ namespace TALibProExcel {
                     int numDataColumns = 1;
                     int outbegIdx;
                     int outnbElement;
-                    int lowestEndIdx;
-                    int highestBeginIdx;
+                    int startIdx;
+                    int endIdx;
                     // A false result skips to the #VALUE! return at the end of the try block.
-                    if (Utilities.CalculateIO(numDataRanges, lookback, out lowestEndIdx, out outnbElement, out highestBeginIdx, out outbegIdx, InputRange)) {
+                    if (Utilities.CalculateIO(numDataRanges, lookback, out startIdx, out outnbElement, out endIdx, out outbegIdx, InputRange)) {
                         object[,] outputData = new object[outnbElement, numDataColumns];
                         int actualNumElements = outnbElement - outbegIdx;
                         for (int j = 0; j < outbegIdx; j++) {
@@ -153,7 +153,7 @@ namespace TALibProExcel {
 
                         int notUsedBegIdx1 = 0;
                         int notUsedNbElement1 = 0;
-                        bool retCode = TAPInternal.TAPCore.Sin(lowestEndIdx, highestBeginIdx, outbegIdx, outputData, ref notUsedBegIdx1, ref notUsedNbElement1, InputRange);
+                        bool retCode = TAPInternal.TAPCore.Sin(startIdx, endIdx, outbegIdx, outputData, ref notUsedBegIdx1, ref notUsedNbElement1, InputRange);
                         // Rows the core routine did not fill become #N/A rather than null.
                         if (notUsedNbElement1 != actualNumElements) {
                             for (int j = outbegIdx + notUsedNbElement1; j < outbegIdx + actualNumElements; j++) {
@@ -203,9 +203,9 @@ namespace TALibProExcel {
                     int numDataColumns = 1;
                     int outbegIdx;
                     int outnbElement;
-                    int lowestEndIdx;
-                    int highestBeginIdx;
-                    if (Utilities.CalculateIO(numDataRanges, lookback, out lowestEndIdx, out outnbElement, out highestBeginIdx, out outbegIdx, InputRange)) {
+                    int startIdx;
+                    int endIdx;
+                    if (Utilities.CalculateIO(numDataRanges, lookback, out startIdx, out outnbElement, out endIdx, out outbegIdx, InputRange)) {
                         object[,] outputData = new object[outnbElement, numDataColumns];
                         int actualNumElements = outnbElement - outbegIdx;
                         for (int j = 0; j < outbegIdx; j++) {
@@ -227,7 +227,7 @@ namespace TALibProExcel {
 
                         int notUsedBegIdx1 = 0;
                         int notUsedNbElement1 = 0;
-                        bool retCode = TAPInternal.TAPCore.Sinh(lowestEndIdx, highestBeginIdx, outbegIdx, outputData, ref notUsedBegIdx1, ref notUsedNbElement1, InputRange);
+                        bool retCode = TAPInternal.TAPCore.Sinh(startIdx, endIdx, outbegIdx, outputData, ref notUsedBegIdx1, ref notUsedNbElement1, InputRange);
                         // Pads any short result from the core with #N/A.
                         if (notUsedNbElement1 != actualNumElements) {
                             for (int j = outbegIdx + notUsedNbElement1; j < outbegIdx + actualNumElements; j++) {
@@ -287,9 +287,9 @@ namespace TALibProExcel {
                     int numDataColumns = 1;
                     int outbegIdx;
                     int outnbElement;
-                    int lowestEndIdx;
-                    int highestBeginIdx;
-                    if (Utilities.CalculateIO(numDataRanges, lookback, out lowestEndIdx, out outnbElement, out highestBeginIdx, out outbegIdx, InputRange)) {
+                    int startIdx;
+                    int endIdx;
+                    if (Utilities.CalculateIO(numDataRanges, lookback, out startIdx, out outnbElement, out endIdx, out outbegIdx, InputRange)) {
                         object[,] outputData = new object[outnbElement, numDataColumns];
                         int actualNumElements = outnbElement - outbegIdx;
                         for (int j = 0; j < outbegIdx; j++) {
@@ -311,7 +311,7 @@ namespace TALibProExcel {
                         int notUsedNbElement1 = 0;
                         // The period is passed again here. It must match the value given to
                         // SmaLookback, or outbegIdx would not match where the core starts writing.
-                        bool retCode = TAPInternal.TAPCore.Sma(lowestEndIdx, highestBeginIdx, outbegIdx, optInTimePeriod, outputData, ref notUsedBegIdx1, ref notUsedNbElement1, InputRange);
+                        bool retCode = TAPInternal.TAPCore.Sma(startIdx, endIdx, outbegIdx, optInTimePeriod, outputData, ref notUsedBegIdx1, ref notUsedNbElement1, InputRange);
                         if (notUsedNbElement1 != actualNumElements) {
                             for (int j = outbegIdx + notUsedNbElement1; j < outbegIdx + actualNumElements; j++) {
                                 for (int k = 0; k < outputData.GetLength(1); k++) {
@@ -361,9 +361,9 @@ namespace TALibProExcel {
                     int numDataColumns = 1;
                     int outbegIdx;
                     int outnbElement;
-                    int lowestEndIdx;
-                    int highestBeginIdx;
-                    if (Utilities.CalculateIO(numDataRanges, lookback, out lowestEndIdx, out outnbElement, out highestBeginIdx, out outbegIdx, InputRange)) {
+                    int startIdx;
+                    int endIdx;
+                    if (Utilities.CalculateIO(numDataRanges, lookback, out startIdx, out outnbElement, out endIdx, out outbegIdx, InputRange)) {
                         object[,] outputData = new object[outnbElement, numDataColumns];
                         int actualNumElements = outnbElement - outbegIdx;
                         for (int j = 0; j < outbegIdx; j++) {
@@ -384,7 +384,7 @@ namespace TALibProExcel {
 
                         int notUsedBegIdx1 = 0;
                         int notUsedNbElement1 = 0;
-                        bool retCode = TAPInternal.TAPCore.Sqrt(lowestEndIdx, highestBeginIdx, outbegIdx, outputData, ref notUsedBegIdx1, ref notUsedNbElement1, InputRange);
+                        bool retCode = TAPInternal.TAPCore.Sqrt(startIdx, endIdx, outbegIdx, outputData, ref notUsedBegIdx1, ref notUsedNbElement1, InputRange);
                         // Pads any unfilled tail with #N/A.
                         if (notUsedNbElement1 != actualNumElements) {
                             for (int j = outbegIdx + notUsedNbElement1; j < outbegIdx + actualNumElements; j++) {
@@ -447,9 +447,9 @@ namespace TALibProExcel {
                     int numDataColumns = 1;
                     int outbegIdx;
                     int outnbElement;
-                    int lowestEndIdx;
-                    int highestBeginIdx;
-                    if (Utilities.CalculateIO(numDataRanges, lookback, out lowestEndIdx, out outnbElement, out highestBeginIdx, out outbegIdx, InputRange)) {
+                    int startIdx;
+                    int endIdx;
+                    if (Utilities.CalculateIO(numDataRanges, lookback, out startIdx, out outnbElement, out endIdx, out outbegIdx, InputRange)) {
                         object[,] outputData = new object[outnbElement, numDataColumns];
                         int actualNumElements = outnbElement - outbegIdx;
                         for (int j = 0; j < outbegIdx; j++) {
@@ -471,7 +471,7 @@ namespace TALibProExcel {
                         int notUsedNbElement1 = 0;
                         // The period and deviation must be the ones used for the lookback above,
                         // so the output rows line up.
-                        bool retCode = TAPInternal.TAPCore.StdDev(lowestEndIdx, highestBeginIdx, outbegIdx, optInTimePeriod, optInNbDev, outputData, ref notUsedBegIdx1, ref notUsedNbElement1, InputRange);
+                        bool retCode = TAPInternal.TAPCore.StdDev(startIdx, endIdx, outbegIdx, optInTimePeriod, optInNbDev, outputData, ref notUsedBegIdx1, ref notUsedNbElement1, InputRange);
                         if (notUsedNbElement1 != actualNumElements) {
                             for (int j = outbegIdx + notUsedNbElement1; j < outbegIdx + actualNumElements; j++) {
                                 for (int k = 0; k < outputData.GetLength(1); k++) {
@@ -560,11 +560,11 @@ namespace TALibProExcel {
                     int numDataColumns = 2;
                     int outbegIdx;
                     int outnbElement;
-                    int lowestEndIdx;
-                    int highestBeginIdx;
+                    int startIdx;
+                    int endIdx;
                     // CalculateIO receives all three ranges. outnbElement and the start index are
                     // derived from them together.
-                    if (Utilities.CalculateIO(numDataRanges, lookback, out lowestEndIdx, out outnbElement, out highestBeginIdx, out outbegIdx, HighRange, LowRange, CloseRange)) {
+                    if (Utilities.CalculateIO(numDataRanges, lookback, out startIdx, out outnbElement, out endIdx, out outbegIdx, HighRange, LowRange, CloseRange)) {
                         object[,] outputData = new object[outnbElement, numDataColumns];
                         int actualNumElements = outnbElement - outbegIdx;
                         for (int j = 0; j < outbegIdx; j++) {
@@ -587,7 +587,7 @@ namespace TALibProExcel {
                         int notUsedBegIdx1 = 0;
                         int notUsedNbElement1 = 0;
                         // The parameters must be passed in the same order as to StochLookback.
-                        bool retCode = TAPInternal.TAPCore.Stoch(lowestEndIdx, highestBeginIdx, outbegIdx, optInFastK_Period, optInSlowK_Period, optInSlowK_MAType, optInSlowD_Period, optInSlowD_MAType, outputData, ref notUsedBegIdx1, ref notUsedNbElement1, HighRange, LowRange, CloseRange);
+                        bool retCode = TAPInternal.TAPCore.Stoch(startIdx, endIdx, outbegIdx, optInFastK_Period, optInSlowK_Period, optInSlowK_MAType, optInSlowD_Period, optInSlowD_MAType, outputData, ref notUsedBegIdx1, ref notUsedNbElement1, HighRange, LowRange, CloseRange);
                         if (notUsedNbElement1 != actualNumElements) {
                             for (int j = outbegIdx + notUsedNbElement1; j < outbegIdx + actualNumElements; j++) {
                                 for (int k = 0; k < outputData.GetLength(1); k++) {
@@ -659,9 +659,9 @@ namespace TALibProExcel {
                     int numDataColumns = 2;
                     int outbegIdx;
                     int outnbElement;
-                    int lowestEndIdx;
-                    int highestBeginIdx;
-                    if (Utilities.CalculateIO(numDataRanges, lookback, out lowestEndIdx, out outnbElement, out highestBeginIdx, out outbegIdx, HighRange, LowRange, CloseRange)) {
+                    int startIdx;
+                    int endIdx;
+                    if (Utilities.CalculateIO(numDataRanges, lookback, out startIdx, out outnbElement, out endIdx, out outbegIdx, HighRange, LowRange, CloseRange)) {
                         object[,] outputData = new object[outnbElement, numDataColumns];
                         int actualNumElements = outnbElement - outbegIdx;
                         for (int j = 0; j < outbegIdx; j++) {
@@ -682,7 +682,7 @@ namespace TALibProExcel {
 
                         int notUsedBegIdx1 = 0;
                         int notUsedNbElement1 = 0;
-                        bool retCode = TAPInternal.TAPCore.StochF(lowestEndIdx, highestBeginIdx, outbegIdx, optInFastK_Period, optInFastD_Period, optInFastD_MAType, outputData, ref notUsedBegIdx1, ref notUsedNbElement1, HighRange, LowRange, CloseRange);
+                        bool retCode = TAPInternal.TAPCore.StochF(startIdx, endIdx, outbegIdx, optInFastK_Period, optInFastD_Period, optInFastD_MAType, outputData, ref notUsedBegIdx1, ref notUsedNbElement1, HighRange, LowRange, CloseRange);
                         // Short results from the core are padded with #N/A in both columns.
                         if (notUsedNbElement1 != actualNumElements) {
                             for (int j = outbegIdx + notUsedNbElement1; j < outbegIdx + actualNumElements; j++) {
@@ -761,9 +761,9 @@ namespace TALibProExcel {
                     int numDataColumns = 2;
                     int outbegIdx;
                     int outnbElement;
-                    int lowestEndIdx;
-                    int highestBeginIdx;
-                    if (Utilities.CalculateIO(numDataRanges, lookback, out lowestEndIdx, out outnbElement, out highestBeginIdx, out outbegIdx, InputRange)) {
+                    int startIdx;
+                    int endIdx;
+                    if (Utilities.CalculateIO(numDataRanges, lookback, out startIdx, out outnbElement, out endIdx, out outbegIdx, InputRange)) {
                         object[,] outputData = new object[outnbElement, numDataColumns];
                         int actualNumElements = outnbElement - outbegIdx;
                         for (int j = 0; j < outbegIdx; j++) {
@@ -785,7 +785,7 @@ namespace TALibProExcel {
                         int notUsedNbElement1 = 0;
                         // The four parameters must match those given to StochRsiLookback so that
                         // outbegIdx matches where the core writes.
-                        bool retCode = TAPInternal.TAPCore.StochRsi(lowestEndIdx, highestBeginIdx, outbegIdx, optInTimePeriod, optInFastK_Period, optInFastD_Period, optInFastD_MAType, outputData, ref notUsedBegIdx1, ref notUsedNbElement1, InputRange);
+                        bool retCode = TAPInternal.TAPCore.StochRsi(startIdx, endIdx, outbegIdx, optInTimePeriod, optInFastK_Period, optInFastD_Period, optInFastD_MAType, outputData, ref notUsedBegIdx1, ref notUsedNbElement1, InputRange);
                         if (notUsedNbElement1 != actualNumElements) {
                             for (int j = outbegIdx + notUsedNbElement1; j < outbegIdx + actualNumElements; j++) {
                                 for (int k = 0; k < outputData.GetLength(1); k++) {

@@ -37,8 +37,8 @@ namespace TALibProExcel
                 try
                 {
                     int TypLookBack = TAPInternal.TAPCore.TypPriceLookback();
-                    int firstDim, firstIdx, rowIdx, secondIdx, firstIdxOffset, firstDimOffset;
-                    bool calculationSucceeded = Utilities.CalculateIO(3, TypLookBack, out firstIdx, out firstDim, out firstIdxOffset, out firstDimOffset, HighRange, LowRange, CloseRange);
+                    int firstDim, firstIdx, rowIdx, secondIdx, endIdx, firstDimOffset;
+                    bool calculationSucceeded = Utilities.CalculateIO(3, TypLookBack, out firstIdx, out firstDim, out endIdx, out firstDimOffset, HighRange, LowRange, CloseRange);
 
                     if (calculationSucceeded)
                     {
@@ -77,7 +77,7 @@ namespace TALibProExcel
                         int outBegIdx = 0, outNbElement = 0;
 
                         //Call Typical Price
-                        bool success = TAPInternal.TAPCore.TypPrice(firstIdx, firstIdxOffset, firstDimOffset, _out, ref outBegIdx, ref outNbElement, HighRange, LowRange, CloseRange);
+                        bool success = TAPInternal.TAPCore.TypPrice(firstIdx, endIdx, firstDimOffset, _out, ref outBegIdx, ref outNbElement, HighRange, LowRange, CloseRange);
 
                         // When the core fills fewer rows than expected, the unfilled tail is
                         // padded with #N/A so that no cell is returned as null. For example, with
@@ -174,10 +174,10 @@ namespace TALibProExcel
                     // The lookback depends on the periods, so it is computed inside the lock after
                     // they are validated.
                     int UltOscLookBack = TAPInternal.TAPCore.UltOscLookback(timePeriod1, timePeriod2, timePeriod3);
-                    int firstDim, firstIdx, rowIdx, secondIdx, firstIdxOffset, firstDimOffset;
+                    int firstDim, firstIdx, rowIdx, secondIdx, endIdx, firstDimOffset;
                     // 3 is the number of input ranges passed after it. It must stay equal to the
                     // count of trailing arguments.
-                    bool calculationSucceeded = Utilities.CalculateIO(3, UltOscLookBack, out firstIdx, out firstDim, out firstIdxOffset, out firstDimOffset, HighRange, LowRange, CloseRange);
+                    bool calculationSucceeded = Utilities.CalculateIO(3, UltOscLookBack, out firstIdx, out firstDim, out endIdx, out firstDimOffset, HighRange, LowRange, CloseRange);
 
                     if (calculationSucceeded)
                     {
@@ -215,7 +215,7 @@ namespace TALibProExcel
                         int outBegIdx = 0, outNbElement = 0;
 
                         //Call Ultimate Oscillator
-                        bool success = TAPInternal.TAPCore.UltOsc(firstIdx, firstIdxOffset, firstDimOffset, timePeriod1, timePeriod2, timePeriod3, _out, ref outBegIdx, ref outNbElement, HighRange, LowRange, CloseRange);
+                        bool success = TAPInternal.TAPCore.UltOsc(firstIdx, endIdx, firstDimOffset, timePeriod1, timePeriod2, timePeriod3, _out, ref outBegIdx, ref outNbElement, HighRange, LowRange, CloseRange);
 
                         // Pads any rows the core left unfilled with #N/A, as described above.
                         if (outNbElement != OutBegIdx)
@@ -295,9 +295,9 @@ namespace TALibProExcel
                 try
                 {
                     int VarLookBack = TAPInternal.TAPCore.VarianceLookback(timePeriod, nbDev);
-                    int firstDim, firstIdx, rowIdx, secondIdx, firstIdxOffset, firstDimOffset;
+                    int firstDim, firstIdx, rowIdx, secondIdx, endIdx, firstDimOffset;
                     // 1 matches the single range passed after it.
-                    bool calculationSucceeded = Utilities.CalculateIO(1, VarLookBack, out firstIdx, out firstDim, out firstIdxOffset, out firstDimOffset, InputRange);
+                    bool calculationSucceeded = Utilities.CalculateIO(1, VarLookBack, out firstIdx, out firstDim, out endIdx, out firstDimOffset, InputRange);
 
                     if (calculationSucceeded)
                     {
@@ -334,7 +334,7 @@ namespace TALibProExcel
                         int outBegIdx = 0, outNbElement = 0;
 
                         //Call Variance
-                        bool success = TAPInternal.TAPCore.Variance(firstIdx, firstIdxOffset, firstDimOffset, timePeriod, nbDev, _out, ref outBegIdx, ref outNbElement, InputRange);
+                        bool success = TAPInternal.TAPCore.Variance(firstIdx, endIdx, firstDimOffset, timePeriod, nbDev, _out, ref outBegIdx, ref outNbElement, InputRange);
 
                         // Pads any rows the core left unfilled with #N/A.
                         if (outNbElement != OutBegIdx)
@@ -400,9 +400,9 @@ namespace TALibProExcel
                 try
                 {
                     int WclLookBack = TAPInternal.TAPCore.WclPriceLookback();
-                    int firstDim, firstIdx, rowIdx, secondIdx, firstIdxOffset, firstDimOffset;
+                    int firstDim, firstIdx, rowIdx, secondIdx, endIdx, firstDimOffset;
                     // 3 must equal the number of ranges passed after it.
-                    bool calculationSucceeded = Utilities.CalculateIO(3, WclLookBack, out firstIdx, out firstDim, out firstIdxOffset, out firstDimOffset, HighRange, LowRange, CloseRange);
+                    bool calculationSucceeded = Utilities.CalculateIO(3, WclLookBack, out firstIdx, out firstDim, out endIdx, out firstDimOffset, HighRange, LowRange, CloseRange);
 
                     if (calculationSucceeded)
                     {
@@ -439,7 +439,7 @@ namespace TALibProExcel
                         int outBegIdx = 0, outNbElement = 0;
 
                         //Call Weighted Close Price
-                        bool success = TAPInternal.TAPCore.WclPrice(firstIdx, firstIdxOffset, firstDimOffset, _out, ref outBegIdx, ref outNbElement, HighRange, LowRange, CloseRange);
+                        bool success = TAPInternal.TAPCore.WclPrice(firstIdx, endIdx, firstDimOffset, _out, ref outBegIdx, ref outNbElement, HighRange, LowRange, CloseRange);
 
                         // Pads any rows the core left unfilled with #N/A.
                         if (outNbElement != OutBegIdx)
@@ -515,9 +515,9 @@ namespace TALibProExcel
                     // The lookback depends on timePeriod, so it is computed only after the period
                     // is validated.
                     int WillRLookBack = TAPInternal.TAPCore.WillRLookback(timePeriod);
-                    int firstDim, firstIdx, rowIdx, secondIdx, firstIdxOffset, firstDimOffset;
+                    int firstDim, firstIdx, rowIdx, secondIdx, endIdx, firstDimOffset;
                     // 3 must equal the number of ranges passed after it.
-                    bool calculationSucceeded = Utilities.CalculateIO(3, WillRLookBack, out firstIdx, out firstDim, out firstIdxOffset, out firstDimOffset, HighRange, LowRange, CloseRange);
+                    bool calculationSucceeded = Utilities.CalculateIO(3, WillRLookBack, out firstIdx, out firstDim, out endIdx, out firstDimOffset, HighRange, LowRange, CloseRange);
 
                     if (calculationSucceeded)
                     {
@@ -554,7 +554,7 @@ namespace TALibProExcel
                         int outBegIdx = 0, outNbElement = 0;
 
                         //Call Williams' %R
-                        bool success = TAPInternal.TAPCore.WillR(firstIdx, firstIdxOffset, firstDimOffset, timePeriod, _out, ref outBegIdx, ref outNbElement, HighRange, LowRange, CloseRange);
+                        bool success = TAPInternal.TAPCore.WillR(firstIdx, endIdx, firstDimOffset, timePeriod, _out, ref outBegIdx, ref outNbElement, HighRange, LowRange, CloseRange);
 
                         // Pads any rows the core left unfilled with #N/A.
                         if (outNbElement != OutBegIdx)
@@ -627,9 +627,9 @@ namespace TALibProExcel
                 try
                 {
                     int WmaLookBack = TAPInternal.TAPCore.WmaLookback(timePeriod);
-                    int firstDim, firstIdx, rowIdx, secondIdx, firstIdxOffset, firstDimOffset;
+                    int firstDim, firstIdx, rowIdx, secondIdx, endIdx, firstDimOffset;
                     // 1 matches the single range passed after it.
-                    bool calculationSucceeded = Utilities.CalculateIO(1, WmaLookBack, out firstIdx, out firstDim, out firstIdxOffset, out firstDimOffset, InputRange);
+                    bool calculationSucceeded = Utilities.CalculateIO(1, WmaLookBack, out firstIdx, out firstDim, out endIdx, out firstDimOffset, InputRange);
 
                     if (calculationSucceeded)
                     {
@@ -666,7 +666,7 @@ namespace TALibProExcel
                         int outBegIdx = 0, outNbElement = 0;
 
                         //Call Weighted Moving Average
-                        bool success = TAPInternal.TAPCore.Wma(firstIdx, firstIdxOffset, firstDimOffset, timePeriod, _out, ref outBegIdx, ref outNbElement, InputRange);
+                        bool success = TAPInternal.TAPCore.Wma(firstIdx, endIdx, firstDimOffset, timePeriod, _out, ref outBegIdx, ref outNbElement, InputRange);
 
                         // Pads any rows the core left unfilled with #N/A.
                         if (outNbElement != OutBegIdx)
