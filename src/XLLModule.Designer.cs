@@ -78,7 +78,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         int endIdx;
         int inUsePeriod;
         int inArrayLen;
-        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { HighRange, LowRange, CloseRange });
+        bool retValue = Utilities.CalculateIO(nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { HighRange, LowRange, CloseRange });
         if (retValue)
         {
           object[,] outArray = new object[inArrayLen, numCols];
@@ -167,7 +167,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         int endIdx;
         int inUsePeriod;
         int inArrayLen;
-        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { InputRange });
+        bool retValue = Utilities.CalculateIO(nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { InputRange });
         if (retValue)
         {
           object[,] outArray = new object[inArrayLen, numCols];
@@ -259,7 +259,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         int endIdx;
         int inUsePeriod;
         int inArrayLen;
-        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { HighRange, LowRange, CloseRange, VolumeRange });
+        bool retValue = Utilities.CalculateIO(nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { HighRange, LowRange, CloseRange, VolumeRange });
         if (retValue)
         {
           object[,] outArray = new object[inArrayLen, numCols];
@@ -349,7 +349,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         int endIdx;
         int inUsePeriod;
         int inArrayLen;
-        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { InputRange1, InputRange2 });
+        bool retValue = Utilities.CalculateIO(nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { InputRange1, InputRange2 });
         if (retValue)
         {
           object[,] outArray = new object[inArrayLen, numCols];
@@ -457,7 +457,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         int endIdx;
         int inUsePeriod;
         int inArrayLen;
-        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { HighRange, LowRange, CloseRange, VolumeRange });
+        bool retValue = Utilities.CalculateIO(nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { HighRange, LowRange, CloseRange, VolumeRange });
         if (retValue)
         {
           object[,] outArray = new object[inArrayLen, numCols];
@@ -556,7 +556,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         int endIdx;
         int inUsePeriod;
         int inArrayLen;
-        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { HighRange, LowRange, CloseRange });
+        bool retValue = Utilities.CalculateIO(nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { HighRange, LowRange, CloseRange });
         if (retValue)
         {
           object[,] outArray = new object[inArrayLen, numCols];
@@ -655,7 +655,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         int endIdx;
         int inUsePeriod;
         int inArrayLen;
-        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { HighRange, LowRange, CloseRange });
+        bool retValue = Utilities.CalculateIO(nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { HighRange, LowRange, CloseRange });
         if (retValue)
         {
           object[,] outArray = new object[inArrayLen, numCols];
@@ -768,7 +768,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         int endIdx;
         int inUsePeriod;
         int inArrayLen;
-        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { InputRange });
+        bool retValue = Utilities.CalculateIO(nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { InputRange });
         if (retValue)
         {
           object[,] outArray = new object[inArrayLen, numCols];
@@ -866,7 +866,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         int endIdx;
         int inUsePeriod;
         int inArrayLen;
-        bool retValue = Utilities.CalculateIO((int)nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { HighRange, LowRange });
+        bool retValue = Utilities.CalculateIO(nbArray, lookBack, out startIdx, out inArrayLen, out endIdx, out inUsePeriod, new object[][] { HighRange, LowRange });
         if (retValue)
         {
           object[,] outArray = new object[inArrayLen, numCols];

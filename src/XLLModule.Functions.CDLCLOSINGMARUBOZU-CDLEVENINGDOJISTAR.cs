@@ -260,19 +260,15 @@ namespace TALibProExcel {
       /// lookback and the core call.
       /// </summary>
       public static object[,] TA_CDLDARKCLOUDCOVER(object[] OpenRange, object[] HighRange, object[] LowRange, object[] CloseRange, [Optional]object Penetration) {
-				double _Penetration;
+				double penetration;
 				// 0.5 is the default passed to ConvertParamToDouble. A value it cannot convert
 				// returns #VALUE! at once, before the inputs are reversed or the lock is taken, so
 				// no release is needed on this path.
-				if (!Utilities.ConvertParamToDouble(Penetration, 0.5, out _Penetration)) {
+				if (!Utilities.ConvertParamToDouble(Penetration, 0.5, out penetration)) {
 					// Invalid input parameter
 					var _resultp = new object[1, 1];
 					_resultp[0, 0] = ADXExcelError.xlErrValue;
 					return _resultp;
-				} else {
-					// A boxed double is stored back into Penetration. The (double) casts below are
-					// unboxing conversions and would throw for any other boxed type.
-					Penetration = _Penetration;
 				}
         bool topToBottom = CalculationOrderTopToBottom;
         if (!topToBottom) {
@@ -285,7 +281,7 @@ namespace TALibProExcel {
         try {
           // The lookback and the core call below both take Penetration, so the two must be given
           // the same value.
-          int lookback = TAPInternal.TAPCore.CdlDarkCloudCoverLookback((double)Penetration);
+          int lookback = TAPInternal.TAPCore.CdlDarkCloudCoverLookback(penetration);
           int minSize = 4, outCols = 1;
           int startIdx, numElements, endIdx, outNBElement;
 
@@ -311,7 +307,7 @@ namespace TALibProExcel {
             }
 
             int outBegIdxOut = 0, outNBElementOut = 0;
-            bool success = TAPInternal.TAPCore.CdlDarkCloudCover(startIdx, endIdx, outNBElement, (double)Penetration, outValue, ref outBegIdxOut, ref outNBElementOut,
+            bool success = TAPInternal.TAPCore.CdlDarkCloudCover(startIdx, endIdx, outNBElement, penetration, outValue, ref outBegIdxOut, ref outNBElementOut,
               OpenRange, HighRange, LowRange, CloseRange);
 
             if (outNBElementOut != outRangeEnd){
@@ -651,17 +647,14 @@ namespace TALibProExcel {
       /// ConvertParamToDouble is 0.3.
       /// </summary>
       public static object[,] TA_CDLEVENINGDOJISTAR(object[] OpenRange, object[] HighRange, object[] LowRange, object[] CloseRange, [Optional]object Penetration) {
-				double _Penetration;
+				double penetration;
 				// An unconvertible Penetration returns #VALUE! before any reversal or locking, so
 				// nothing needs releasing here.
-				if (!Utilities.ConvertParamToDouble(Penetration, 0.3, out _Penetration)) {
+				if (!Utilities.ConvertParamToDouble(Penetration, 0.3, out penetration)) {
 					// Invalid input parameter
 					var _resultp = new object[1, 1];
 					_resultp[0, 0] = ADXExcelError.xlErrValue;
 					return _resultp;
-				} else {
-					// Stored as a boxed double so the (double) unboxing casts below succeed.
-					Penetration = _Penetration;
 				}
         bool topToBottom = CalculationOrderTopToBottom;
         if (!topToBottom) {
@@ -674,7 +667,7 @@ namespace TALibProExcel {
         try {
           // The lookback and the core call below both take Penetration, so the two must be given
           // the same value.
-          int lookback = TAPInternal.TAPCore.CdlEveningDojiStarLookback((double)Penetration);
+          int lookback = TAPInternal.TAPCore.CdlEveningDojiStarLookback(penetration);
           int minSize = 4, outCols = 1;
           int startIdx, numElements, endIdx, outNBElement;
 
@@ -700,7 +693,7 @@ namespace TALibProExcel {
             }
 
             int outBegIdxOut = 0, outNBElementOut = 0;
-            bool success = TAPInternal.TAPCore.CdlEveningDojiStar(startIdx, endIdx, outNBElement, (double)Penetration, outValue, ref outBegIdxOut, ref outNBElementOut,
+            bool success = TAPInternal.TAPCore.CdlEveningDojiStar(startIdx, endIdx, outNBElement, penetration, outValue, ref outBegIdxOut, ref outNBElementOut,
               OpenRange, HighRange, LowRange, CloseRange);
 
             // Rows the core did not write are padded with #N/A.

@@ -180,7 +180,7 @@ namespace TALibProExcel
       {
 		  // Declare and evaluate optional parameters. If mandatory evaluation is failed -> post a #VALUE! error on UDF output
 
-		  int rangeDim = Convert.ToInt32(2);
+		  int rangeDim = 2;
 
 		  int minPeriod;
 		  if (!Utilities.ConvertParamToInt(MinPeriod, 2, out minPeriod))
@@ -571,7 +571,7 @@ namespace TALibProExcel
 
 			  // Get output size
 			  int lookbackSize = TAPCore.MedPriceLookback();
-			  int rangeDim = Convert.ToInt32(2);
+			  int rangeDim = 2;
 			  int expectedBeginElement;
 			  int expectedEndElement;
 			  int endIdx;
@@ -694,7 +694,7 @@ namespace TALibProExcel
 
 			  // Get output size
 			  int lookbackSize = TAPCore.MfiLookback(timePeriod);
-			  int rangeDim = Convert.ToInt32(4);
+			  int rangeDim = 4;
 			  int expectedBeginElement;
 			  int expectedEndElement;
 			  int endIdx;
@@ -929,7 +929,7 @@ namespace TALibProExcel
 
 			  // Get output size
 			  int lookbackSize = TAPCore.MidPriceLookback(timePeriod);
-			  int rangeDim = Convert.ToInt32(2);
+			  int rangeDim = 2;
 			  int expectedBeginElement;
 			  int expectedEndElement;
 			  int endIdx;
