@@ -9,7 +9,7 @@ namespace TALibProExcel
     {
         internal static partial class XLLContainer
         {
-            #region TACandleStar
+            #region TA_CDLSHOOTINGSTAR
 
 
             /// <summary>
@@ -166,7 +166,7 @@ namespace TALibProExcel
 
 
 
-            #region TACandleStar
+            #region TA_CDLSHORTLINE
 
             /// <summary>
             /// Worksheet function for the short line pattern. It uses the same order handling,
@@ -292,7 +292,7 @@ namespace TALibProExcel
 
 
 
-            #region TACandleStar
+            #region TA_CDLSPINNINGTOP
 
             /// <summary>
             /// Worksheet function for the spinning top pattern. It follows the same steps and
@@ -415,7 +415,7 @@ namespace TALibProExcel
 
 
 
-            #region TACandleStar
+            #region TA_CDLSTALLEDPATTERN
 
             /// <summary>
             /// Worksheet function for the stalled pattern. It follows the same steps and results as
@@ -538,7 +538,7 @@ namespace TALibProExcel
 
 
 
-            #region TACandleStar
+            #region TA_CDLSTICKSANDWICH
 
             /// <summary>
             /// Worksheet function for the stick sandwich pattern. It follows the same steps and
@@ -661,7 +661,7 @@ namespace TALibProExcel
 
 
 
-            #region TACandleStar
+            #region TA_CDLTAKURI
 
             /// <summary>
             /// Worksheet function for the takuri pattern. It follows the same steps and results as
@@ -783,7 +783,7 @@ namespace TALibProExcel
 
 
 
-            #region TACandleStar
+            #region TA_CDLTASUKIGAP
 
             /// <summary>
             /// Worksheet function for the tasuki gap pattern. It follows the same steps and results
@@ -905,7 +905,7 @@ namespace TALibProExcel
 
 
 
-            #region TACandleStar
+            #region TA_CDLTHRUSTING
 
             /// <summary>
             /// Worksheet function for the thrusting pattern. It follows the same steps and results
@@ -1027,7 +1027,7 @@ namespace TALibProExcel
 
 
 
-            #region TACandleStar
+            #region TA_CDLTRISTAR
 
             /// <summary>
             /// Worksheet function for the tristar pattern. It follows the same steps and results as
@@ -1149,7 +1149,7 @@ namespace TALibProExcel
 
 
 
-            #region TACandleStar
+            #region TA_CDLUNIQUE3RIVER
 
             /// <summary>
             /// Worksheet function for the unique three river pattern. It follows the same steps and
