@@ -83,7 +83,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         {
           object[,] outArray = new object[inArrayLen, numCols];
 
-          int missingDataInTheBeginning = inArrayLen - inUsePeriod;
+          int resultCount = inArrayLen - inUsePeriod;
           for (int i = 0; i < inUsePeriod; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
@@ -91,7 +91,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
               outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
-          for (int i = inUsePeriod + missingDataInTheBeginning; i < inArrayLen; i++)
+          for (int i = inUsePeriod + resultCount; i < inArrayLen; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
@@ -99,7 +99,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
             }
           }
 
-          if (missingDataInTheBeginning == 0)
+          if (resultCount == 0)
           {
             return outArray;
           }
@@ -108,9 +108,9 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           bool tempRetValue = TAPInternal.TAPCore.Accbands(startIdx, endIdx, inUsePeriod, inTimePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { HighRange, LowRange, CloseRange });
 
-          if (outNbElements2 != missingDataInTheBeginning)
+          if (outNbElements2 != resultCount)
           {
-            for (int i = inUsePeriod + outNbElements2; i < inUsePeriod + missingDataInTheBeginning; i++)
+            for (int i = inUsePeriod + outNbElements2; i < inUsePeriod + resultCount; i++)
             {
               for (int j = 0; j < outArray.GetLength(1); j++)
               {
@@ -172,7 +172,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         {
           object[,] outArray = new object[inArrayLen, numCols];
 
-          int missingDataInTheBeginning = inArrayLen - inUsePeriod;
+          int resultCount = inArrayLen - inUsePeriod;
           for (int i = 0; i < inUsePeriod; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
@@ -180,7 +180,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
               outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
-          for (int i = inUsePeriod + missingDataInTheBeginning; i < inArrayLen; i++)
+          for (int i = inUsePeriod + resultCount; i < inArrayLen; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
@@ -188,7 +188,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
             }
           }
 
-          if (missingDataInTheBeginning == 0)
+          if (resultCount == 0)
           {
             return outArray;
           }
@@ -197,9 +197,9 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           bool tempRetValue = TAPInternal.TAPCore.Acos(startIdx, endIdx, inUsePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { InputRange });
 
-          if (outNbElements2 != missingDataInTheBeginning)
+          if (outNbElements2 != resultCount)
           {
-            for (int i = inUsePeriod + outNbElements2; i < inUsePeriod + missingDataInTheBeginning; i++)
+            for (int i = inUsePeriod + outNbElements2; i < inUsePeriod + resultCount; i++)
             {
               for (int j = 0; j < outArray.GetLength(1); j++)
               {
@@ -264,7 +264,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         {
           object[,] outArray = new object[inArrayLen, numCols];
 
-          int missingDataInTheBeginning = inArrayLen - inUsePeriod;
+          int resultCount = inArrayLen - inUsePeriod;
           for (int i = 0; i < inUsePeriod; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
@@ -272,7 +272,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
               outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
-          for (int i = inUsePeriod + missingDataInTheBeginning; i < inArrayLen; i++)
+          for (int i = inUsePeriod + resultCount; i < inArrayLen; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
@@ -280,7 +280,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
             }
           }
 
-          if (missingDataInTheBeginning == 0)
+          if (resultCount == 0)
           {
             return outArray;
           }
@@ -289,9 +289,9 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           bool tempRetValue = TAPInternal.TAPCore.Ad(startIdx, endIdx, inUsePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { HighRange, LowRange, CloseRange, VolumeRange });
 
-          if (outNbElements2 != missingDataInTheBeginning)
+          if (outNbElements2 != resultCount)
           {
-            for (int i = inUsePeriod + outNbElements2; i < inUsePeriod + missingDataInTheBeginning; i++)
+            for (int i = inUsePeriod + outNbElements2; i < inUsePeriod + resultCount; i++)
             {
               for (int j = 0; j < outArray.GetLength(1); j++)
               {
@@ -354,7 +354,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         {
           object[,] outArray = new object[inArrayLen, numCols];
 
-          int missingDataInTheBeginning = inArrayLen - inUsePeriod;
+          int resultCount = inArrayLen - inUsePeriod;
           for (int i = 0; i < inUsePeriod; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
@@ -362,7 +362,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
               outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
-          for (int i = inUsePeriod + missingDataInTheBeginning; i < inArrayLen; i++)
+          for (int i = inUsePeriod + resultCount; i < inArrayLen; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
@@ -370,7 +370,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
             }
           }
 
-          if (missingDataInTheBeginning == 0)
+          if (resultCount == 0)
           {
             return outArray;
           }
@@ -379,9 +379,9 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           bool tempRetValue = TAPInternal.TAPCore.Add(startIdx, endIdx, inUsePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { InputRange1, InputRange2 });
 
-          if (outNbElements2 != missingDataInTheBeginning)
+          if (outNbElements2 != resultCount)
           {
-            for (int i = inUsePeriod + outNbElements2; i < inUsePeriod + missingDataInTheBeginning; i++)
+            for (int i = inUsePeriod + outNbElements2; i < inUsePeriod + resultCount; i++)
             {
               for (int j = 0; j < outArray.GetLength(1); j++)
               {
@@ -462,7 +462,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         {
           object[,] outArray = new object[inArrayLen, numCols];
 
-          int missingDataInTheBeginning = inArrayLen - inUsePeriod;
+          int resultCount = inArrayLen - inUsePeriod;
           for (int i = 0; i < inUsePeriod; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
@@ -470,7 +470,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
               outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
-          for (int i = inUsePeriod + missingDataInTheBeginning; i < inArrayLen; i++)
+          for (int i = inUsePeriod + resultCount; i < inArrayLen; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
@@ -478,7 +478,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
             }
           }
 
-          if (missingDataInTheBeginning == 0)
+          if (resultCount == 0)
           {
             return outArray;
           }
@@ -487,9 +487,9 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           bool tempRetValue = TAPInternal.TAPCore.AdOsc(startIdx, endIdx, inUsePeriod, inFastPeriod, inSlowPeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { HighRange, LowRange, CloseRange, VolumeRange });
 
-          if (outNbElements2 != missingDataInTheBeginning)
+          if (outNbElements2 != resultCount)
           {
-            for (int i = inUsePeriod + outNbElements2; i < inUsePeriod + missingDataInTheBeginning; i++)
+            for (int i = inUsePeriod + outNbElements2; i < inUsePeriod + resultCount; i++)
             {
               for (int j = 0; j < outArray.GetLength(1); j++)
               {
@@ -561,7 +561,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         {
           object[,] outArray = new object[inArrayLen, numCols];
 
-          int missingDataInTheBeginning = inArrayLen - inUsePeriod;
+          int resultCount = inArrayLen - inUsePeriod;
           for (int i = 0; i < inUsePeriod; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
@@ -569,7 +569,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
               outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
-          for (int i = inUsePeriod + missingDataInTheBeginning; i < inArrayLen; i++)
+          for (int i = inUsePeriod + resultCount; i < inArrayLen; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
@@ -577,7 +577,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
             }
           }
 
-          if (missingDataInTheBeginning == 0)
+          if (resultCount == 0)
           {
             return outArray;
           }
@@ -586,9 +586,9 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           bool tempRetValue = TAPInternal.TAPCore.Adx(startIdx, endIdx, inUsePeriod, inTimePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { HighRange, LowRange, CloseRange });
 
-          if (outNbElements2 != missingDataInTheBeginning)
+          if (outNbElements2 != resultCount)
           {
-            for (int i = inUsePeriod + outNbElements2; i < inUsePeriod + missingDataInTheBeginning; i++)
+            for (int i = inUsePeriod + outNbElements2; i < inUsePeriod + resultCount; i++)
             {
               for (int j = 0; j < outArray.GetLength(1); j++)
               {
@@ -660,7 +660,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         {
           object[,] outArray = new object[inArrayLen, numCols];
 
-          int missingDataInTheBeginning = inArrayLen - inUsePeriod;
+          int resultCount = inArrayLen - inUsePeriod;
           for (int i = 0; i < inUsePeriod; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
@@ -668,7 +668,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
               outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
-          for (int i = inUsePeriod + missingDataInTheBeginning; i < inArrayLen; i++)
+          for (int i = inUsePeriod + resultCount; i < inArrayLen; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
@@ -676,7 +676,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
             }
           }
 
-          if (missingDataInTheBeginning == 0)
+          if (resultCount == 0)
           {
             return outArray;
           }
@@ -685,9 +685,9 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           bool tempRetValue = TAPInternal.TAPCore.Adxr(startIdx, endIdx, inUsePeriod, inTimePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { HighRange, LowRange, CloseRange });
 
-          if (outNbElements2 != missingDataInTheBeginning)
+          if (outNbElements2 != resultCount)
           {
-            for (int i = inUsePeriod + outNbElements2; i < inUsePeriod + missingDataInTheBeginning; i++)
+            for (int i = inUsePeriod + outNbElements2; i < inUsePeriod + resultCount; i++)
             {
               for (int j = 0; j < outArray.GetLength(1); j++)
               {
@@ -773,7 +773,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         {
           object[,] outArray = new object[inArrayLen, numCols];
 
-          int missingDataInTheBeginning = inArrayLen - inUsePeriod;
+          int resultCount = inArrayLen - inUsePeriod;
           for (int i = 0; i < inUsePeriod; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
@@ -781,7 +781,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
               outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
-          for (int i = inUsePeriod + missingDataInTheBeginning; i < inArrayLen; i++)
+          for (int i = inUsePeriod + resultCount; i < inArrayLen; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
@@ -789,7 +789,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
             }
           }
 
-          if (missingDataInTheBeginning == 0)
+          if (resultCount == 0)
           {
             return outArray;
           }
@@ -798,9 +798,9 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           bool tempRetValue = TAPInternal.TAPCore.Apo(startIdx, endIdx, inUsePeriod, inFastPeriod, inSlowPeriod, inME_Type, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { InputRange });
 
-          if (outNbElements2 != missingDataInTheBeginning)
+          if (outNbElements2 != resultCount)
           {
-            for (int i = inUsePeriod + outNbElements2; i < inUsePeriod + missingDataInTheBeginning; i++)
+            for (int i = inUsePeriod + outNbElements2; i < inUsePeriod + resultCount; i++)
             {
               for (int j = 0; j < outArray.GetLength(1); j++)
               {
@@ -871,7 +871,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
         {
           object[,] outArray = new object[inArrayLen, numCols];
 
-          int missingDataInTheBeginning = inArrayLen - inUsePeriod;
+          int resultCount = inArrayLen - inUsePeriod;
           for (int i = 0; i < inUsePeriod; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
@@ -879,7 +879,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
               outArray[i, j] = AddinExpress.MSO.ADXExcelError.xlErrNA;
             }
           }
-          for (int i = inUsePeriod + missingDataInTheBeginning; i < inArrayLen; i++)
+          for (int i = inUsePeriod + resultCount; i < inArrayLen; i++)
           {
             for (int j = 0; j < outArray.GetLength(1); j++)
             {
@@ -887,7 +887,7 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
             }
           }
 
-          if (missingDataInTheBeginning == 0)
+          if (resultCount == 0)
           {
             return outArray;
           }
@@ -896,9 +896,9 @@ mTA_Category_Utilities.FunctionDescriptors.Add(mTA_Func_VERSION);
 
           bool tempRetValue = TAPInternal.TAPCore.Aroon(startIdx, endIdx, inUsePeriod, inTimePeriod, outArray, ref outBegIdx2, ref outNbElements2, new object[][] { HighRange, LowRange });
 
-          if (outNbElements2 != missingDataInTheBeginning)
+          if (outNbElements2 != resultCount)
           {
-            for (int i = inUsePeriod + outNbElements2; i < inUsePeriod + missingDataInTheBeginning; i++)
+            for (int i = inUsePeriod + outNbElements2; i < inUsePeriod + resultCount; i++)
             {
               for (int j = 0; j < outArray.GetLength(1); j++)
               {

@@ -90,19 +90,19 @@ namespace TALibProExcel
                             Locks.ReleaseByUDF();
                             return output;
                         }
-                        int retGain = 0;
-                        int retOutBeg = 0;                        
+                        int outBegIdx = 0;
+                        int outNbElement = 0;                        
                         // The core writes its results straight into output. High comes before low,
                         // matching the order given to CalculateIO.
                         bool RetCode = TAPCore.AroonOsc(lBeg, endIdx, outEnd, lTimePeriod, output,
-                            ref retGain, ref retOutBeg, new object[][] { HighRange, LowRange });
-                        // When retOutBeg is smaller than lenOut, the rows from outEnd + retOutBeg
+                            ref outBegIdx, ref outNbElement, new object[][] { HighRange, LowRange });
+                        // When outNbElement is smaller than lenOut, the rows from outEnd + outNbElement
                         // up to lEnd are set back to #N/A so they never come back as empty cells.
-                        // Example: lEnd 20 and outEnd 14 give lenOut 6, and a retOutBeg of 4
-                        // resets rows 18 and 19. A retOutBeg above lenOut leaves the loop empty.
-                        if (retOutBeg != lenOut)
+                        // Example: lEnd 20 and outEnd 14 give lenOut 6, and an outNbElement of 4
+                        // resets rows 18 and 19. An outNbElement above lenOut leaves the loop empty.
+                        if (outNbElement != lenOut)
                         {
-                            for (int i = outEnd + retOutBeg; i < outEnd + lenOut; i++)
+                            for (int i = outEnd + outNbElement; i < outEnd + lenOut; i++)
                             {
                                 for (int j = 0; j < output.GetLength(1); j++)
                                 {
@@ -206,15 +206,15 @@ namespace TALibProExcel
                             Locks.ReleaseByUDF();
                             return output;
                         }
-                        int retGain = 0;
-                        int retOutBeg = 0;                        
+                        int outBegIdx = 0;
+                        int outNbElement = 0;                        
                         bool RetCode = TAPCore.Asin(lBeg, endIdx, outEnd, output,
-                            ref retGain, ref retOutBeg, new object[][] { InputRange });
-                        // Rows from outEnd + retOutBeg up to lEnd are reset to #N/A when retOutBeg
+                            ref outBegIdx, ref outNbElement, new object[][] { InputRange });
+                        // Rows from outEnd + outNbElement up to lEnd are reset to #N/A when outNbElement
                         // is smaller than lenOut.
-                        if (retOutBeg != lenOut)
+                        if (outNbElement != lenOut)
                         {
-                            for (int i = outEnd + retOutBeg; i < outEnd + lenOut; i++)
+                            for (int i = outEnd + outNbElement; i < outEnd + lenOut; i++)
                             {
                                 for (int j = 0; j < output.GetLength(1); j++)
                                 {
@@ -298,13 +298,13 @@ namespace TALibProExcel
                             Locks.ReleaseByUDF();
                             return output;
                         }
-                        int retGain = 0;
-                        int retOutBeg = 0;                        
+                        int outBegIdx = 0;
+                        int outNbElement = 0;                        
                         bool RetCode = TAPCore.Atan(lBeg, endIdx, outEnd, output,
-                            ref retGain, ref retOutBeg, new object[][] { InputRange });
-                        if (retOutBeg != lenOut)
+                            ref outBegIdx, ref outNbElement, new object[][] { InputRange });
+                        if (outNbElement != lenOut)
                         {
-                            for (int i = outEnd + retOutBeg; i < outEnd + lenOut; i++)
+                            for (int i = outEnd + outNbElement; i < outEnd + lenOut; i++)
                             {
                                 for (int j = 0; j < output.GetLength(1); j++)
                                 {
@@ -403,14 +403,14 @@ namespace TALibProExcel
                             Locks.ReleaseByUDF();
                             return output;
                         }
-                        int retGain = 0;
-                        int retOutBeg = 0;                        
+                        int outBegIdx = 0;
+                        int outNbElement = 0;                        
                         bool RetCode = TAPCore.Atr(lBeg, endIdx, outEnd, lTimePeriod, output,
-                            ref retGain, ref retOutBeg, new object[][] { HighRange, LowRange, CloseRange });
-                        // Rows that the core leaves beyond retOutBeg are reset to #N/A.
-                        if (retOutBeg != lenOut)
+                            ref outBegIdx, ref outNbElement, new object[][] { HighRange, LowRange, CloseRange });
+                        // Rows that the core leaves beyond outNbElement are reset to #N/A.
+                        if (outNbElement != lenOut)
                         {
-                            for (int i = outEnd + retOutBeg; i < outEnd + lenOut; i++)
+                            for (int i = outEnd + outNbElement; i < outEnd + lenOut; i++)
                             {
                                 for (int j = 0; j < output.GetLength(1); j++)
                                 {
@@ -501,13 +501,13 @@ namespace TALibProExcel
                             Locks.ReleaseByUDF();
                             return output;
                         }
-                        int retGain = 0;
-                        int retOutBeg = 0;                        
+                        int outBegIdx = 0;
+                        int outNbElement = 0;                        
                         bool RetCode = TAPCore.AvgPrice(lBeg, endIdx, outEnd, output,
-                            ref retGain, ref retOutBeg, new object[][] { OpenRange, HighRange, LowRange, CloseRange });
-                        if (retOutBeg != lenOut)
+                            ref outBegIdx, ref outNbElement, new object[][] { OpenRange, HighRange, LowRange, CloseRange });
+                        if (outNbElement != lenOut)
                         {
-                            for (int i = outEnd + retOutBeg; i < outEnd + lenOut; i++)
+                            for (int i = outEnd + outNbElement; i < outEnd + lenOut; i++)
                             {
                                 for (int j = 0; j < output.GetLength(1); j++)
                                 {
@@ -631,16 +631,16 @@ namespace TALibProExcel
                             Locks.ReleaseByUDF();
                             return output;
                         }
-                        int retGain = 0;
-                        int retOutBeg = 0;                        
+                        int outBegIdx = 0;
+                        int outNbElement = 0;                        
                         bool RetCode = TAPCore.Bbands(lBeg, endIdx, outEnd, lTimePeriod,
                             dNbDevUp, dNbDevDn, lMAType, output,
-                            ref retGain, ref retOutBeg, new object[][] { InputRange });
+                            ref outBegIdx, ref outNbElement, new object[][] { InputRange });
                         // The reset covers all three columns of each affected row, so the columns
                         // stay aligned row by row.
-                        if (retOutBeg != lenOut)
+                        if (outNbElement != lenOut)
                         {
-                            for (int i = outEnd + retOutBeg; i < outEnd + lenOut; i++)
+                            for (int i = outEnd + outNbElement; i < outEnd + lenOut; i++)
                             {
                                 for (int j = 0; j < output.GetLength(1); j++)
                                 {
@@ -739,14 +739,14 @@ namespace TALibProExcel
                             Locks.ReleaseByUDF();
                             return output;
                         }
-                        int retGain = 0;
-                        int retOutBeg = 0;                        
+                        int outBegIdx = 0;
+                        int outNbElement = 0;                        
                         bool RetCode = TAPCore.Beta(lBeg, endIdx, outEnd, lTimePeriod, output,
-                            ref retGain, ref retOutBeg, new object[][] { InputRange1, InputRange2 });
-                        // Any rows beyond retOutBeg are reset to #N/A.
-                        if (retOutBeg != lenOut)
+                            ref outBegIdx, ref outNbElement, new object[][] { InputRange1, InputRange2 });
+                        // Any rows beyond outNbElement are reset to #N/A.
+                        if (outNbElement != lenOut)
                         {
-                            for (int i = outEnd + retOutBeg; i < outEnd + lenOut; i++)
+                            for (int i = outEnd + outNbElement; i < outEnd + lenOut; i++)
                             {
                                 for (int j = 0; j < output.GetLength(1); j++)
                                 {
@@ -835,13 +835,13 @@ namespace TALibProExcel
                             Locks.ReleaseByUDF();
                             return output;
                         }
-                        int retGain = 0;
-                        int retOutBeg = 0;                        
+                        int outBegIdx = 0;
+                        int outNbElement = 0;                        
                         bool RetCode = TAPCore.Bop(lBeg, endIdx, outEnd, output,
-                            ref retGain, ref retOutBeg, new object[][] { OpenRange, HighRange, LowRange, CloseRange });
-                        if (retOutBeg != lenOut)
+                            ref outBegIdx, ref outNbElement, new object[][] { OpenRange, HighRange, LowRange, CloseRange });
+                        if (outNbElement != lenOut)
                         {
-                            for (int i = outEnd + retOutBeg; i < outEnd + lenOut; i++)
+                            for (int i = outEnd + outNbElement; i < outEnd + lenOut; i++)
                             {
                                 for (int j = 0; j < output.GetLength(1); j++)
                                 {
@@ -938,14 +938,14 @@ namespace TALibProExcel
                             Locks.ReleaseByUDF();
                             return output;
                         }
-                        int retGain = 0;
-                        int retOutBeg = 0;                        
+                        int outBegIdx = 0;
+                        int outNbElement = 0;                        
                         bool RetCode = TAPCore.Cci(lBeg, endIdx, outEnd, lTimePeriod, output,
-                            ref retGain, ref retOutBeg, new object[][] { HighRange, LowRange, CloseRange });
-                        // Rows the core leaves beyond retOutBeg are reset to #N/A.
-                        if (retOutBeg != lenOut)
+                            ref outBegIdx, ref outNbElement, new object[][] { HighRange, LowRange, CloseRange });
+                        // Rows the core leaves beyond outNbElement are reset to #N/A.
+                        if (outNbElement != lenOut)
                         {
-                            for (int i = outEnd + retOutBeg; i < outEnd + lenOut; i++)
+                            for (int i = outEnd + outNbElement; i < outEnd + lenOut; i++)
                             {
                                 for (int j = 0; j < output.GetLength(1); j++)
                                 {
@@ -1038,14 +1038,14 @@ namespace TALibProExcel
                             Locks.ReleaseByUDF();
                             return output;
                         }
-                        int retGain = 0;
-                        int retOutBeg = 0;                        
+                        int outBegIdx = 0;
+                        int outNbElement = 0;                        
                         bool RetCode = TAPCore.Cdl2Crows(lBeg, endIdx, outEnd, output,
-                            ref retGain, ref retOutBeg, new object[][] { OpenRange, HighRange, LowRange, CloseRange });
-                        // Rows from outEnd + retOutBeg up to lEnd are reset to #N/A.
-                        if (retOutBeg != lenOut)
+                            ref outBegIdx, ref outNbElement, new object[][] { OpenRange, HighRange, LowRange, CloseRange });
+                        // Rows from outEnd + outNbElement up to lEnd are reset to #N/A.
+                        if (outNbElement != lenOut)
                         {
-                            for (int i = outEnd + retOutBeg; i < outEnd + lenOut; i++)
+                            for (int i = outEnd + outNbElement; i < outEnd + lenOut; i++)
                             {
                                 for (int j = 0; j < output.GetLength(1); j++)
                                 {

@@ -51,7 +51,7 @@ namespace TALibProExcel
                 {
                 // Number of leading bars the pattern needs before its first value. CalculateIO
                 // uses it to work out where the output begins.
-                int settingPeriod = TAPInternal.TAPCore.CdlShootingStarLookback();
+                int lookback = TAPInternal.TAPCore.CdlShootingStarLookback();
                 int numberInputs = 4;
                 int OutputColumns = 1;
 
@@ -59,7 +59,7 @@ namespace TALibProExcel
                 // Fills in the input span, the count of values to compute and the first output
                 // row. A false result means the ranges cannot be analysed, and the call ends with
                 // #VALUE!.
-                bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
+                bool AnalysisRange = Utilities.CalculateIO(numberInputs, lookback, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
 
                 if (AnalysisRange)
                 {
@@ -68,16 +68,16 @@ namespace TALibProExcel
 
                     //pad the beg missing area
 
-                    int NAs = inEnd - outBeg;
+                    int resultCount = inEnd - outBeg;
                     // Rows 0 to outBeg-1 lack enough history for the pattern, so they show #N/A.
-                    // With inEnd = 10 and outBeg = 3, rows 0, 1 and 2 are padded, and NAs = 7 rows
+                    // With inEnd = 10 and outBeg = 3, rows 0, 1 and 2 are padded, and resultCount = 7 rows
                     // are left for the library.
                     for (int i = 0; i < outBeg; i++)
                         for (int j = 0; j < Output.GetLength(1); j++)
                             Output[i, j] = ADXExcelError.xlErrNA;
 
                     //pad the end missing area, TAPI writes 0
-                    for (int i = outBeg + NAs; i < inEnd; i++)
+                    for (int i = outBeg + resultCount; i < inEnd; i++)
                         for (int j = 0; j < Output.GetLength(1); j++)
                             Output[i, j] = ADXExcelError.xlErrNA;
 
@@ -85,7 +85,7 @@ namespace TALibProExcel
                     // Here outBeg equals inEnd, so every row is already #N/A and the library is
                     // not called. No turning back is needed either, because a column of only #N/A
                     // reads the same in both orders.
-                    if (NAs == 0)  //no calculations to perform, just return the padded object
+                    if (resultCount == 0)  //no calculations to perform, just return the padded object
                     {
                         Locks.ReleaseByUDF();
                         return Output;
@@ -101,12 +101,12 @@ namespace TALibProExcel
 
                         //pad any missing TAPI allocations because we might be calculating fewer values with the
                         //DLL than what we have translated
-                        if (outNbTAPI != NAs)
+                        if (outNbTAPI != resultCount)
                         {
                             // Covers rows after the library's own output that it did not write.
-                            // With outBeg = 3, NAs = 7 and outNbTAPI = 5, rows 8 and 9 become
+                            // With outBeg = 3, resultCount = 7 and outNbTAPI = 5, rows 8 and 9 become
                             // #N/A.
-                            for (int i = outBeg + outNbTAPI; i < outBeg + NAs; i++)
+                            for (int i = outBeg + outNbTAPI; i < outBeg + resultCount; i++)
                                 for (int j = 0; j < Output.GetLength(1); j++)
                                     Output[i, j] = ADXExcelError.xlErrNA;
                         }
@@ -195,13 +195,13 @@ namespace TALibProExcel
                 Locks.AcquireByUDF();
                 try
                 {
-                    int settingPeriod = TAPInternal.TAPCore.CdlShortLineLookback();
+                    int lookback = TAPInternal.TAPCore.CdlShortLineLookback();
                     int numberInputs = 4;
                     int OutputColumns = 1;
 
                     int inBeg, inEnd, endIdx, outBeg;
                     // A false result here skips the calculation and returns #VALUE!.
-                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
+                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, lookback, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
 
                     if (AnalysisRange)
                     {
@@ -210,20 +210,20 @@ namespace TALibProExcel
 
                         //pad the beg missing area
 
-                        int NAs = inEnd - outBeg;
+                        int resultCount = inEnd - outBeg;
                         for (int i = 0; i < outBeg; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
                                 Output[i, j] = ADXExcelError.xlErrNA;
 
                         //pad the end missing area, TAPI writes 0
-                        for (int i = outBeg + NAs; i < inEnd; i++)
+                        for (int i = outBeg + resultCount; i < inEnd; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
                                 Output[i, j] = ADXExcelError.xlErrNA;
 
 
                         // When outBeg equals inEnd, every row is already #N/A, so the library is
                         // not called.
-                        if (NAs == 0)  //no calculations to perform, just return the padded object
+                        if (resultCount == 0)  //no calculations to perform, just return the padded object
                         {
                             Locks.ReleaseByUDF();
                             return Output;
@@ -237,11 +237,11 @@ namespace TALibProExcel
 
                             //pad any missing TAPI allocations because we might be calculating fewer values with the
                             //DLL than what we have translated
-                            if (outNbTAPI != NAs)
+                            if (outNbTAPI != resultCount)
                             {
                                 // Rows from outBeg + outNbTAPI up to inEnd that the library did
                                 // not write become #N/A.
-                                for (int i = outBeg + outNbTAPI; i < outBeg + NAs; i++)
+                                for (int i = outBeg + outNbTAPI; i < outBeg + resultCount; i++)
                                     for (int j = 0; j < Output.GetLength(1); j++)
                                         Output[i, j] = ADXExcelError.xlErrNA;
                             }
@@ -320,12 +320,12 @@ namespace TALibProExcel
                 Locks.AcquireByUDF();
                 try
                 {
-                    int settingPeriod = TAPInternal.TAPCore.CdlSpinningTopLookback();
+                    int lookback = TAPInternal.TAPCore.CdlSpinningTopLookback();
                     int numberInputs = 4;
                     int OutputColumns = 1;
 
                     int inBeg, inEnd, endIdx, outBeg;
-                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
+                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, lookback, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
 
                     if (AnalysisRange)
                     {
@@ -334,20 +334,20 @@ namespace TALibProExcel
 
                         //pad the beg missing area
 
-                        int NAs = inEnd - outBeg;
+                        int resultCount = inEnd - outBeg;
                         for (int i = 0; i < outBeg; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
                                 Output[i, j] = ADXExcelError.xlErrNA;
 
                         //pad the end missing area, TAPI writes 0
-                        for (int i = outBeg + NAs; i < inEnd; i++)
+                        for (int i = outBeg + resultCount; i < inEnd; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
                                 Output[i, j] = ADXExcelError.xlErrNA;
 
 
                         // When outBeg equals inEnd, there is nothing to compute and the column is
                         // all #N/A.
-                        if (NAs == 0)  //no calculations to perform, just return the padded object
+                        if (resultCount == 0)  //no calculations to perform, just return the padded object
                         {
                             Locks.ReleaseByUDF();
                             return Output;
@@ -361,11 +361,11 @@ namespace TALibProExcel
 
                             //pad any missing TAPI allocations because we might be calculating fewer values with the
                             //DLL than what we have translated
-                            if (outNbTAPI != NAs)
+                            if (outNbTAPI != resultCount)
                             {
                                 // Fills the unwritten tail after the library's outNbTAPI values
                                 // with #N/A.
-                                for (int i = outBeg + outNbTAPI; i < outBeg + NAs; i++)
+                                for (int i = outBeg + outNbTAPI; i < outBeg + resultCount; i++)
                                     for (int j = 0; j < Output.GetLength(1); j++)
                                         Output[i, j] = ADXExcelError.xlErrNA;
                             }
@@ -443,12 +443,12 @@ namespace TALibProExcel
                 Locks.AcquireByUDF();
                 try
                 {
-                    int settingPeriod = TAPInternal.TAPCore.CdlStalledPatternLookback();
+                    int lookback = TAPInternal.TAPCore.CdlStalledPatternLookback();
                     int numberInputs = 4;
                     int OutputColumns = 1;
 
                     int inBeg, inEnd, endIdx, outBeg;
-                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
+                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, lookback, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
 
                     if (AnalysisRange)
                     {
@@ -457,20 +457,20 @@ namespace TALibProExcel
 
                         //pad the beg missing area
 
-                        int NAs = inEnd - outBeg;
+                        int resultCount = inEnd - outBeg;
                         for (int i = 0; i < outBeg; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
                                 Output[i, j] = ADXExcelError.xlErrNA;
 
                         //pad the end missing area, TAPI writes 0
-                        for (int i = outBeg + NAs; i < inEnd; i++)
+                        for (int i = outBeg + resultCount; i < inEnd; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
                                 Output[i, j] = ADXExcelError.xlErrNA;
 
 
                         // When outBeg equals inEnd, the column is already all #N/A, so the library
                         // is not called.
-                        if (NAs == 0)  //no calculations to perform, just return the padded object
+                        if (resultCount == 0)  //no calculations to perform, just return the padded object
                         {
                             Locks.ReleaseByUDF();
                             return Output;
@@ -484,11 +484,11 @@ namespace TALibProExcel
 
                             //pad any missing TAPI allocations because we might be calculating fewer values with the
                             //DLL than what we have translated
-                            if (outNbTAPI != NAs)
+                            if (outNbTAPI != resultCount)
                             {
                                 // Rows the library left unwritten become #N/A rather than stay
                                 // null.
-                                for (int i = outBeg + outNbTAPI; i < outBeg + NAs; i++)
+                                for (int i = outBeg + outNbTAPI; i < outBeg + resultCount; i++)
                                     for (int j = 0; j < Output.GetLength(1); j++)
                                         Output[i, j] = ADXExcelError.xlErrNA;
                             }
@@ -567,12 +567,12 @@ namespace TALibProExcel
                 Locks.AcquireByUDF();
                 try
                 {
-                    int settingPeriod = TAPInternal.TAPCore.CdlStickSandwhichLookback();
+                    int lookback = TAPInternal.TAPCore.CdlStickSandwhichLookback();
                     int numberInputs = 4;
                     int OutputColumns = 1;
 
                     int inBeg, inEnd, endIdx, outBeg;
-                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
+                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, lookback, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
 
                     if (AnalysisRange)
                     {
@@ -581,20 +581,20 @@ namespace TALibProExcel
 
                         //pad the beg missing area
 
-                        int NAs = inEnd - outBeg;
+                        int resultCount = inEnd - outBeg;
                         for (int i = 0; i < outBeg; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
                                 Output[i, j] = ADXExcelError.xlErrNA;
 
                         //pad the end missing area, TAPI writes 0
-                        for (int i = outBeg + NAs; i < inEnd; i++)
+                        for (int i = outBeg + resultCount; i < inEnd; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
                                 Output[i, j] = ADXExcelError.xlErrNA;
 
 
                         // When outBeg equals inEnd, all rows are #N/A and there is no library
                         // call.
-                        if (NAs == 0)  //no calculations to perform, just return the padded object
+                        if (resultCount == 0)  //no calculations to perform, just return the padded object
                         {
                             Locks.ReleaseByUDF();
                             return Output;
@@ -608,10 +608,10 @@ namespace TALibProExcel
 
                             //pad any missing TAPI allocations because we might be calculating fewer values with the
                             //DLL than what we have translated
-                            if (outNbTAPI != NAs)
+                            if (outNbTAPI != resultCount)
                             {
                                 // Fills rows the library did not write with #N/A.
-                                for (int i = outBeg + outNbTAPI; i < outBeg + NAs; i++)
+                                for (int i = outBeg + outNbTAPI; i < outBeg + resultCount; i++)
                                     for (int j = 0; j < Output.GetLength(1); j++)
                                         Output[i, j] = ADXExcelError.xlErrNA;
                             }
@@ -689,12 +689,12 @@ namespace TALibProExcel
                 Locks.AcquireByUDF();
                 try
                 {
-                    int settingPeriod = TAPInternal.TAPCore.CdlTakuriLookback();
+                    int lookback = TAPInternal.TAPCore.CdlTakuriLookback();
                     int numberInputs = 4;
                     int OutputColumns = 1;
 
                     int inBeg, inEnd, endIdx, outBeg;
-                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
+                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, lookback, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
 
                     if (AnalysisRange)
                     {
@@ -703,20 +703,20 @@ namespace TALibProExcel
 
                         //pad the beg missing area
 
-                        int NAs = inEnd - outBeg;
+                        int resultCount = inEnd - outBeg;
                         for (int i = 0; i < outBeg; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
                                 Output[i, j] = ADXExcelError.xlErrNA;
 
                         //pad the end missing area, TAPI writes 0
-                        for (int i = outBeg + NAs; i < inEnd; i++)
+                        for (int i = outBeg + resultCount; i < inEnd; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
                                 Output[i, j] = ADXExcelError.xlErrNA;
 
 
                         // When outBeg equals inEnd, the all-#N/A column is returned without a
                         // library call.
-                        if (NAs == 0)  //no calculations to perform, just return the padded object
+                        if (resultCount == 0)  //no calculations to perform, just return the padded object
                         {
                             Locks.ReleaseByUDF();
                             return Output;
@@ -730,10 +730,10 @@ namespace TALibProExcel
 
                             //pad any missing TAPI allocations because we might be calculating fewer values with the
                             //DLL than what we have translated
-                            if (outNbTAPI != NAs)
+                            if (outNbTAPI != resultCount)
                             {
                                 // Rows the library left unwritten become #N/A.
-                                for (int i = outBeg + outNbTAPI; i < outBeg + NAs; i++)
+                                for (int i = outBeg + outNbTAPI; i < outBeg + resultCount; i++)
                                     for (int j = 0; j < Output.GetLength(1); j++)
                                         Output[i, j] = ADXExcelError.xlErrNA;
                             }
@@ -811,12 +811,12 @@ namespace TALibProExcel
                 Locks.AcquireByUDF();
                 try
                 {
-                    int settingPeriod = TAPInternal.TAPCore.CdlTasukiGapLookback();
+                    int lookback = TAPInternal.TAPCore.CdlTasukiGapLookback();
                     int numberInputs = 4;
                     int OutputColumns = 1;
 
                     int inBeg, inEnd, endIdx, outBeg;
-                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
+                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, lookback, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
 
                     if (AnalysisRange)
                     {
@@ -825,20 +825,20 @@ namespace TALibProExcel
 
                         //pad the beg missing area
 
-                        int NAs = inEnd - outBeg;
+                        int resultCount = inEnd - outBeg;
                         for (int i = 0; i < outBeg; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
                                 Output[i, j] = ADXExcelError.xlErrNA;
 
                         //pad the end missing area, TAPI writes 0
-                        for (int i = outBeg + NAs; i < inEnd; i++)
+                        for (int i = outBeg + resultCount; i < inEnd; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
                                 Output[i, j] = ADXExcelError.xlErrNA;
 
 
                         // When outBeg equals inEnd, the all-#N/A column is returned without a
                         // library call.
-                        if (NAs == 0)  //no calculations to perform, just return the padded object
+                        if (resultCount == 0)  //no calculations to perform, just return the padded object
                         {
                             Locks.ReleaseByUDF();
                             return Output;
@@ -852,10 +852,10 @@ namespace TALibProExcel
 
                             //pad any missing TAPI allocations because we might be calculating fewer values with the
                             //DLL than what we have translated
-                            if (outNbTAPI != NAs)
+                            if (outNbTAPI != resultCount)
                             {
                                 // Rows the library left unwritten become #N/A.
-                                for (int i = outBeg + outNbTAPI; i < outBeg + NAs; i++)
+                                for (int i = outBeg + outNbTAPI; i < outBeg + resultCount; i++)
                                     for (int j = 0; j < Output.GetLength(1); j++)
                                         Output[i, j] = ADXExcelError.xlErrNA;
                             }
@@ -933,12 +933,12 @@ namespace TALibProExcel
                 Locks.AcquireByUDF();
                 try
                 {
-                    int settingPeriod = TAPInternal.TAPCore.CdlThrustingLookback();
+                    int lookback = TAPInternal.TAPCore.CdlThrustingLookback();
                     int numberInputs = 4;
                     int OutputColumns = 1;
 
                     int inBeg, inEnd, endIdx, outBeg;
-                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
+                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, lookback, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
 
                     if (AnalysisRange)
                     {
@@ -947,20 +947,20 @@ namespace TALibProExcel
 
                         //pad the beg missing area
 
-                        int NAs = inEnd - outBeg;
+                        int resultCount = inEnd - outBeg;
                         for (int i = 0; i < outBeg; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
                                 Output[i, j] = ADXExcelError.xlErrNA;
 
                         //pad the end missing area, TAPI writes 0
-                        for (int i = outBeg + NAs; i < inEnd; i++)
+                        for (int i = outBeg + resultCount; i < inEnd; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
                                 Output[i, j] = ADXExcelError.xlErrNA;
 
 
                         // When outBeg equals inEnd, the all-#N/A column is returned without a
                         // library call.
-                        if (NAs == 0)  //no calculations to perform, just return the padded object
+                        if (resultCount == 0)  //no calculations to perform, just return the padded object
                         {
                             Locks.ReleaseByUDF();
                             return Output;
@@ -974,10 +974,10 @@ namespace TALibProExcel
 
                             //pad any missing TAPI allocations because we might be calculating fewer values with the
                             //DLL than what we have translated
-                            if (outNbTAPI != NAs)
+                            if (outNbTAPI != resultCount)
                             {
                                 // Rows the library left unwritten become #N/A.
-                                for (int i = outBeg + outNbTAPI; i < outBeg + NAs; i++)
+                                for (int i = outBeg + outNbTAPI; i < outBeg + resultCount; i++)
                                     for (int j = 0; j < Output.GetLength(1); j++)
                                         Output[i, j] = ADXExcelError.xlErrNA;
                             }
@@ -1055,12 +1055,12 @@ namespace TALibProExcel
                 Locks.AcquireByUDF();
                 try
                 {
-                    int settingPeriod = TAPInternal.TAPCore.CdlTristarLookback();
+                    int lookback = TAPInternal.TAPCore.CdlTristarLookback();
                     int numberInputs = 4;
                     int OutputColumns = 1;
 
                     int inBeg, inEnd, endIdx, outBeg;
-                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
+                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, lookback, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
 
                     if (AnalysisRange)
                     {
@@ -1069,20 +1069,20 @@ namespace TALibProExcel
 
                         //pad the beg missing area
 
-                        int NAs = inEnd - outBeg;
+                        int resultCount = inEnd - outBeg;
                         for (int i = 0; i < outBeg; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
                                 Output[i, j] = ADXExcelError.xlErrNA;
 
                         //pad the end missing area, TAPI writes 0
-                        for (int i = outBeg + NAs; i < inEnd; i++)
+                        for (int i = outBeg + resultCount; i < inEnd; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
                                 Output[i, j] = ADXExcelError.xlErrNA;
 
 
                         // When outBeg equals inEnd, the all-#N/A column is returned without a
                         // library call.
-                        if (NAs == 0)  //no calculations to perform, just return the padded object
+                        if (resultCount == 0)  //no calculations to perform, just return the padded object
                         {
                             Locks.ReleaseByUDF();
                             return Output;
@@ -1096,10 +1096,10 @@ namespace TALibProExcel
 
                             //pad any missing TAPI allocations because we might be calculating fewer values with the
                             //DLL than what we have translated
-                            if (outNbTAPI != NAs)
+                            if (outNbTAPI != resultCount)
                             {
                                 // Rows the library left unwritten become #N/A.
-                                for (int i = outBeg + outNbTAPI; i < outBeg + NAs; i++)
+                                for (int i = outBeg + outNbTAPI; i < outBeg + resultCount; i++)
                                     for (int j = 0; j < Output.GetLength(1); j++)
                                         Output[i, j] = ADXExcelError.xlErrNA;
                             }
@@ -1177,12 +1177,12 @@ namespace TALibProExcel
                 Locks.AcquireByUDF();
                 try
                 {
-                    int settingPeriod = TAPInternal.TAPCore.CdlUnique3RiverLookback();
+                    int lookback = TAPInternal.TAPCore.CdlUnique3RiverLookback();
                     int numberInputs = 4;
                     int OutputColumns = 1;
 
                     int inBeg, inEnd, endIdx, outBeg;
-                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, settingPeriod, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
+                    bool AnalysisRange = Utilities.CalculateIO(numberInputs, lookback, out inBeg, out inEnd, out endIdx, out outBeg, OpenRange, HighRange, LowRange, CloseRange);
 
                     if (AnalysisRange)
                     {
@@ -1191,20 +1191,20 @@ namespace TALibProExcel
 
                         //pad the beg missing area
 
-                        int NAs = inEnd - outBeg;
+                        int resultCount = inEnd - outBeg;
                         for (int i = 0; i < outBeg; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
                                 Output[i, j] = ADXExcelError.xlErrNA;
 
                         //pad the end missing area, TAPI writes 0
-                        for (int i = outBeg + NAs; i < inEnd; i++)
+                        for (int i = outBeg + resultCount; i < inEnd; i++)
                             for (int j = 0; j < Output.GetLength(1); j++)
                                 Output[i, j] = ADXExcelError.xlErrNA;
 
 
                         // When outBeg equals inEnd, the all-#N/A column is returned without a
                         // library call.
-                        if (NAs == 0)  //no calculations to perform, just return the padded object
+                        if (resultCount == 0)  //no calculations to perform, just return the padded object
                         {
                             Locks.ReleaseByUDF();
                             return Output;
@@ -1218,10 +1218,10 @@ namespace TALibProExcel
 
                             //pad any missing TAPI allocations because we might be calculating fewer values with the
                             //DLL than what we have translated
-                            if (outNbTAPI != NAs)
+                            if (outNbTAPI != resultCount)
                             {
                                 // Rows the library left unwritten become #N/A.
-                                for (int i = outBeg + outNbTAPI; i < outBeg + NAs; i++)
+                                for (int i = outBeg + outNbTAPI; i < outBeg + resultCount; i++)
                                     for (int j = 0; j < Output.GetLength(1); j++)
                                         Output[i, j] = ADXExcelError.xlErrNA;
                             }

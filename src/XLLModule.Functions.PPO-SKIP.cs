@@ -38,13 +38,13 @@ namespace TALibProExcel {
 					// first valid value. CalculateIO uses it to size the output and to place
 					// outStartValidIndex.
 					int tMinBars = TAPInternal.TAPCore.PpoLookback(IntFastPeriod, IntSlowPeriod, IntMAType);
-					// outTColumns is the number of input ranges handed to CalculateIO, which is 1
+					// rangeCount is the number of input ranges handed to CalculateIO, which is 1
 					// here. outCols is the width of the returned array.
-					int outTColumns = 1, outCols = 1;
+					int rangeCount = 1, outCols = 1;
 					int startIdx, outTotalRows, endIdx, outStartValidIndex;
 					// When CalculateIO returns false, the code skips to the single #VALUE! cell
 					// below, and no output array is built.
-					if (Utilities.CalculateIO(outTColumns, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
+					if (Utilities.CalculateIO(rangeCount, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
 						object[,] outMain = new object[outTotalRows, outCols];
 						// outputSize is the number of rows the core call is expected to fill. For
 						// example, 30 total rows with outStartValidIndex 25 give 5 computed rows
@@ -109,9 +109,9 @@ namespace TALibProExcel {
 				try {
 					// The lookback for this period decides how many leading rows become #N/A.
 					int tMinBars = TAPInternal.TAPCore.RocLookback(IntTimePeriod);
-					int outTColumns = 1, outCols = 1;
+					int rangeCount = 1, outCols = 1;
 					int startIdx, outTotalRows, endIdx, outStartValidIndex;
-					if (Utilities.CalculateIO(outTColumns, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
+					if (Utilities.CalculateIO(rangeCount, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
 						object[,] outMain = new object[outTotalRows, outCols];
 						int outputSize = outTotalRows - outStartValidIndex;
 						for (int i = 0; i < outStartValidIndex; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
@@ -159,9 +159,9 @@ namespace TALibProExcel {
 				Locks.AcquireByUDF();
 				try {
 					int tMinBars = TAPInternal.TAPCore.RocPLookback(IntTimePeriod);
-					int outTColumns = 1, outCols = 1;
+					int rangeCount = 1, outCols = 1;
 					int startIdx, outTotalRows, endIdx, outStartValidIndex;
-					if (Utilities.CalculateIO(outTColumns, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
+					if (Utilities.CalculateIO(rangeCount, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
 						object[,] outMain = new object[outTotalRows, outCols];
 						int outputSize = outTotalRows - outStartValidIndex;
 						for (int i = 0; i < outStartValidIndex; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
@@ -209,9 +209,9 @@ namespace TALibProExcel {
 				Locks.AcquireByUDF();
 				try {
 					int tMinBars = TAPInternal.TAPCore.RocRLookback(IntTimePeriod);
-					int outTColumns = 1, outCols = 1;
+					int rangeCount = 1, outCols = 1;
 					int startIdx, outTotalRows, endIdx, outStartValidIndex;
-					if (Utilities.CalculateIO(outTColumns, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
+					if (Utilities.CalculateIO(rangeCount, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
 						object[,] outMain = new object[outTotalRows, outCols];
 						int outputSize = outTotalRows - outStartValidIndex;
 						for (int i = 0; i < outStartValidIndex; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
@@ -258,9 +258,9 @@ namespace TALibProExcel {
 				Locks.AcquireByUDF();
 				try {
 					int tMinBars = TAPInternal.TAPCore.RocR100Lookback(IntTimePeriod);
-					int outTColumns = 1, outCols = 1;
+					int rangeCount = 1, outCols = 1;
 					int startIdx, outTotalRows, endIdx, outStartValidIndex;
-					if (Utilities.CalculateIO(outTColumns, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
+					if (Utilities.CalculateIO(rangeCount, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
 						object[,] outMain = new object[outTotalRows, outCols];
 						int outputSize = outTotalRows - outStartValidIndex;
 						for (int i = 0; i < outStartValidIndex; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
@@ -307,9 +307,9 @@ namespace TALibProExcel {
 				Locks.AcquireByUDF();
 				try {
 					int tMinBars = TAPInternal.TAPCore.RsiLookback(IntTimePeriod);
-					int outTColumns = 1, outCols = 1;
+					int rangeCount = 1, outCols = 1;
 					int startIdx, outTotalRows, endIdx, outStartValidIndex;
-					if (Utilities.CalculateIO(outTColumns, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
+					if (Utilities.CalculateIO(rangeCount, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
 						object[,] outMain = new object[outTotalRows, outCols];
 						int outputSize = outTotalRows - outStartValidIndex;
 						for (int i = 0; i < outStartValidIndex; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
@@ -366,11 +366,11 @@ namespace TALibProExcel {
 				Locks.AcquireByUDF();
 				try {
 					int tMinBars = TAPInternal.TAPCore.SarLookback(IntAcceleration, IntMaximum);
-					// outTColumns is 2 because two input ranges, high and low, go into
+					// rangeCount is 2 because two input ranges, high and low, go into
 					// CalculateIO, while the result is still a single column.
-					int outTColumns = 2, outCols = 1;
+					int rangeCount = 2, outCols = 1;
 					int startIdx, outTotalRows, endIdx, outStartValidIndex;
-					if (Utilities.CalculateIO(outTColumns, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, HighRange, LowRange)) {
+					if (Utilities.CalculateIO(rangeCount, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, HighRange, LowRange)) {
 						object[,] outMain = new object[outTotalRows, outCols];
 						int outputSize = outTotalRows - outStartValidIndex;
 						for (int i = 0; i < outStartValidIndex; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
@@ -447,9 +447,9 @@ namespace TALibProExcel {
 				try {
 					int tMinBars = TAPInternal.TAPCore.SarExtLookback(IntStartValue, IntOffsetOnReverse, IntAccelerationInitLong, IntAccelerationLong, IntAccelerationMaxLong, IntAccelerationInitShort, IntAccelerationShort, IntAccelerationMaxShort);
 					// Two input ranges are sized together and one output column is returned.
-					int outTColumns = 2, outCols = 1;
+					int rangeCount = 2, outCols = 1;
 					int startIdx, outTotalRows, endIdx, outStartValidIndex;
-					if (Utilities.CalculateIO(outTColumns, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, HighRange, LowRange)) {
+					if (Utilities.CalculateIO(rangeCount, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, HighRange, LowRange)) {
 						object[,] outMain = new object[outTotalRows, outCols];
 						int outputSize = outTotalRows - outStartValidIndex;
 						for (int i = 0; i < outStartValidIndex; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;
@@ -500,9 +500,9 @@ namespace TALibProExcel {
 					// The lookback is computed from the skip value in the same way the periods are
 					// used elsewhere, so the leading #N/A count follows whatever it returns.
 					int tMinBars = TAPInternal.TAPCore.SkipLookback(IntValueToSkip);
-					int outTColumns = 1, outCols = 1;
+					int rangeCount = 1, outCols = 1;
 					int startIdx, outTotalRows, endIdx, outStartValidIndex;
-					if (Utilities.CalculateIO(outTColumns, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
+					if (Utilities.CalculateIO(rangeCount, tMinBars, out startIdx, out outTotalRows, out endIdx, out outStartValidIndex, InputRange)) {
 						object[,] outMain = new object[outTotalRows, outCols];
 						int outputSize = outTotalRows - outStartValidIndex;
 						for (int i = 0; i < outStartValidIndex; i++) for (int j = 0; j < outMain.GetLength(1); j++) outMain[i, j] = ADXExcelError.xlErrNA;

@@ -45,9 +45,9 @@ namespace TALibProExcel
                         //Create the _out Array that will be return for the vectorized UDF call.
                         object[,] _out = new object[firstDim, 1];
                         // Number of rows left after the leading padding. For example, with
-                        // firstDim = 10 and firstDimOffset = 3, OutBegIdx is 7, and rows 0 to 2
+                        // firstDim = 10 and firstDimOffset = 3, resultCount is 7, and rows 0 to 2
                         // hold #N/A.
-                        int OutBegIdx = firstDim - firstDimOffset;
+                        int resultCount = firstDim - firstDimOffset;
 
                         //Fill the not reached element with #N/A
                         for (rowIdx = 0; rowIdx < firstDimOffset; rowIdx++)
@@ -59,7 +59,7 @@ namespace TALibProExcel
                         }
 
                         //Fill the not reached element with #N/A
-                        for (rowIdx = firstDimOffset + OutBegIdx; rowIdx < firstDim; rowIdx++)
+                        for (rowIdx = firstDimOffset + resultCount; rowIdx < firstDim; rowIdx++)
                         {
                             for (secondIdx = 0; secondIdx < _out.GetLength(1); secondIdx++)
                             {
@@ -68,7 +68,7 @@ namespace TALibProExcel
                         }
 
                         //Shortcut calculation if there is no value..
-                        if (OutBegIdx == 0)
+                        if (resultCount == 0)
                         {
                             Locks.ReleaseByUDF();
                             return _out;
@@ -81,11 +81,11 @@ namespace TALibProExcel
 
                         // When the core fills fewer rows than expected, the unfilled tail is
                         // padded with #N/A so that no cell is returned as null. For example, with
-                        // firstDimOffset = 3, OutBegIdx = 7 and outNbElement = 5, rows 8 and 9
+                        // firstDimOffset = 3, resultCount = 7 and outNbElement = 5, rows 8 and 9
                         // become #N/A.
-                        if (outNbElement != OutBegIdx)
+                        if (outNbElement != resultCount)
                         {
-                            for (rowIdx = firstDimOffset + outNbElement; rowIdx < firstDimOffset + OutBegIdx; rowIdx++)
+                            for (rowIdx = firstDimOffset + outNbElement; rowIdx < firstDimOffset + resultCount; rowIdx++)
                             {
                                 for (secondIdx = 0; secondIdx < _out.GetLength(1); secondIdx++)
                                 {
@@ -183,9 +183,9 @@ namespace TALibProExcel
                     {
                         //Create the _out Array that will be return for the vectorized UDF call.
                         object[,] _out = new object[firstDim, 1];
-                        // Same layout as above: OutBegIdx is the number of rows following the
+                        // Same layout as above: resultCount is the number of rows following the
                         // leading padding.
-                        int OutBegIdx = firstDim - firstDimOffset;
+                        int resultCount = firstDim - firstDimOffset;
 
                         //Fill the not reached element with #N/A
                         for (rowIdx = 0; rowIdx < firstDimOffset; rowIdx++)
@@ -197,7 +197,7 @@ namespace TALibProExcel
                         }
 
                         //Fill the not reached element with #N/A
-                        for (rowIdx = firstDimOffset + OutBegIdx; rowIdx < firstDim; rowIdx++)
+                        for (rowIdx = firstDimOffset + resultCount; rowIdx < firstDim; rowIdx++)
                         {
                             for (secondIdx = 0; secondIdx < _out.GetLength(1); secondIdx++)
                             {
@@ -206,7 +206,7 @@ namespace TALibProExcel
                         }
 
                         //Shortcut calculation if there is no value..
-                        if (OutBegIdx == 0)
+                        if (resultCount == 0)
                         {
                             Locks.ReleaseByUDF();
                             return _out;
@@ -218,9 +218,9 @@ namespace TALibProExcel
                         bool success = TAPInternal.TAPCore.UltOsc(firstIdx, endIdx, firstDimOffset, timePeriod1, timePeriod2, timePeriod3, _out, ref outBegIdx, ref outNbElement, HighRange, LowRange, CloseRange);
 
                         // Pads any rows the core left unfilled with #N/A, as described above.
-                        if (outNbElement != OutBegIdx)
+                        if (outNbElement != resultCount)
                         {
-                            for (rowIdx = firstDimOffset + outNbElement; rowIdx < firstDimOffset + OutBegIdx; rowIdx++)
+                            for (rowIdx = firstDimOffset + outNbElement; rowIdx < firstDimOffset + resultCount; rowIdx++)
                             {
                                 for (secondIdx = 0; secondIdx < _out.GetLength(1); secondIdx++)
                                 {
@@ -303,8 +303,8 @@ namespace TALibProExcel
                     {
                         //Create the _out Array that will be return for the vectorized UDF call.
                         object[,] _out = new object[firstDim, 1];
-                        // OutBegIdx is the number of rows following the leading padding.
-                        int OutBegIdx = firstDim - firstDimOffset;
+                        // resultCount is the number of rows following the leading padding.
+                        int resultCount = firstDim - firstDimOffset;
 
                         //Fill the not reached element with #N/A
                         for (rowIdx = 0; rowIdx < firstDimOffset; rowIdx++)
@@ -316,7 +316,7 @@ namespace TALibProExcel
                         }
 
                         //Fill the not reached element with #N/A
-                        for (rowIdx = firstDimOffset + OutBegIdx; rowIdx < firstDim; rowIdx++)
+                        for (rowIdx = firstDimOffset + resultCount; rowIdx < firstDim; rowIdx++)
                         {
                             for (secondIdx = 0; secondIdx < _out.GetLength(1); secondIdx++)
                             {
@@ -325,7 +325,7 @@ namespace TALibProExcel
                         }
 
                         //Shortcut calculation if there is no value..
-                        if (OutBegIdx == 0)
+                        if (resultCount == 0)
                         {
                             Locks.ReleaseByUDF();
                             return _out;
@@ -337,9 +337,9 @@ namespace TALibProExcel
                         bool success = TAPInternal.TAPCore.Variance(firstIdx, endIdx, firstDimOffset, timePeriod, nbDev, _out, ref outBegIdx, ref outNbElement, InputRange);
 
                         // Pads any rows the core left unfilled with #N/A.
-                        if (outNbElement != OutBegIdx)
+                        if (outNbElement != resultCount)
                         {
-                            for (rowIdx = firstDimOffset + outNbElement; rowIdx < firstDimOffset + OutBegIdx; rowIdx++)
+                            for (rowIdx = firstDimOffset + outNbElement; rowIdx < firstDimOffset + resultCount; rowIdx++)
                             {
                                 for (secondIdx = 0; secondIdx < _out.GetLength(1); secondIdx++)
                                 {
@@ -408,8 +408,8 @@ namespace TALibProExcel
                     {
                         //Create the _out Array that will be return for the vectorized UDF call.
                         object[,] _out = new object[firstDim, 1];
-                        // OutBegIdx is the number of rows following the leading padding.
-                        int OutBegIdx = firstDim - firstDimOffset;
+                        // resultCount is the number of rows following the leading padding.
+                        int resultCount = firstDim - firstDimOffset;
 
                         //Fill the not reached element with #N/A
                         for (rowIdx = 0; rowIdx < firstDimOffset; rowIdx++)
@@ -421,7 +421,7 @@ namespace TALibProExcel
                         }
 
                         //Fill the not reached element with #N/A
-                        for (rowIdx = firstDimOffset + OutBegIdx; rowIdx < firstDim; rowIdx++)
+                        for (rowIdx = firstDimOffset + resultCount; rowIdx < firstDim; rowIdx++)
                         {
                             for (secondIdx = 0; secondIdx < _out.GetLength(1); secondIdx++)
                             {
@@ -430,7 +430,7 @@ namespace TALibProExcel
                         }
 
                         //Shortcut calculation if there is no value..
-                        if (OutBegIdx == 0)
+                        if (resultCount == 0)
                         {
                             Locks.ReleaseByUDF();
                             return _out;
@@ -442,9 +442,9 @@ namespace TALibProExcel
                         bool success = TAPInternal.TAPCore.WclPrice(firstIdx, endIdx, firstDimOffset, _out, ref outBegIdx, ref outNbElement, HighRange, LowRange, CloseRange);
 
                         // Pads any rows the core left unfilled with #N/A.
-                        if (outNbElement != OutBegIdx)
+                        if (outNbElement != resultCount)
                         {
-                            for (rowIdx = firstDimOffset + outNbElement; rowIdx < firstDimOffset + OutBegIdx; rowIdx++)
+                            for (rowIdx = firstDimOffset + outNbElement; rowIdx < firstDimOffset + resultCount; rowIdx++)
                             {
                                 for (secondIdx = 0; secondIdx < _out.GetLength(1); secondIdx++)
                                 {
@@ -523,8 +523,8 @@ namespace TALibProExcel
                     {
                         //Create the _out Array that will be return for the vectorized UDF call.
                         object[,] _out = new object[firstDim, 1];
-                        // OutBegIdx is the number of rows following the leading padding.
-                        int OutBegIdx = firstDim - firstDimOffset;
+                        // resultCount is the number of rows following the leading padding.
+                        int resultCount = firstDim - firstDimOffset;
 
                         //Fill the not reached element with #N/A
                         for (rowIdx = 0; rowIdx < firstDimOffset; rowIdx++)
@@ -536,7 +536,7 @@ namespace TALibProExcel
                         }
 
                         //Fill the not reached element with #N/A
-                        for (rowIdx = firstDimOffset + OutBegIdx; rowIdx < firstDim; rowIdx++)
+                        for (rowIdx = firstDimOffset + resultCount; rowIdx < firstDim; rowIdx++)
                         {
                             for (secondIdx = 0; secondIdx < _out.GetLength(1); secondIdx++)
                             {
@@ -545,7 +545,7 @@ namespace TALibProExcel
                         }
 
                         //Shortcut calculation if there is no value..
-                        if (OutBegIdx == 0)
+                        if (resultCount == 0)
                         {
                             Locks.ReleaseByUDF();
                             return _out;
@@ -557,9 +557,9 @@ namespace TALibProExcel
                         bool success = TAPInternal.TAPCore.WillR(firstIdx, endIdx, firstDimOffset, timePeriod, _out, ref outBegIdx, ref outNbElement, HighRange, LowRange, CloseRange);
 
                         // Pads any rows the core left unfilled with #N/A.
-                        if (outNbElement != OutBegIdx)
+                        if (outNbElement != resultCount)
                         {
-                            for (rowIdx = firstDimOffset + outNbElement; rowIdx < firstDimOffset + OutBegIdx; rowIdx++)
+                            for (rowIdx = firstDimOffset + outNbElement; rowIdx < firstDimOffset + resultCount; rowIdx++)
                             {
                                 for (secondIdx = 0; secondIdx < _out.GetLength(1); secondIdx++)
                                 {
@@ -635,8 +635,8 @@ namespace TALibProExcel
                     {
                         //Create the _out Array that will be return for the vectorized UDF call.
                         object[,] _out = new object[firstDim, 1];
-                        // OutBegIdx is the number of rows following the leading padding.
-                        int OutBegIdx = firstDim - firstDimOffset;
+                        // resultCount is the number of rows following the leading padding.
+                        int resultCount = firstDim - firstDimOffset;
 
                         //Fill the not reached element with #N/A
                         for (rowIdx = 0; rowIdx < firstDimOffset; rowIdx++)
@@ -648,7 +648,7 @@ namespace TALibProExcel
                         }
 
                         //Fill the not reached element with #N/A
-                        for (rowIdx = firstDimOffset + OutBegIdx; rowIdx < firstDim; rowIdx++)
+                        for (rowIdx = firstDimOffset + resultCount; rowIdx < firstDim; rowIdx++)
                         {
                             for (secondIdx = 0; secondIdx < _out.GetLength(1); secondIdx++)
                             {
@@ -657,7 +657,7 @@ namespace TALibProExcel
                         }
 
                         //Shortcut calculation if there is no value..
-                        if (OutBegIdx == 0)
+                        if (resultCount == 0)
                         {
                             Locks.ReleaseByUDF();
                             return _out;
@@ -669,9 +669,9 @@ namespace TALibProExcel
                         bool success = TAPInternal.TAPCore.Wma(firstIdx, endIdx, firstDimOffset, timePeriod, _out, ref outBegIdx, ref outNbElement, InputRange);
 
                         // Pads any rows the core left unfilled with #N/A.
-                        if (outNbElement != OutBegIdx)
+                        if (outNbElement != resultCount)
                         {
-                            for (rowIdx = firstDimOffset + outNbElement; rowIdx < firstDimOffset + OutBegIdx; rowIdx++)
+                            for (rowIdx = firstDimOffset + outNbElement; rowIdx < firstDimOffset + resultCount; rowIdx++)
                             {
                                 for (secondIdx = 0; secondIdx < _out.GetLength(1); secondIdx++)
                                 {
